@@ -1,0 +1,85 @@
+using System;
+using System.IO;
+using System.Security.Cryptography;
+using System.Threading;
+using System.Threading.Tasks;
+
+namespace SyveNor
+{
+	public class DES : BaseEncryption
+	{
+		static DES mInstance;
+		System.Security.Cryptography.DES m_CryptoAgent = System.Security.Cryptography.DES.Create();
+
+		private DES() : base() { }
+		public static DES Create()
+		{
+			if (mInstance == null)
+			{
+				mInstance = new DES();
+			}
+			return mInstance;
+		}
+
+		public override KeySizes[] LegalKeySizes
+		{
+			get
+			{
+				return m_CryptoAgent.LegalKeySizes;
+			}
+		}
+		public override KeySizes[] LegalBlockSizes
+		{
+			get
+			{
+				return m_CryptoAgent.LegalBlockSizes;
+			}
+		}
+		public override int BlockSize
+		{
+			get
+			{
+				return m_CryptoAgent.BlockSize;
+			}
+		}
+		public override int KeySize
+		{
+			get
+			{
+				return m_CryptoAgent.KeySize;
+			}
+		}
+
+		public override void Encrypt(string inputFilePath, string outputFilePath, string password)
+		{
+			ICryptoTransform ict = m_CryptoAgent.CreateEncryptor(GetKey(password), GetIV(password));
+			PerformEncryption(ict, inputFilePath, outputFilePath);
+		}
+		public override void Decrypt(string inputFilePath, string outputFilePath, string password)
+		{
+			ICryptoTransform ict = m_CryptoAgent.CreateDecryptor(GetKey(password), GetIV(password));
+			PerformDecryption(ict, inputFilePath, outputFilePath);
+		}
+		public override async Task<TimeSpan> EncryptAsync(string inputFilePath, string outputFilePath, string password,
+			IProgress<Tuple<int, TimeSpan>> progress, CancellationToken token)
+		{
+			ICryptoTransform ict = m_CryptoAgent.CreateEncryptor(GetKey(password), GetIV(password));
+			return await PerformEncryptionAsync(ict, inputFilePath, outputFilePath, progress, token);
+		}
+		public override async Task<TimeSpan> DecryptAsync(string inputFilePath, string outputFilePath, string password,
+			IProgress<Tuple<int, TimeSpan>> progress, CancellationToken token)
+		{
+			ICryptoTransform ict = m_CryptoAgent.CreateDecryptor(GetKey(password), GetIV(password));
+			return await PerformDecryptionAsync(ict, inputFilePath, outputFilePath, progress, token);
+		}
+
+		private byte[] GetKey(string password)
+		{
+			return GetKey(password, 8);
+		}
+		private byte[] GetIV(string password)
+		{
+			return GetIV(password, 8);
+		}
+	}
+}

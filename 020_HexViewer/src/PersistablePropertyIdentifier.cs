@@ -1,0 +1,13 @@
+using System.Text;
+
+namespace HexViewer
+{
+    /// <summary>
+    /// DataViewMode covers both data column display modes. There is no value for each column
+    /// separately.
+    /// </summary>
+    public enum PersistablePropertyIdentifier
+    {
+        CaseSensitiveSearch, Encoding, Font, AddressViewMode, DataViewMode
+    }
+}
