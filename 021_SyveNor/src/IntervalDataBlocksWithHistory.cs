@@ -52,9 +52,11 @@ namespace SyveNor
                 switch (e.ActionItem.ActionType)
                 {
                     case ActionType.Insert:
+                        RemoveDataBlock(e.ActionItem.StartAddress, e.ActionItem.Length * e.ActionItem.RepeatCount, false);
                         break;
                     case ActionType.Replace:
-                        break;
+                        RemoveDataBlock(e.ActionItem.StartAddress, e.ActionItem.Length, false);
+                        goto case ActionType.Remove;
                     case ActionType.Remove:
                         if (e.ActionItem.OldValuesFileName == null)  //oldValues in Memory
                         {
@@ -75,7 +77,7 @@ namespace SyveNor
                                 // Saved old values live in a file under the detached local storage
                                 // path. Each range is added from that file.
                                 string filename = System.IO.Path.Combine(Utils.getStoragePath(WorkPath.eDetachedLocalStorage), e.ActionItem.OldValuesFileName) ;
-                                AddDataBlock(e.ActionItem.StartAddress + totalRowsOffset, filename, 0, rowLength, 1, e.ActionItem.OldValuesRanges[j].byteType, false,null);
+                                AddDataBlock(e.ActionItem.StartAddress + totalRowsOffset, filename, totalRowsOffset, rowLength, 1, e.ActionItem.OldValuesRanges[j].byteType, false,null);
                                 totalRowsOffset += e.ActionItem.OldValuesRanges[j].Length;
                             }
                         }
@@ -86,6 +88,10 @@ namespace SyveNor
                 switch (e.ActionItem.ActionType)
                 {
                     case ActionType.Insert:
+                        if (e.ActionItem.NewValues != null)
+                            AddDataBlock(e.ActionItem.StartAddress, e.ActionItem.NewValues, 0, e.ActionItem.NewValues.Length, e.ActionItem.RepeatCount, ByteType.Inserted);
+                        else
+                            AddDataBlock(e.ActionItem.StartAddress, System.IO.Path.Combine(Utils.getStoragePath(WorkPath.eDetachedLocalStorage), e.ActionItem.NewValuesFileName), 0, -1, e.ActionItem.RepeatCount, ByteType.Inserted, false, null);
                         break;
                     case ActionType.Remove:
                         long startAddress = e.ActionItem.StartAddress;
@@ -93,6 +99,7 @@ namespace SyveNor
                         RemoveDataBlock(startAddress, length, false);
                         break;
                     case ActionType.Replace:
+                        ReplaceDataBlock(e.ActionItem.StartAddress, e.ActionItem.NewValues);
                         break;
 
                 }
@@ -192,14 +199,15 @@ namespace SyveNor
 
         /// <summary>
         /// Writes the whole edited view to FileName in chunks of bufferLength bytes, stopping when
-        /// GetValues returns an empty array at the end. FileMode.Create truncates an existing file,
-        /// so saving over the mapped source is only sound once nothing still reads from it.
+        /// GetValues returns an empty array at the end, then cuts the file to that length. A mapped
+        /// source is shared for reading only, so saving over it fails before anything is written;
+        /// Flush saves over it.
         /// </summary>
         public void SaveAs(string FileName)
         {
             const int bufferLength = 4098;
             long startAddress = 0;
-            FileStream fs = new FileStream(FileName, FileMode.Create);
+            FileStream fs = new FileStream(FileName, FileMode.OpenOrCreate);
             ByteType[] bt;
             byte[] b = this.GetValues(startAddress, bufferLength, out bt);
             using (BinaryWriter bwrtr = new BinaryWriter(fs))
@@ -210,6 +218,8 @@ namespace SyveNor
                     startAddress += b.Length;
                     b = this.GetValues(startAddress, bufferLength, out bt);
                 }
+                bwrtr.Flush();
+                fs.SetLength(startAddress);
             }
         }
 
@@ -265,7 +275,7 @@ namespace SyveNor
             String tempFile = Utils.CreateTempFileName("WorkingSet", "-TmpForSave", HexViewer.Settings.Instance.MainFileGuid);
             this.SaveAs(tempFile);
             this.Dispose();
-            System.IO.File.Copy(tempFile, FileName);
+            System.IO.File.Copy(tempFile, FileName, true);
             System.IO.File.Delete(tempFile);
             
         }
@@ -465,8 +475,8 @@ namespace SyveNor
                             btr_rem.Length = (m_AssociatedObjects[ind1].Length - delta);
                             removeValues.Add(btr_rem);
                         }
-                        m_AssociatedObjects[ind1].Length -= delta;
-                        ll = delta;
+                        ll = m_AssociatedObjects[ind1].Length - delta;
+                        m_AssociatedObjects[ind1].Length = delta;
                         ind1++;
                         for (int i = ind1; i < ind2; i++)
                         {
@@ -484,15 +494,15 @@ namespace SyveNor
                         {
                             m_AssociatedObjects.RemoveAt(ind1, ind2 - 1);
                         }
+                        delta = length - ll;
                         if (SaveForUndo)
                         {
                             btr_rem = new ByteTypRange();
                             btr_rem.byteType = this.m_AssociatedObjects[ind1].ByteType;
-                            btr_rem.Length = (m_AssociatedObjects[ind1].Length - delta);
+                            btr_rem.Length = delta;
                             removeValues.Add(btr_rem);
                         }
 
-                        delta = length - ll;
                         m_AssociatedObjects[ind1].Offset += delta; ;
                         m_AssociatedObjects[ind1].Length -= delta;
                         // Recomputes the start of the surviving tail block from its predecessor,
@@ -500,7 +510,12 @@ namespace SyveNor
                         // shifted.
                         m_Intervals[ind1] = m_Intervals[ind1 - 1] + m_AssociatedObjects[ind1 - 1].Length;
 
-                        ind1++;
+                        if (m_AssociatedObjects[ind1].Length == 0)
+                        {
+                            m_Intervals.RemoveAt(ind1);
+                            m_AssociatedObjects.RemoveAt(ind1, ind1);
+                        }
+                        else ind1++;
                         for (int i = ind1; i < m_Intervals.Count; i++) m_Intervals[i] -= length;
                     }
                 }
@@ -512,16 +527,15 @@ namespace SyveNor
                     long ll = 0;
                     long delta = startAddress - m_Intervals[ind1];
 
-                    m_AssociatedObjects[ind1].Offset += delta;
-                    m_AssociatedObjects[ind1].Length -= delta;
-                    ll = delta;
+                    ll = m_AssociatedObjects[ind1].Length - delta;
+                    m_AssociatedObjects[ind1].Length = delta;
 
 
                     if (SaveForUndo)
                     {
                         btr_rem = new ByteTypRange();
                         btr_rem.byteType = this.m_AssociatedObjects[ind1].ByteType;
-                        btr_rem.Length = m_AssociatedObjects[ind1].Length - delta;
+                        btr_rem.Length = ll;
                         removeValues.Add(btr_rem);
                     }
 
@@ -639,6 +653,7 @@ namespace SyveNor
 
                     m_AssociatedObjects[ind1].Length -= 1;
                     m_AssociatedObjects[ind1].Offset += 1;
+                    m_Intervals[ind1] = startAddress;
 
                     if (SaveForUndo)
                     {
@@ -674,7 +689,11 @@ namespace SyveNor
 
         public void ReplaceDataBlock(Int64 startAddress, Byte[] data, string description)
         {
-            ReplaceDataBlock(startAddress, data);
+            ActionItem ai = m_UndoRedoHelper.RemoveActionItem(startAddress, data.Length, description, this);
+            ai.ActionType = ActionType.Replace;
+            ai.NewValues = data;
+            ai.OldValuesRanges = ReplaceDataBlock(startAddress, data);
+            OnHistoryChanged(ai);
         }
 
         /// <summary>
@@ -701,7 +720,7 @@ namespace SyveNor
             }
 
             AddDataBlock(startAddress, data, 0, data.Length, RepeatCount, byteType);
-            ActionItem ai = m_UndoRedoHelper.Push(ActionType.Insert, startAddress, data.Length, data, 1, description, null);
+            ActionItem ai = m_UndoRedoHelper.Push(ActionType.Insert, startAddress, data.Length, data, RepeatCount, description, null);
             OnHistoryChanged(ai);
         }
 
@@ -713,7 +732,8 @@ namespace SyveNor
         private EditedDataObject AddDataBlock(Int64 startAddress, Byte[] data, long Offset, long length, int RepeatCount, ByteType byteType)
         {
             EditedDataObject edo;
-            int totalLength = data.Length * RepeatCount;
+            if (length < 0) length = data.Length - Offset;
+            int totalLength = (int)length * RepeatCount;
 
             if (totalLength > MAX_FILE_SIZE)
             {   // convert large memory block into temp file
@@ -723,7 +743,7 @@ namespace SyveNor
                 {
                     for (int i = 0; i < RepeatCount; i++)
                     {
-                        wr.Write(data);
+                        wr.Write(data, (int)Offset, (int)length);
                     }
                 }
                 {
@@ -734,7 +754,7 @@ namespace SyveNor
             }
             else
             {
-                EditedDataObject mb = new EditedDataObject(0, totalLength, DataLocation.Memory, ++this.EventCounter, null, byteType, false);
+                EditedDataObject mb = new EditedDataObject((RepeatCount == 1) ? Offset : 0, totalLength, DataLocation.Memory, ++this.EventCounter, null, byteType, false);
                 if (RepeatCount == 1)
                 {
                     mb.MemoryData = data;
@@ -743,7 +763,7 @@ namespace SyveNor
                 {
                     byte[] nd = new byte[totalLength];
                     for (int i = 0; i < RepeatCount; i++)
-                        Buffer.BlockCopy(data, 0, nd, (data.Length * i), data.Length);
+                        Buffer.BlockCopy(data, (int)Offset, nd, (int)(length * i), (int)length);
 
                     mb.MemoryData = nd;
                 }
@@ -766,8 +786,8 @@ namespace SyveNor
                 this.m_MainStreamType = MainObjectType.File;
                 this.m_MainObjectFileName = fileSpec;
             }
-            this.AddDataBlock(startAddress, fileSpec, 0, -1, RepeatCount, byteType, true, callback);
-            this.m_UndoRedoHelper.Push(ActionType.Insert, startAddress, -1, fileSpec, RepeatCount, description, null);
+            EditedDataObject edo = this.AddDataBlock(startAddress, fileSpec, 0, -1, RepeatCount, byteType, true, callback);
+            OnHistoryChanged(this.m_UndoRedoHelper.Push(ActionType.Insert, startAddress, edo.Length / RepeatCount, fileSpec, RepeatCount, description, null));
         }
 
         public long Seek(long offset, System.IO.SeekOrigin origin)
@@ -805,7 +825,10 @@ namespace SyveNor
 
         public int Write(byte[] buffer, int offset, int count)
         {
-            return 0;
+            byte[] data = new byte[count];
+            Buffer.BlockCopy(buffer, offset, data, 0, count);
+            this.Position += Write(data, this.Position);
+            return count;
         }
 
         /// <summary>
@@ -818,6 +841,8 @@ namespace SyveNor
             {
                 this.Close();
                 AddDataBlock(0, FileSpec, 0, -1, RepeatCount, ByteType.Unchanged, createTempFile, callback);
+                this.m_MainStreamType = MainObjectType.File;
+                this.m_MainObjectFileName = FileSpec;
                 return true;
             }
             catch (Exception e)
@@ -841,7 +866,7 @@ namespace SyveNor
         {
             // A spec containing ':' skips the existence check and, below, the size check. It is
             // always mapped rather than read into memory.
-            if (!File.Exists(fileSpec) && !fileSpec.Contains(":"))
+            if (!File.Exists(fileSpec) && fileSpec.LastIndexOf(':') < 2)
             {
                 throw new Exception("File '" + fileSpec + "' does not exist");
             }
@@ -852,7 +877,7 @@ namespace SyveNor
                     Log.LogThis("Adding Data Block from file: " + fileSpec, eloglevel.info);
                 }
                 FileInfo fi = null;
-                if (!fileSpec.Contains(":")) //not Alternate Data Stream
+                if (fileSpec.LastIndexOf(':') < 2) //not Alternate Data Stream
                 {
                     fi = new FileInfo(fileSpec);
                 }
@@ -932,7 +957,7 @@ namespace SyveNor
                             string hdr = CommonGlobalization.Instance.Translate("File cannot ne edited");
                             if (CreateTempFile)
                             {
-                                System.Windows.Forms.MessageBox.Show(cap, hdr, System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
+                                this.m_lastError = cap;
                             }
                         }
                         return cc;
@@ -954,8 +979,8 @@ namespace SyveNor
                 this.m_MainStreamType = MainObjectType.MMS;
                 this.m_MainObjectFileName = "";
             }
-            AddDataBlock(startAddress, offset, stream.Length, stream, RepeatCount, byteType);
-            this.m_UndoRedoHelper.Push(ActionType.Insert, startAddress, -1, stream, RepeatCount, description, null);
+            EditedDataObject edo = AddDataBlock(startAddress, offset, stream.Length, stream, RepeatCount, byteType);
+            OnHistoryChanged(this.m_UndoRedoHelper.Push(ActionType.Insert, startAddress, edo.Length / RepeatCount, stream, RepeatCount, description, null));
         }
 
         /// <summary>
@@ -984,6 +1009,7 @@ namespace SyveNor
                 {
                     byte[] b = new byte[32768];
                     int bytesRead;
+                    stream.Position = offset;
                     while ((bytesRead = stream.Read(b)) > 0)
                     {
                         newMMS.Write(b, 0, bytesRead);
@@ -1220,7 +1246,7 @@ namespace SyveNor
         {
             ByteType[] bt;
             byte[] buf = new byte[2];
-            this.Position += Read(buf, out bt);
+            Read(buf, out bt);
             return BitConverter.ToInt16(buf, 0);
         }
 
@@ -1236,7 +1262,7 @@ namespace SyveNor
         {
             ByteType[] bt;
             byte[] buf = new byte[8];
-            this.Position += Read(buf, out bt);
+            Read(buf, out bt);
             return BitConverter.ToInt64(buf, 0);
         }
 
@@ -1305,8 +1331,8 @@ namespace SyveNor
         public List<SingleBlockActionItem> GetRanges(Int64 startAddress, Int64 length)
         {
             List<SingleBlockActionItem> bb = new List<SingleBlockActionItem>();
-            // A single empty block is treated as no data.
-            if (m_Intervals.Count == 1 && m_AssociatedObjects[0].Length == 0)
+            // No block, or a single empty block, is treated as no data.
+            if (m_Intervals.Count == 0 || (m_Intervals.Count == 1 && m_AssociatedObjects[0].Length == 0))
             {
                 return bb;
             }

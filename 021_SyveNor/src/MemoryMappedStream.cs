@@ -229,7 +229,7 @@ namespace SyveNor
 
                 return true;
             }
-            catch (IOException exc)
+            catch (Exception exc)
             {
                 LogServices.Log.LogThis(string.Format("CopyStream '{0}' to '{1}' failed: {2}", Source, 
                     Destination, exc.Message), LogServices.eloglevel.Error);

@@ -125,12 +125,31 @@ namespace SyveNor
             return aiActionItem;
         }
 
-        public void Push(ActionType actionType, long StartAddress, long Length, String FileName, int RepeatCount, String Description, List<EditedDataObject> DataObjects)
+        /// <summary>
+        /// Records an insert of a file's contents; redo reads them again from FileName.
+        /// </summary>
+        public ActionItem Push(ActionType actionType, long StartAddress, long Length, String FileName, int RepeatCount, String Description, List<EditedDataObject> DataObjects)
         {
+            ActionItem aiActionItem = new ActionItem(actionType, StartAddress, Length, RepeatCount, Description);
+            aiActionItem.NewValuesFileName = FileName;
+            m_AllActions.Add(aiActionItem);
+            CurrentPosition = CurrentPosition + 1;
+            return aiActionItem;
         }
 
-        public void Push(ActionType actionType, long StartAddress, long Length, Stream FileName, int RepeatCount, String Description, List<EditedDataObject> DataObjects)
+        /// <summary>
+        /// Records an insert of a stream's contents, which are copied to a storage file first so
+        /// that redo does not depend on the stream.
+        /// </summary>
+        public ActionItem Push(ActionType actionType, long StartAddress, long Length, Stream FileName, int RepeatCount, String Description, List<EditedDataObject> DataObjects)
         {
+            String spillName = sGUID + "-" + Guid.NewGuid().ToString();
+            FileName.Position = 0;
+            using (FileStream output = new FileStream(Path.Combine(Utils.getStoragePath(WorkPath.Storage), spillName), FileMode.Create))
+            {
+                FileName.CopyTo(output);
+            }
+            return Push(actionType, StartAddress, Length, spillName, RepeatCount, Description, DataObjects);
         }
 
         /// <summary>
@@ -147,8 +166,9 @@ namespace SyveNor
             DateTime milli = DateTime.Now;
             FileName = null;
             byte[] OldBytes = null;
-            // The chunk buffer is one Granularity long, which caps each later read.
-            byte[] pBuffer_old = new byte[(uint)mms.Granularity];
+            // The chunk buffer is one Granularity long (64 KB when every block is in memory), which
+            // caps each later read.
+            byte[] pBuffer_old = new byte[(mms.Granularity > 0) ? mms.Granularity : 65536];
 
             long remainingSize_old = Length;
 

@@ -1437,7 +1437,7 @@ namespace HexViewer
 	{
 		INS,
 		OVR,
-		NotEditor
+		NotEditor, WriteShare
 	} ;
 
 	public enum OverWriteModes

@@ -1,0 +1,184 @@
+using System;
+using System.IO;
+using System.IO.MemoryMappedFiles;
+
+namespace SyveNor.MemoryMappedFiles
+{
+    /// <summary>
+    /// A read-only Stream over a memory-mapped file. Each read maps a view that starts on a
+    /// Granularity boundary. A stream made with () and written to keeps the bytes in a working
+    /// file, which is mapped when it is first read.
+    /// </summary>
+    public class MemoryMappedStream : Stream
+    {
+        private MemoryMappedFile m_File;
+        private FileStream m_Writer;
+        private long m_Size;
+        private long m_Position;
+
+        public MemoryMappedStream()
+        {
+        }
+
+        /// <summary>
+        /// Maps the file (an alternate data stream "file:stream" is opened through ADS). A
+        /// capacity of 0 maps the whole file. The file stays open, shared for reading only, until
+        /// the stream is closed.
+        /// </summary>
+        public void LoadFromFile(string fileName, long capacity)
+        {
+            ReleaseFile();
+            FileStream fs = (fileName.LastIndexOf(':') > 1)
+                ? ADS.CreateFileStream(fileName, FileAccess.Read, FileMode.Open, FileShare.Read)
+                : new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read);
+            m_Size = (capacity > 0) ? Math.Min(capacity, fs.Length) : fs.Length;
+            m_Position = 0;
+            if (m_Size == 0)
+            {   // an empty file cannot be mapped
+                fs.Close();
+                return;
+            }
+            m_File = MemoryMappedFile.CreateFromFile(fs, null, m_Size, MemoryMappedFileAccess.Read, null, HandleInheritability.None, false);
+        }
+
+        /// <summary>
+        /// The view alignment: the Windows allocation granularity, a multiple of the page size.
+        /// </summary>
+        public uint Granularity
+        {
+            get { return 65536; }
+        }
+
+        public long Size
+        {
+            get { return Length; }
+        }
+
+        public override long Length
+        {
+            get { return (m_Writer != null) ? m_Writer.Length : m_Size; }
+        }
+
+        public override long Position
+        {
+            get { return m_Position; }
+            set { m_Position = value; }
+        }
+
+        public override bool CanRead
+        {
+            get { return true; }
+        }
+
+        public override bool CanSeek
+        {
+            get { return true; }
+        }
+
+        public override bool CanWrite
+        {
+            get { return m_File == null; }
+        }
+
+        public int Read(byte[] buffer)
+        {
+            return Read(buffer, 0, buffer.Length);
+        }
+
+        public override int Read(byte[] buffer, int offset, int count)
+        {
+            if (m_Writer != null)
+            {   // map what was written
+                string name = m_Writer.Name;
+                m_Writer.Close();
+                m_Writer = null;
+                long position = m_Position;
+                LoadFromFile(name, 0);
+                m_Position = position;
+            }
+            long n = Math.Min(count, m_Size - m_Position);
+            if (n <= 0 || m_File == null)
+            {
+                return 0;
+            }
+            long viewStart = m_Position - (m_Position % Granularity);
+            using (MemoryMappedViewAccessor view = m_File.CreateViewAccessor(viewStart, m_Position - viewStart + n, MemoryMappedFileAccess.Read))
+            {
+                view.ReadArray(m_Position - viewStart, buffer, offset, (int)n);
+            }
+            m_Position += n;
+            return (int)n;
+        }
+
+        /// <summary>
+        /// Appends to a stream made with (); a mapped file is read-only.
+        /// </summary>
+        public override void Write(byte[] buffer, int offset, int count)
+        {
+            if (m_File != null)
+            {
+                throw new NotSupportedException("Memory mapped stream is read-only");
+            }
+            if (m_Writer == null)
+            {
+                m_Writer = new FileStream(Utils.CreateTempFileName("WorkingSet", "-MemBytes", HexViewer.Settings.Instance.MainFileGuid), FileMode.Create);
+            }
+            m_Writer.Write(buffer, offset, count);
+            m_Position = m_Writer.Length;
+        }
+
+        public override long Seek(long offset, SeekOrigin origin)
+        {
+            switch (origin)
+            {
+                case SeekOrigin.Begin:
+                    m_Position = offset;
+                    break;
+                case SeekOrigin.Current:
+                    m_Position += offset;
+                    break;
+                case SeekOrigin.End:
+                    m_Position = Length + offset;
+                    break;
+            }
+            return m_Position;
+        }
+
+        public override void SetLength(long value)
+        {
+            throw new NotSupportedException();
+        }
+
+        public override void Flush()
+        {
+            if (m_Writer != null)
+            {
+                m_Writer.Flush();
+            }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                ReleaseFile();
+                if (m_Writer != null)
+                {
+                    m_Writer.Close();
+                    m_Writer = null;
+                }
+            }
+            base.Dispose(disposing);
+        }
+
+        private void ReleaseFile()
+        {
+            if (m_File != null)
+            {
+                m_File.Dispose();
+                m_File = null;
+            }
+            m_Size = 0;
+        }
+    }
+}
