@@ -1,4 +1,4 @@
-using SyveNor.Utils;
+using static SyveNor.Utils;
 using System;
 using System.ComponentModel;
 using System.Diagnostics;

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using System.Diagnostics.CodeAnalysis;
-using SyveNor.Utils;
+using static SyveNor.Utils;
 
 namespace SyveNor.WinForms
 {

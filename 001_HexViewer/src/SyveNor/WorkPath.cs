@@ -1,0 +1,18 @@
+namespace SyveNor
+{
+    /// <summary>
+    /// The per-user folders the program keeps its data in; Utils.getStoragePath maps each member
+    /// to one folder under the user's application-data folder.
+    /// </summary>
+    public enum WorkPath
+    {
+        Settings,
+        AppDataPerUser,
+        Log,
+        WorkingSet,
+        WorkingSet_Undo,
+        Storage,
+        eDetachedLocalStorage,
+        MapDefinitions
+    }
+}
