@@ -4,7 +4,7 @@ using System.IO;
 
 namespace LogServices
 {
-    public enum eloglevel { info, error, Error = error, FatalError, Sublog }
+    public enum eloglevel { info, error, Error, FatalError, Sublog }
     public enum elogprofile { primary }
     public enum elogwhere { file }
     public enum elogquotaformat { kbytes }

@@ -1,0 +1,11 @@
+using System.Xml.Serialization;
+
+namespace SyveNor
+{
+	public enum AddressViewMode
+	{
+		Hex,
+		Decimal,
+		[XmlIgnore] Hexadecimal = Hex
+	}
+}

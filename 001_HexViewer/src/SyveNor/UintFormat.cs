@@ -1,0 +1,10 @@
+namespace SyveNor
+{
+	public enum UintFormat
+	{
+		Normal,
+		CommasFotThousands,
+		UInt32,
+		UInt32BE
+	}
+}

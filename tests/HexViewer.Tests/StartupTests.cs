@@ -1,0 +1,64 @@
+using System;
+using System.IO;
+using LogServices;
+using SyveNor;
+using Xunit;
+
+namespace HexViewer.Tests
+{
+    public class StartupTests
+    {
+        [Fact]
+        public void SettingsSurviveASaveAndAReload()
+        {
+            Settings.Instance.BytesPerLine = 32;
+            Settings.Instance.X = 123;
+            Settings.Instance.FirstColumnViewMode.Endianness = Endianness.Little;
+            Settings.Instance.appendToMRU("/tmp/first.bin");
+            Settings.Instance.appendToMRU("/tmp/second.bin");
+            long usage = Settings.Instance.UsageCount;
+            Settings.SaveUserSettings();
+
+            Settings.Instance = null;
+
+            Assert.Equal(32, Settings.Instance.BytesPerLine);
+            Assert.Equal(123, Settings.Instance.X);
+            Assert.Equal(Endianness.LE, Settings.Instance.FirstColumnViewMode.Endianness);
+            Assert.Equal(new[] { "/tmp/second.bin", "/tmp/first.bin" }, Settings.Instance.MRU.GetRange(0, 2).ToArray());
+            Assert.Equal(usage + 1, Settings.Instance.UsageCount);
+        }
+
+        [Fact]
+        public void LoggedLineIsInTheLogFileAfterFlush()
+        {
+            string logFile = Path.Combine(Utils.getStoragePath(WorkPath.Log), "StartupTests_Log.txt");
+            File.Delete(logFile);
+            Log.LogThis("held until the log file is known", eloglevel.info);
+            new Log().Init();
+            Log.LogPath = logFile;
+            Log.LogThis("second line", eloglevel.error);
+            Log.Flush();
+
+            string[] lines = File.ReadAllLines(logFile);
+            Assert.Contains(lines, l => l.EndsWith(":info:held until the log file is known"));
+            Assert.Contains(lines, l => l.EndsWith(":error:second line"));
+        }
+
+        [Fact]
+        public void StoragePathIsEmptyWhenTheFolderCannotBeCreated()
+        {
+            string path = Utils.getStoragePath(WorkPath.eDetachedLocalStorage);
+            Assert.True(Directory.Exists(path));
+            Directory.Delete(path, true);
+            File.WriteAllText(path, "a file where the folder belongs");
+            try
+            {
+                Assert.Equal("", Utils.getStoragePath(WorkPath.eDetachedLocalStorage));
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+    }
+}
