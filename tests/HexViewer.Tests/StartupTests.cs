@@ -11,6 +11,9 @@ namespace HexViewer.Tests
         [Fact]
         public void SettingsSurviveASaveAndAReload()
         {
+            ushort bytesPerLine = Settings.Instance.BytesPerLine;
+            int x = Settings.Instance.X;
+            Endianness endianness = Settings.Instance.FirstColumnViewMode.Endianness;
             Settings.Instance.BytesPerLine = 32;
             Settings.Instance.X = 123;
             Settings.Instance.FirstColumnViewMode.Endianness = Endianness.Little;
@@ -20,12 +23,23 @@ namespace HexViewer.Tests
             Settings.SaveUserSettings();
 
             Settings.Instance = null;
-
-            Assert.Equal(32, Settings.Instance.BytesPerLine);
-            Assert.Equal(123, Settings.Instance.X);
-            Assert.Equal(Endianness.LE, Settings.Instance.FirstColumnViewMode.Endianness);
-            Assert.Equal(new[] { "/tmp/second.bin", "/tmp/first.bin" }, Settings.Instance.MRU.GetRange(0, 2).ToArray());
-            Assert.Equal(usage + 1, Settings.Instance.UsageCount);
+            try
+            {
+                Assert.Equal(32, Settings.Instance.BytesPerLine);
+                Assert.Equal(123, Settings.Instance.X);
+                Assert.Equal(Endianness.LE, Settings.Instance.FirstColumnViewMode.Endianness);
+                Assert.Equal(new[] { "/tmp/second.bin", "/tmp/first.bin" }, Settings.Instance.MRU.GetRange(0, 2).ToArray());
+                Assert.Equal(usage + 1, Settings.Instance.UsageCount);
+            }
+            finally
+            {
+                // The settings file is the user's own: put back what the program will read.
+                Settings.Instance.BytesPerLine = bytesPerLine;
+                Settings.Instance.X = x;
+                Settings.Instance.FirstColumnViewMode.Endianness = endianness;
+                Settings.Instance.MRU.RemoveRange(0, 2);
+                Settings.SaveUserSettings();
+            }
         }
 
         [Fact]
@@ -59,6 +73,26 @@ namespace HexViewer.Tests
             {
                 File.Delete(path);
             }
+        }
+
+        [Fact]
+        public void CleanupWorkingSetRemovesOnlyExpiredFiles()
+        {
+            string ws = Utils.getStoragePath(WorkPath.WorkingSet);
+            string expired = Utils.CreateTempFileName("WorkingSet", "-old", Guid.NewGuid().ToString());
+            string fresh = Utils.CreateTempFileName("WorkingSet", "-new", Guid.NewGuid().ToString());
+            File.WriteAllText(expired, "x");
+            File.WriteAllText(fresh, "x");
+            DateTime old = DateTime.Now.AddDays(-(Settings.Instance.LogHistoryInDays + 1));
+            File.SetCreationTime(expired, old);
+            File.SetLastWriteTime(expired, old);
+
+            Controller.CleanupWorkingSet();
+
+            Assert.StartsWith(ws, expired);
+            Assert.False(File.Exists(expired));
+            Assert.True(File.Exists(fresh));
+            File.Delete(fresh);
         }
     }
 }
