@@ -93,6 +93,57 @@ namespace SyveNor
     }
     
     /// <summary>
+    /// Like the overload above, but every byte lies between min and max (both included, within
+    /// 0..255). Random bytes at or above the largest multiple of the range are drawn again, so
+    /// each value in the range is equally likely. The whole byte range takes the overload above.
+    /// </summary>
+    static public async Task<TimeSpan> CreateRandomFile(string FileName, long length, IProgress<Tuple<int, TimeSpan>> progress, int min, int max, CancellationToken token)
+    {
+      if (min < 0 || max > 255 || min > max)
+        throw new ArgumentOutOfRangeException(nameof(min), string.Format("Byte range {0}..{1} is not within 0..255.", min, max));
+      if (min == 0 && max == 255)
+        return await CreateRandomFile(FileName, length, progress, token);
+
+      Stopwatch sw = new Stopwatch();
+      sw.Start();
+      int range = max - min + 1;
+      int limit = 256 - 256 % range;
+      byte[] buffer = new byte[Math.Min(length, BUFF_SIZE)];
+      byte[] pool = new byte[buffer.Length];
+
+      using (RNGCryptoServiceProvider rng = new RNGCryptoServiceProvider())
+      using (FileStream FileStream = new FileStream(FileName, FileMode.Create, FileAccess.Write))
+      {
+        long remaining = length;
+        while (remaining > 0)
+        {
+          int count = (int)Math.Min(remaining, buffer.Length);
+          int filled = 0;
+          while (filled < count)
+          {
+            rng.GetBytes(pool);
+            for (int i = 0; i < pool.Length && filled < count; i++)
+            {
+              if (pool[i] < limit)
+                buffer[filled++] = (byte)(min + pool[i] % range);
+            }
+          }
+          await FileStream.WriteAsync(buffer, 0, count);
+          remaining -= count;
+
+          long timespan = ((long)sw.Elapsed.TotalMilliseconds * remaining) / (length - remaining);
+          if (progress != null)
+          {
+            progress.Report(new Tuple<int, TimeSpan>((int)(((double)(length - remaining)) / (double)length * 100), new TimeSpan(timespan * TimeSpan.TicksPerMillisecond)));
+          }
+          token.ThrowIfCancellationRequested();
+        }
+      }
+      sw.Stop();
+      return sw.Elapsed;
+    }
+
+    /// <summary>
     /// No data is written. FileMode.Create truncates an existing file first.
     /// </summary>
     static public void CreateFile(string fileName, long length)

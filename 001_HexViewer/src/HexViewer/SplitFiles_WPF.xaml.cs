@@ -250,9 +250,8 @@ namespace HexViewer
 				}
 				else
 				{
-					// The lines mode passes the same size list as the size mode, so SplitFile
-					// always takes its List<long> branch here.
-					var result = await horizontalProgressDialog.Run(SplitFile, fileToSplit, Path.Combine(outputDirectory, mask), sizes, progressIndicator); ;
+					// The lines mode passes the number of lines, so SplitFile takes its int branch.
+					var result = await horizontalProgressDialog.Run(SplitFile, fileToSplit, Path.Combine(outputDirectory, mask), (int)filesAfterSplit.Value, progressIndicator); ;
 				}
 			}
 			finally
