@@ -298,7 +298,7 @@ namespace Common_Extensions
     {
         CRC16 = 0xA001,
         CCITT = 0x1021,
-        DNP = 0xA6CC,
+        DNP = 0xA6BC,
         KERMIT = 0x8408,
         SICK = 0x8005
     }

@@ -7,6 +7,6 @@ namespace SyveNor
     /// </summary>
     public enum ThreadStatusChageRequest
     {
-        Continue, Terminate
+        Continue, Terminate, StopWork = Terminate, Cancel = Terminate
     }
 }

@@ -266,8 +266,6 @@ namespace HexViewer
                     textBlockReady.Text = "Operation canceled by the user";
                     break;
             }
-
-            if (e.Exception != null) MessageBox.Show("FF");
         }
 
         private void textBoxText_TextChanged(object sender, System.Windows.Controls.TextChangedEventArgs e)

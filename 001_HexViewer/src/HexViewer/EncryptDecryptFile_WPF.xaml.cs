@@ -93,7 +93,7 @@ namespace HexViewer
                     return;
                 }
                 FileInfo info = new FileInfo(inputFileNameTextBox.Text);
-                if (info.Length < 4)
+                if (!isThisEncryption && info.Length < 4)
                 {
                     _ = System.Windows.MessageBox.Show("Input file you selected cannot represent encrypted file. File is to small.", "Cannot continue", MessageBoxButton.OK,
                                         MessageBoxImage.Asterisk);

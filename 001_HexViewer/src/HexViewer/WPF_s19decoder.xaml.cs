@@ -66,9 +66,8 @@ namespace HexViewer
                 textBoxS19Header.Text = this.parsedFile.Header;
                 textBoxS19Address.Text = string.Format("H{0:X8} ({0:N0} dec)", this.parsedFile.StartAddress);
                 textBoxFirstUsedAddress.Text = string.Format("H{0:X8} ({0:N0} dec)", this.parsedFile.FirstUsedAddress);
-                // Shown value is BinaryFileSize minus FirstUsedAddress minus one, for example
-                // 0x1000 - 0x0100 - 1 = H00000EFF.
-                textBoxLastUsedAddress.Text = string.Format("H{0:X8} ({0:N0} dec)", this.parsedFile.BinaryFileSize - this.parsedFile.FirstUsedAddress - 1);
+                // BinaryFileSize is the end address (exclusive), for example 0x1000 gives H00000FFF.
+                textBoxLastUsedAddress.Text = string.Format("H{0:X8} ({0:N0} dec)", this.parsedFile.BinaryFileSize - 1);
 
                 parsedDataGrid.Visibility = System.Windows.Visibility.Visible;
             }
