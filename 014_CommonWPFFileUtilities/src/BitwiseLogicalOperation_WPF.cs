@@ -3,11 +3,11 @@ using System.Windows.Controls;
 namespace Common_WPF_FileUtilities
 {
     /// <summary>
-    /// LOGICAL_SHIFT is the only member that pairs with ShiftDirection.
+    /// Logical_Shift is the only member that pairs with ShiftDirection.
     /// </summary>
     public enum BitwiseLogicalOperations
     {
-        AND, NAND, OR, NOR, XOR, XNOR, NOT, LOGICAL_SHIFT
+        AND, NAND, OR, NOR, XOR, XNOR, NOT, Logical_Shift
     }
 
     public enum ShiftDirection

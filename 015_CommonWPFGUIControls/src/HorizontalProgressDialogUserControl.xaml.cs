@@ -8,18 +8,6 @@ using System.Diagnostics;
 namespace Common_WPF_GUI_Controls
 {
     /// <summary>
-    /// The numeric values start at Success = 0; code that stores or compares these as integers
-    /// depends on the order.
-    /// </summary>
-    public enum ProgressDlgResult
-    {
-        Success = 0,
-        CanNotStart_OperationInProgress,
-        UserCancelled,
-        Error
-    }
-
-    /// <summary>
     /// \brief Interaction logic for HorizontalProgressDialogUserControl.xaml.</br>
     /// <remark> To use: drop the progress bar onto the main window and define progressBarDialog.ActionCompleted method.
     /// </br>The ActionCompleted method will get called when action is completed (succesly or with an error).</br>

@@ -18,7 +18,6 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using Common_WPF_GUI_Controls;
 using Common_Globalization;
-using WpfApp1;
 
 namespace HexViewer
 {

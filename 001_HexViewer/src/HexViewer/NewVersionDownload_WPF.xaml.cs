@@ -1,4 +1,3 @@
-using SyveNor.Utils;
 using System;
 using System.ComponentModel;
 using System.Diagnostics;
