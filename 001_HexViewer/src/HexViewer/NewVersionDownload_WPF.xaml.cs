@@ -1,3 +1,4 @@
+using static SyveNor.Utils;
 using System;
 using System.ComponentModel;
 using System.Diagnostics;
