@@ -154,6 +154,12 @@ namespace HexViewer
             p.Attributes = new Attribute[] { ReadOnlyAttribute.Yes };
             this.InspectorPropertiesBag.Properties.Add(p);
 
+            p = new PropertySpec( CommonGlobalization.Instance.Translate( "<!-DataView-->Decimal" ), typeof(byte),
+                                         s16bytes, CommonGlobalization.Instance.Translate("<!-DataView-->Decimal") + " ("  + s16bytes + ")" ,
+                                        null, typeof(DateTimePickerEditor), typeof(DateTimeConverter)           );
+            p.Attributes = new Attribute[] { ReadOnlyAttribute.Yes };
+            this.InspectorPropertiesBag.Properties.Add(p);
+
             p = new PropertySpec( CommonGlobalization.Instance.Translate( "Unicode" ), typeof(byte),
                                             s2bytes, CommonGlobalization.Instance.Translate( "Unicode" )+ " (" + s2bytes + ")" ,
                                         null, typeof(DateTimePickerEditor), typeof(DateTimeConverter)           );
@@ -525,7 +531,7 @@ namespace HexViewer
                     {
                         // Both branches read 4 bytes from offset 0. The reversal writes into a
                         // copy so the shared selection is not reordered.
-                        if (radioButtonBigEndian.Checked)
+                        if (radioButtonLittleEndian.Checked)
                             e.Value = BitConverter.ToSingle( m_Value,0);
                         else
                         {
@@ -553,7 +559,7 @@ namespace HexViewer
                 {
                     if (e.Property.Name == CommonGlobalization.Instance.Translate("<!-DataView-->Double" ))
                     {
-                        if (radioButtonBigEndian.Checked)
+                        if (radioButtonLittleEndian.Checked)
                             e.Value = BitConverter.ToDouble( m_Value,0);
                         else
                         {

@@ -1,0 +1,79 @@
+using System;
+using System.ComponentModel;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Common_Globalization;
+using SyveNor;
+using Xunit;
+
+namespace HexViewer.Tests
+{
+    public class InspectorHistogramTests
+    {
+        private static T Find<T>(Control parent) where T : Control
+        {
+            foreach (Control c in parent.Controls)
+            {
+                T found = c as T ?? Find<T>(c);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
+        /// <summary> The text the inspector's grid shows in one row </summary>
+        private static string Shown(DataInspector inspector, string name, string category)
+        {
+            object bag = Find<PropertyGrid>(inspector).SelectedObject;
+            PropertyDescriptor row = TypeDescriptor.GetProperties(bag).Cast<PropertyDescriptor>()
+                                        .Single(p => p.Name == name && p.Category == category);
+            return row.Converter.ConvertToString(row.GetValue(bag));
+        }
+
+        [Fact]
+        public void InspectorShowsKnownBytesInBothByteOrders()
+        {
+            if (CommonGlobalization.CultureName == null)
+                CommonGlobalization.CultureName = "en-US";
+            DataInspector inspector = new DataInspector();
+            inspector.Value = new byte[] { 0x01, 0x00, 0x00, 0x00, 0x00, 0x00, 0xF0, 0x3F };
+
+            Assert.Equal("00000001", Shown(inspector, "Hexadecimal", " 4 Bytes"));
+            Assert.Equal("1", Shown(inspector, "Signed Integer", " 4 Bytes"));
+            Assert.Equal("1", Shown(inspector, "Unsigned Integer", " 2 Bytes"));
+            Assert.Equal("00000000 00000001", Shown(inspector, "Binary", " 2 Bytes"));
+            Assert.Equal((1.0 + Math.Pow(2, -52)).ToString("R"), Shown(inspector, "Double", " 8 Bytes"));
+
+            Find<RadioButton>(inspector).Checked = true;   // the first radio button is Big Endian
+            Assert.Equal("01000000", Shown(inspector, "Hexadecimal", " 4 Bytes"));
+            Assert.Equal("16,777,216", Shown(inspector, "Signed Integer", " 4 Bytes"));
+            Assert.Equal("256", Shown(inspector, "Unsigned Integer", " 2 Bytes"));
+            Assert.Equal(BitConverter.Int64BitsToDouble(0x010000000000F03F).ToString("R"), Shown(inspector, "Double", " 8 Bytes"));
+        }
+
+        [Fact]
+        public void ConvertersReadBothByteOrdersAndFormat()
+        {
+            byte[] b = { 0x01, 0xE8, 0x03, 0xFF, 0xFF };
+            Assert.Equal("E801", Converters.toHex(b, 0, 2, true, true));
+            Assert.Equal("01e8", Converters.toHex(b, 0, 2, false, false));
+            Assert.Equal("124,931", Converters.toUint(b, 0, 3, false, UintFormat.CommasFotThousands));
+            Assert.Equal("124931", Converters.toUint(b, 0, 3, false, UintFormat.Normal));
+            Assert.Equal("1,000", Converters.toUint(b, 1, 2, true, UintFormat.CommasFotThousands));
+            Assert.Equal("-1", Converters.toInt(b, 3, 2, true, UintFormat.CommasFotThousands));
+            Assert.Equal("-6,141", Converters.toInt(b, 1, 2, false, UintFormat.CommasFotThousands));
+            Assert.Equal("1000", Converters.toInt(b, 1, 2, true, UintFormat.Normal));
+            Assert.Equal("1750", Converters.toOctal(b, 1, 2, true, UintFormat.Normal));
+        }
+
+        [Fact]
+        public void LineItemIsTheCsvRow()
+        {
+            LineItem li = new LineItem { ValueDec = 65, Frequencies = 3, CumulativeFrequencies = 1200, Probability = 0.25f };
+            Assert.Equal("65, 3, 1200, 0.250000", li.ToString());
+            Assert.Equal("41", li.ValueHex);
+            Assert.Equal("A", li.ValueAsc);
+        }
+    }
+}
