@@ -18,7 +18,6 @@ using System.Windows.Input;
 using System.Windows.Interop;
 using Common_WPF_GUI_Controls;
 using Common_Globalization;
-using WpfApp1;
 
 namespace HexViewer
 {
@@ -93,7 +92,7 @@ namespace HexViewer
                     return;
                 }
                 FileInfo info = new FileInfo(inputFileNameTextBox.Text);
-                if (info.Length < 4)
+                if (!isThisEncryption && info.Length < 4)
                 {
                     _ = System.Windows.MessageBox.Show("Input file you selected cannot represent encrypted file. File is to small.", "Cannot continue", MessageBoxButton.OK,
                                         MessageBoxImage.Asterisk);
