@@ -408,6 +408,19 @@ namespace BrightIdeasSoftware
 
             Color back = !sub.BackColor.IsEmpty ? sub.BackColor : !drawnItem.BackColor.IsEmpty ? drawnItem.BackColor : BackColor;
             Color fore = !sub.ForeColor.IsEmpty ? sub.ForeColor : !drawnItem.ForeColor.IsEmpty ? drawnItem.ForeColor : ForeColor;
+            Font font = Font;
+            if (sub.Url != null)
+            {
+                bool over = e.ItemIndex == HotRowIndex && e.ColumnIndex == hotColumn;
+                CellStyle style = over && HyperlinkStyle.Over != null ? HyperlinkStyle.Over : HyperlinkStyle.Normal;
+                if (style != null && !style.ForeColor.IsEmpty)
+                    fore = style.ForeColor;
+                else if (HyperlinkStyle.Normal != null && !HyperlinkStyle.Normal.ForeColor.IsEmpty)
+                    fore = HyperlinkStyle.Normal.ForeColor;
+                if (style != null && style.FontStyle != FontStyle.Regular)
+                    font = new Font(font, style.FontStyle);
+            }
+
             using (SolidBrush brush = new SolidBrush(back))
                 g.FillRectangle(brush, cell);
             if (e.Item.Selected && (Focused || !HideSelection))
@@ -427,19 +440,6 @@ namespace BrightIdeasSoftware
             {
                 using (SolidBrush brush = new SolidBrush(Color.FromArgb(40, SystemColors.Highlight)))
                     g.FillRectangle(brush, cell);
-            }
-
-            Font font = Font;
-            if (sub.Url != null)
-            {
-                bool over = e.ItemIndex == HotRowIndex && e.ColumnIndex == hotColumn;
-                CellStyle style = over && HyperlinkStyle.Over != null ? HyperlinkStyle.Over : HyperlinkStyle.Normal;
-                if (style != null && !style.ForeColor.IsEmpty)
-                    fore = style.ForeColor;
-                else if (HyperlinkStyle.Normal != null && !HyperlinkStyle.Normal.ForeColor.IsEmpty)
-                    fore = HyperlinkStyle.Normal.ForeColor;
-                if (over)
-                    font = new Font(font, FontStyle.Underline);
             }
 
             Rectangle textBounds = cell;
@@ -489,7 +489,6 @@ namespace BrightIdeasSoftware
                 int top = View == View.Details && HeaderStyle != ColumnHeaderStyle.None ? Font.Height + 10 : 2;
                 emptyLabel.Bounds = new Rectangle(4, top, Math.Max(0, ClientSize.Width - 8), emptyLabel.Font.Height + 8);
                 emptyLabel.BackColor = BackColor;
-                emptyLabel.BringToFront();
             }
             emptyLabel.Visible = show;
         }
@@ -556,17 +555,18 @@ namespace BrightIdeasSoftware
             CellAt(e.Location, out row, out column, out bounds);
             if (row == HotRowIndex && column == hotColumn)
                 return;
+            if (UseHotItem || UseHyperlinks)
+            {
+                InvalidateRow(HotRowIndex);
+                InvalidateRow(row);
+            }
             HotRowIndex = row;
             hotColumn = column;
-            bool link = false;
-            if (UseHyperlinks && row >= 0 && column >= 0)
+            if (UseHyperlinks)
             {
-                OLVListItem item = MakeItem(row);
-                link = column < item.SubItems.Count && ((OLVListSubItem)item.SubItems[column]).Url != null;
+                bool link = row >= 0 && column >= 0 && ((OLVListSubItem)MakeItem(row).SubItems[column]).Url != null;
+                Cursor = link && HyperlinkStyle.OverCursor != null ? HyperlinkStyle.OverCursor : Cursors.Default;
             }
-            Cursor = link && HyperlinkStyle.OverCursor != null ? HyperlinkStyle.OverCursor : Cursors.Default;
-            if (UseHotItem || UseHyperlinks)
-                Invalidate();
             if (CellToolTipGetter != null)
             {
                 string tip = row >= 0 && column >= 0 && Columns[column] is OLVColumn ? CellToolTipGetter((OLVColumn)Columns[column], rows[row]) : null;
@@ -577,10 +577,15 @@ namespace BrightIdeasSoftware
         protected override void OnMouseLeave(EventArgs e)
         {
             base.OnMouseLeave(e);
+            InvalidateRow(HotRowIndex);
             HotRowIndex = -1;
             hotColumn = -1;
-            if (UseHotItem || UseHyperlinks)
-                Invalidate();
+        }
+
+        private void InvalidateRow(int row)
+        {
+            if (row >= 0 && row < Items.Count)
+                Invalidate(Items[row].Bounds);
         }
 
         protected override void OnMouseClick(MouseEventArgs e)
@@ -726,7 +731,6 @@ namespace BrightIdeasSoftware
             };
             e.Control.Leave += (s, a) => FinishCellEdit(false);
             Controls.Add(e.Control);
-            e.Control.BringToFront();
             e.Control.Focus();
         }
 
