@@ -106,7 +106,14 @@ namespace SyveNor
         {
             // Reading Handle creates the native window if it does not exist yet. A bShow of 0
             // hides the bar.
-            ChartsExt.ShowScrollBar(lv.Handle, ChartsExt.SB_HORZ, 0);
+            // The user32 call is missing outside Windows; the bar then simply stays.
+            try
+            {
+                ChartsExt.ShowScrollBar(lv.Handle, ChartsExt.SB_HORZ, 0);
+            }
+            catch (Exception ex) when (ex is EntryPointNotFoundException || ex is DllNotFoundException)
+            {
+            }
         }
 
         /// <summary>
@@ -130,8 +137,14 @@ namespace SyveNor
         /// </summary>
         public void HideHorizontalScrollbars()
         {
-            ChartsExt.ShowScrollBar(this.objectListViewDataLine.Handle, ChartsExt.SB_HORZ, 0);
-            ChartsExt.ShowScrollBar(this.objectListViewStatistics.Handle, ChartsExt.SB_HORZ, 0);
+            try
+            {
+                ChartsExt.ShowScrollBar(this.objectListViewDataLine.Handle, ChartsExt.SB_HORZ, 0);
+                ChartsExt.ShowScrollBar(this.objectListViewStatistics.Handle, ChartsExt.SB_HORZ, 0);
+            }
+            catch (Exception ex) when (ex is EntryPointNotFoundException || ex is DllNotFoundException)
+            {
+            }
         }
 
         /// <summary>
