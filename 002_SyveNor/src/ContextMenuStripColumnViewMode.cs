@@ -217,8 +217,7 @@ namespace SyveNor
 		{
 			get
 			{
-				// Returns the cached result until a click or Next marks it dirty; changes made
-				// through the setter alone do not clear the cache.
+				// Returns the cached result until a click, Next or the setter marks it dirty.
 				if (!m_isDirty) {
 					return m_CashedColumnDisplayMode;
 				}
@@ -291,6 +290,7 @@ namespace SyveNor
 			set
 			{
 				// Mode is used directly as the item index, so it must match the menu order.
+				m_isDirty = true;
 				int idx = (int)value.Mode;
 				//uncheck all
 				if (idx >= 0 && idx < this.Items.Count) {

@@ -72,7 +72,7 @@ namespace SyveNor
                         // Middle band is linear between the margins. With Maximum 4294967092,
                         // Maximum - 200 is twice MAX - 200, so value 1000100 maps to 1000100 and
                         // then to 500100.
-                        base.Value = (int)(((Int128)(MAX_SCROLLBAR_VALUE - 200) * (Int128)(value - MARGIN) / (Int128)(Maximum - 200) + MARGIN));
+                        base.Value = (int)(((decimal)(MAX_SCROLLBAR_VALUE - 200) * (decimal)(value - MARGIN) / (decimal)(Maximum - 200) + MARGIN));
                     }
                     else
                     {
@@ -98,7 +98,10 @@ namespace SyveNor
 
             base.OnScroll(se);
 
-            int ScrollChange = (se.NewValue - se.OldValue);
+            // The thumb has not moved yet, so base.Value is the old position; Mono leaves
+            // se.OldValue at -1.
+            int OldValue = base.Value;
+            int ScrollChange = (se.NewValue - OldValue);
 
             if (m_ScaledMode)
             {
@@ -107,7 +110,7 @@ namespace SyveNor
                     // Native page size is scaled so a page covers about m_DesiredLargeChange in
                     // 64-bit units. With a desired value of 10 and a Maximum twice the native one,
                     // this gives 5.
-                    int NewLargeChange = (int)((Int128)m_DesiredLargeChange * (Int128)MAX_SCROLLBAR_VALUE / (Int128)Maximum);
+                    int NewLargeChange = (int)((decimal)m_DesiredLargeChange * (decimal)MAX_SCROLLBAR_VALUE / (decimal)Maximum);
                     if (NewLargeChange > 1)
                     {
                         base.LargeChange = Math.Max(NewLargeChange, LargeChange);
@@ -125,7 +128,7 @@ namespace SyveNor
 
                 // Accumulates a converted delta instead of mapping NewValue back directly, so the
                 // 64-bit position keeps its exact part.
-                m_Value += ScrollBarRangeToLong(se.OldValue, se.NewValue);
+                m_Value += ScrollBarRangeToLong(OldValue, se.NewValue);
             }
             else
             {
@@ -146,7 +149,7 @@ namespace SyveNor
             else if (ScrollValue < 2147483646 - MARGIN)
             {
                 // Inverse of the middle-band mapping used by the Value setter.
-                return (long)((Int128)(Maximum - 200) * ((Int128)ScrollValue - (Int128)MARGIN) / (Int128)(2147483646 - MARGIN - MARGIN) + (Int128)MARGIN);
+                return (long)((decimal)(Maximum - 200) * ((decimal)ScrollValue - (decimal)MARGIN) / (decimal)(2147483646 - MARGIN - MARGIN) + (decimal)MARGIN);
             }
             else
             {
