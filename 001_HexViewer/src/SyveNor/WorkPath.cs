@@ -11,8 +11,8 @@ namespace SyveNor
         Log,
         WorkingSet,
         WorkingSet_Undo,
-        Storage,
-        eDetachedLocalStorage,
+        Storage = WorkingSet_Undo,
+        eDetachedLocalStorage = WorkingSet_Undo,
         MapDefinitions
     }
 }
