@@ -18,6 +18,7 @@ namespace HexViewer
         private delegate void UpdateChartInGUIDelegate(SyveNor.FileStats fs);
         private delegate void UpdatePorgressInGuiIDelegate();
         private double m_Progress = 0.0;
+        private Thread m_Worker = null;
         private System.ComponentModel.IContainer components = null;
         private SyveNor.ChartsExt chartsExt1;
 
@@ -28,6 +29,8 @@ namespace HexViewer
         public void Cleanup()
         {
             this.chartsExt1.Data = null;
+            m_Worker = null;
+            m_vgs = null;
         }
 
         public SyveNor.VeryGenericStream FileStream
@@ -42,9 +45,9 @@ namespace HexViewer
                     m_vgs = value;
 
                     // Reading the whole stream runs off the UI thread so the panel stays
-                    // responsive; each non-null assignment starts one more worker.
-                    Thread t1 = new Thread(new ThreadStart(StatsInThread));
-                    t1.Start();
+                    // responsive; each non-null assignment starts a worker and stops the previous one.
+                    m_Worker = new Thread(new ThreadStart(StatsInThread));
+                    m_Worker.Start();
                 }
                 else
                 {
@@ -59,7 +62,7 @@ namespace HexViewer
             {
                 using (SyveNor.FileStats fs = new SyveNor.FileStats(GetData, m_vgs, Progress, 1))
                 {
-                    if (fs != null)
+                    if (fs != null && Thread.CurrentThread == m_Worker)
                         UpdateChartInGUI(fs);
                 }
             }
@@ -73,7 +76,8 @@ namespace HexViewer
         {
             m_Progress = progress;
             UpdatePorgressInGui();
-            return 0;
+            // A worker that is no longer the current one stops reading.
+            return Thread.CurrentThread == m_Worker ? 0 : 1;
         }
         private void UpdatePorgressInGui()
         {
@@ -107,7 +111,8 @@ namespace HexViewer
                 if (this.chartsExt1.IsHandleCreated && FindForm().IsHandleCreated)
                 {
                     Delegate d = new UpdateChartInGUIDelegate(UpdateChartInGUI);
-                    BeginInvoke(d, new object[] {fs} );
+                    // Synchronous, so the chart reads GlobalStats before the worker disposes fs.
+                    Invoke(d, new object[] {fs} );
                 }
             }
             else
