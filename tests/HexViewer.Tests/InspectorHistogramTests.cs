@@ -68,6 +68,29 @@ namespace HexViewer.Tests
         }
 
         [Fact]
+        public void BagRowsReadTheirDefaultOrTheHandlersValueAndWriteThroughSetValue()
+        {
+            PropertyBag bag = new PropertyBag();
+            PropertySpec fixedRow = new PropertySpec("Model", typeof(string), "Standard", "Model", "Disk 1", "", typeof(SyveNor.DateTimeConverter));
+            fixedRow.Attributes = new Attribute[] { ReadOnlyAttribute.Yes };
+            bag.Properties.Add(fixedRow);
+            bag.Properties.Add(new PropertySpec("Created", typeof(DateTime), "File Info", "Created", null, typeof(DateTimePickerEditor), typeof(SyveNor.DateTimeConverter)));
+            DateTime created = new DateTime(2020, 5, 17, 8, 30, 0);
+            bag.GetValue += (s, e) => { if (e.Property.Name == "Created") e.Value = created; };
+            bag.SetValue += (s, e) => created = (DateTime)e.Value;
+
+            PropertyDescriptorCollection rows = TypeDescriptor.GetProperties(bag);
+            Assert.Equal("Disk 1", rows["Model"].GetValue(bag));
+            Assert.True(rows["Model"].IsReadOnly);
+            Assert.False(rows["Created"].IsReadOnly);
+            Assert.IsType<DateTimePickerEditor>(rows["Created"].GetEditor(typeof(System.Drawing.Design.UITypeEditor)));
+
+            rows["Created"].SetValue(bag, new DateTime(2021, 1, 2, 3, 4, 5));
+            Assert.Equal(new DateTime(2021, 1, 2, 3, 4, 5), created);
+            Assert.Equal(new DateTime(2021, 1, 2, 3, 4, 5), rows["Created"].GetValue(bag));
+        }
+
+        [Fact]
         public void LineItemIsTheCsvRow()
         {
             LineItem li = new LineItem { ValueDec = 65, Frequencies = 3, CumulativeFrequencies = 1200, Probability = 0.25f };
