@@ -58,6 +58,7 @@ namespace BrightIdeasSoftware
             HotItemStyle = new HotItemStyle();
             HotRowIndex = -1;
             IsSearchOnSortColumn = true;
+            ShowSortIndicators = true;
             SelectAllOnControlA = true;
             emptyLabel.ForeColor = SystemColors.GrayText;
             emptyLabel.Visible = false;
@@ -147,7 +148,7 @@ namespace BrightIdeasSoftware
         [Browsable(false)]
         public object SelectedObject
         {
-            get { int i = SelectedIndex; return i >= 0 ? rows[i] : null; }
+            get { int i = SelectedIndex; return i >= 0 && i < rows.Count ? rows[i] : null; }
             set { SelectedObjects = value == null ? null : new object[] { value }; }
         }
 
@@ -244,12 +245,12 @@ namespace BrightIdeasSoftware
         public void BuildList()
         {
             HashSet<object> selected = new HashSet<object>(SelectedObjects.Cast<object>());
+            BeginUpdate();
+            Items.Clear();
             CollectRows();
             ListViewItem[] items = new ListViewItem[rows.Count];
             for (int i = 0; i < rows.Count; i++)
                 items[i] = MakeItem(i);
-            BeginUpdate();
-            Items.Clear();
             Items.AddRange(items);
             if (selected.Count > 0)
             {
@@ -372,10 +373,31 @@ namespace BrightIdeasSoftware
 
         #region Painting
 
+        /// <summary>Headers are aligned by HeaderTextAlign; the sorted one shows its direction.</summary>
         protected override void OnDrawColumnHeader(DrawListViewColumnHeaderEventArgs e)
         {
-            e.DrawDefault = true;
             base.OnDrawColumnHeader(e);
+            OLVColumn column = e.Header as OLVColumn;
+            if (column == null)
+            {
+                e.DrawDefault = true;
+                return;
+            }
+            e.DrawBackground();
+            Rectangle r = Rectangle.Inflate(e.Bounds, -4, 0);
+            if (ShowSortIndicators && column == sortColumn && sortOrder != SortOrder.None && r.Width > 16)
+            {
+                int x = r.Right - 8, y = r.Y + r.Height / 2;
+                Point[] arrow = sortOrder == SortOrder.Ascending
+                    ? new[] { new Point(x - 4, y + 2), new Point(x + 4, y + 2), new Point(x, y - 2) }
+                    : new[] { new Point(x - 4, y - 2), new Point(x + 4, y - 2), new Point(x, y + 2) };
+                e.Graphics.FillPolygon(SystemBrushes.ControlDark, arrow);
+                r.Width -= 14;
+            }
+            HorizontalAlignment align = column.HeaderTextAlign;
+            TextFormatFlags flags = TextFormatFlags.VerticalCenter | TextFormatFlags.SingleLine | TextFormatFlags.EndEllipsis | TextFormatFlags.NoPrefix |
+                (align == HorizontalAlignment.Right ? TextFormatFlags.Right : align == HorizontalAlignment.Center ? TextFormatFlags.HorizontalCenter : TextFormatFlags.Left);
+            TextRenderer.DrawText(e.Graphics, column.Text, e.Font, r, e.ForeColor, flags);
         }
 
         protected override void OnDrawItem(DrawListViewItemEventArgs e)
