@@ -6,6 +6,11 @@ using Xunit;
 
 namespace HexViewer.Tests
 {
+    // Settings.Instance is reset and reloaded here, so no other test class may touch it meanwhile.
+    [CollectionDefinition("Settings reload", DisableParallelization = true)]
+    public class SettingsReloadCollection { }
+
+    [Collection("Settings reload")]
     public class StartupTests
     {
         [Fact]
