@@ -630,7 +630,7 @@ namespace BrightIdeasSoftware
                 if (sub.Url != null && HyperlinkClicked != null)
                     HyperlinkClicked(this, new HyperlinkClickedEventArgs(this, item, row, column, olvColumn, sub.Url));
                 if (CellEditActivation == CellEditActivateMode.SingleClick)
-                    StartCellEdit(row, column, bounds);
+                    BeginInvoke((MethodInvoker)(() => StartCellEdit(row, column, bounds)));
             }
         }
 
@@ -642,8 +642,9 @@ namespace BrightIdeasSoftware
             int row, column;
             Rectangle bounds;
             CellAt(e.Location, out row, out column, out bounds);
+            // Started once the click is over, so the list taking the focus does not end the edit.
             if (row >= 0 && column >= 0)
-                StartCellEdit(row, column, bounds);
+                BeginInvoke((MethodInvoker)(() => StartCellEdit(row, column, bounds)));
         }
 
         protected override void OnKeyDown(KeyEventArgs e)
@@ -721,7 +722,7 @@ namespace BrightIdeasSoftware
         private void StartCellEdit(int row, int column, Rectangle bounds)
         {
             OLVColumn olvColumn = Columns[column] as OLVColumn;
-            if (olvColumn == null || !olvColumn.IsEditable || editArgs != null)
+            if (olvColumn == null || !olvColumn.IsEditable || editArgs != null || row >= rows.Count)
                 return;
             object model = rows[row];
             object value = olvColumn.GetValue(model);
@@ -743,17 +744,20 @@ namespace BrightIdeasSoftware
                 editor.Dispose();
                 return;
             }
-            e.Control.KeyDown += (s, k) =>
-            {
-                if (k.KeyCode == Keys.Enter || k.KeyCode == Keys.Escape)
-                {
-                    k.Handled = k.SuppressKeyPress = true;
-                    FinishCellEdit(k.KeyCode == Keys.Escape);
-                }
-            };
             e.Control.Leave += (s, a) => FinishCellEdit(false);
             Controls.Add(e.Control);
             e.Control.Focus();
+        }
+
+        /// <summary>While a cell is edited, Enter ends the edit and Escape cancels it, before the form sees them.</summary>
+        protected override bool ProcessDialogKey(Keys keyData)
+        {
+            if (editArgs != null && (keyData == Keys.Enter || keyData == Keys.Escape))
+            {
+                FinishCellEdit(keyData == Keys.Escape);
+                return true;
+            }
+            return base.ProcessDialogKey(keyData);
         }
 
         private void FinishCellEdit(bool cancel)
