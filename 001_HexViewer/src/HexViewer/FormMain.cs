@@ -96,6 +96,7 @@ namespace HexViewer
 		/// </summary>
 		private void InitializeFeatures()
 		{
+			InitializeTools21();
 		}
 
 		/// <summary>
