@@ -143,7 +143,7 @@ namespace HexViewer
 				toolStripStatusLabelSelection.Text = "";
 				return;
 			}
-			toolStripStatusLabelCaret.Text = string.Format(cg.Translate("Address: {0} of {1}"), m_HexView.FormatAddress(m_HexView.CaretAddress), m_HexView.FormatAddress(m_HexView.Size));
+			toolStripStatusLabelCaret.Text = string.Format(cg.Translate("Address: {0} of {1}"), m_HexView.FormatAddress(m_HexView.CaretAddress), m_HexView.FormatAddress(m_HexView.DataSize));
 			toolStripStatusLabelSelection.Text = m_HexView.SelectionLength > 1
 				? string.Format(cg.Translate("Selection: {0} - {1} ({2:###,##0} bytes)"), m_HexView.FormatAddress(m_HexView.SelectionStart), m_HexView.FormatAddress(m_HexView.SelectionStart + m_HexView.SelectionLength - 1), m_HexView.SelectionLength)
 				: "";
@@ -184,7 +184,7 @@ namespace HexViewer
 			CommonGlobalization cg = Controller.CG;
 			using (Form dlg = new Form())
 			{
-				Label label = new Label { Text = string.Format(cg.Translate("Address (0 - {0}, hex as 0x1F or 1Fh):"), m_HexView.FormatAddress(Math.Max(0, m_HexView.Size - 1))), AutoSize = true, Location = new Point(10, 12) };
+				Label label = new Label { Text = string.Format(cg.Translate("Address (0 - {0}, hex as 0x1F or 1Fh):"), m_HexView.FormatAddress(Math.Max(0, m_HexView.DataSize - 1))), AutoSize = true, Location = new Point(10, 12) };
 				TextBox textBox = new TextBox { Text = m_HexView.FormatAddress(m_HexView.CaretAddress), Location = new Point(10, 36), Width = 300 };
 				Button ok = new Button { Text = cg.Translate("&OK"), DialogResult = DialogResult.OK, Location = new Point(154, 70) };
 				Button cancel = new Button { Text = cg.Translate("&Cancel"), DialogResult = DialogResult.Cancel, Location = new Point(235, 70) };
@@ -199,7 +199,7 @@ namespace HexViewer
 				while (dlg.ShowDialog(this) == DialogResult.OK)
 				{
 					long address = ParseAddress(textBox.Text, m_HexView.AddressViewMode);
-					if (address >= 0 && address < Math.Max(1, m_HexView.Size))
+					if (address >= 0 && address < Math.Max(1, m_HexView.DataSize))
 					{
 						m_HexView.GoTo(address);
 						m_HexView.Focus();

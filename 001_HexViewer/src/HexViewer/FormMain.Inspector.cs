@@ -52,7 +52,7 @@ namespace HexViewer
 		/// </summary>
 		private void InspectCaret()
 		{
-			if (m_HexView.Data == null || m_HexView.Size == 0)
+			if (m_HexView.Data == null || m_HexView.DataSize == 0)
 			{
 				m_DataInspector.Address = -1;
 				m_DataInspector.Active = false;
@@ -64,7 +64,7 @@ namespace HexViewer
 			}
 
 			long address = m_HexView.CaretAddress;
-			byte[] bytes = new byte[Math.Min(InspectedBytes, m_HexView.Size - address)];
+			byte[] bytes = new byte[Math.Min(InspectedBytes, m_HexView.DataSize - address)];
 			ByteType[] byteTypes;
 			int read = m_HexView.Data.Read(bytes, address, bytes.Length, out byteTypes);
 			if (read <= 0)

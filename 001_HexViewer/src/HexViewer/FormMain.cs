@@ -96,6 +96,7 @@ namespace HexViewer
 		/// </summary>
 		private void InitializeFeatures()
 		{
+			InitializeHexView();
 		}
 
 		/// <summary>
@@ -103,6 +104,7 @@ namespace HexViewer
 		/// </summary>
 		private void AfterFileOpened(string fileName, long address)
 		{
+			LoadFileIntoHexView(fileName, address);
 		}
 
 		/// <summary>
@@ -111,6 +113,7 @@ namespace HexViewer
 		/// </summary>
 		private void BeforeMainFormClosing(FormClosingEventArgs e)
 		{
+			CloseHexViewOnExit(e);
 		}
 
 		private void FormMain_Shown(object sender, EventArgs e)

@@ -142,7 +142,7 @@ namespace SyveNor
             get { return m_Data; }
         }
 
-        public long Size
+        public long DataSize
         {
             get { return m_Data == null ? 0 : m_Data.Size; }
         }
@@ -153,7 +153,7 @@ namespace SyveNor
         /// </summary>
         public long LinesCount
         {
-            get { return m_Data == null ? 0 : Math.Max(1, (Size + m_BytesPerLine - 1) / m_BytesPerLine); }
+            get { return m_Data == null ? 0 : Math.Max(1, (DataSize + m_BytesPerLine - 1) / m_BytesPerLine); }
         }
 
         /// <summary>
@@ -180,7 +180,7 @@ namespace SyveNor
         /// </summary>
         public long SelectionLength
         {
-            get { return Size == 0 ? 0 : Math.Abs(m_CaretAddress - m_SelectionAnchor) + 1; }
+            get { return DataSize == 0 ? 0 : Math.Abs(m_CaretAddress - m_SelectionAnchor) + 1; }
         }
 
         /// <summary>
@@ -258,7 +258,7 @@ namespace SyveNor
 
         public void SelectAll()
         {
-            Select(0, Size);
+            Select(0, DataSize);
         }
 
         /// <summary>
@@ -268,8 +268,8 @@ namespace SyveNor
         public void RefreshView()
         {
             m_PageStart = -1;
-            m_CaretAddress = Math.Max(0, Math.Min(m_CaretAddress, Size - 1));
-            m_SelectionAnchor = Math.Max(0, Math.Min(m_SelectionAnchor, Size - 1));
+            m_CaretAddress = Math.Max(0, Math.Min(m_CaretAddress, DataSize - 1));
+            m_SelectionAnchor = Math.Max(0, Math.Min(m_SelectionAnchor, DataSize - 1));
             if (!IsHandleCreated)
             {
                 return;
@@ -281,7 +281,7 @@ namespace SyveNor
 
         private void MoveCaret(long address, bool extendSelection)
         {
-            m_CaretAddress = Math.Max(0, Math.Min(address, Size - 1));
+            m_CaretAddress = Math.Max(0, Math.Min(address, DataSize - 1));
             if (!extendSelection)
             {
                 m_SelectionAnchor = m_CaretAddress;
@@ -400,7 +400,7 @@ namespace SyveNor
 
         private int AddressChars()
         {
-            long last = Math.Max(0, Size - 1);
+            long last = Math.Max(0, DataSize - 1);
             int digits = m_AddressViewMode == AddressViewMode.Decimal ? last.ToString().Length : last.ToString("X").Length;
             return Math.Max(8, digits);
         }
@@ -476,7 +476,7 @@ namespace SyveNor
                 return FormatAddress(start);
             }
             ByteType[] types;
-            byte[] bytes = m_Data == null || start >= Size ? new byte[0] : m_Data.GetValues(start, Math.Min(m_BytesPerLine, Size - start), out types);
+            byte[] bytes = m_Data == null || start >= DataSize ? new byte[0] : m_Data.GetValues(start, Math.Min(m_BytesPerLine, DataSize - start), out types);
             return FormatColumn(bytes, 0, bytes.Length, m_ColumnModes[column - 1]);
         }
 
@@ -671,7 +671,7 @@ namespace SyveNor
             {
                 return;
             }
-            long length = Math.Max(0, Math.Min((long)ShownLines * m_BytesPerLine, Size - start));
+            long length = Math.Max(0, Math.Min((long)ShownLines * m_BytesPerLine, DataSize - start));
             m_PageBytes = m_Data.GetValues(start, length, out m_PageTypes);
             m_PageStart = start;
         }
@@ -805,7 +805,7 @@ namespace SyveNor
                     ColumnDisplayMode mode = m_ColumnModes[c];
                     int cell = (int)((p.X - x - CELL_PADDING) / m_CharWidth) / CellStride(mode);
                     int inLine = Math.Max(0, Math.Min(m_BytesPerLine - 1, cell * GroupSize(mode)));
-                    address = Math.Max(0, Math.Min((m_TopLineIndex + row) * m_BytesPerLine + inLine, Size - 1));
+                    address = Math.Max(0, Math.Min((m_TopLineIndex + row) * m_BytesPerLine + inLine, DataSize - 1));
                     dataColumn = c;
                     return true;
                 }
@@ -878,7 +878,7 @@ namespace SyveNor
                 case Keys.PageUp: TopLineIndex -= ShownLines; caret -= page; break;
                 case Keys.PageDown: TopLineIndex += ShownLines; caret += page; break;
                 case Keys.Home: caret = ctrl ? 0 : caret - caret % bpl; break;
-                case Keys.End: caret = ctrl ? Size - 1 : caret - caret % bpl + bpl - 1; break;
+                case Keys.End: caret = ctrl ? DataSize - 1 : caret - caret % bpl + bpl - 1; break;
                 case Keys.Tab:
                     m_ActiveColumn = (m_ActiveColumn + 1) % m_DataColumns;
                     Invalidate(true);
@@ -886,9 +886,9 @@ namespace SyveNor
                 default:
                     return base.ProcessCmdKey(ref msg, keyData);
             }
-            if (caret < 0 || caret >= Size)
+            if (caret < 0 || caret >= DataSize)
             {
-                caret = Math.Max(0, Math.Min(caret, Size - 1));
+                caret = Math.Max(0, Math.Min(caret, DataSize - 1));
             }
             MoveCaret(caret, shift);
             return true;
