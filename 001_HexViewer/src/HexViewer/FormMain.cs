@@ -97,6 +97,7 @@ namespace HexViewer
 		private void InitializeFeatures()
 		{
 			InitializeHexView();
+			InitializeTools21();
 		}
 
 		/// <summary>
