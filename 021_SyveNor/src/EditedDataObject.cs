@@ -60,9 +60,8 @@ namespace SyveNor
             }
             else
             {
-                Stream.Position = Offset;
                 int done = 0, n;
-                while (done < values.Length && (n = Stream.Read(values, done, values.Length - done)) > 0)
+                while (done < values.Length && (n = Stream.ReadAt(Offset + done, values, done, values.Length - done)) > 0)
                 {
                     done += n;
                 }

@@ -138,6 +138,7 @@ namespace SyveNor
         {
             if (HistoryChanged != null)
             {
+                ai.StreamName = m_MainObjectFileName;
                 HistoryChangedEventArgs e = new HistoryChangedEventArgs(ai);
                 HistoryChanged(e);
             }

@@ -87,26 +87,36 @@ namespace SyveNor.MemoryMappedFiles
 
         public override int Read(byte[] buffer, int offset, int count)
         {
+            int n = ReadAt(m_Position, buffer, offset, count);
+            m_Position += n;
+            return n;
+        }
+
+        /// <summary>
+        /// Reads from position without moving Position, so blocks sharing this stream can be read
+        /// from several threads (the view and the tool windows).
+        /// </summary>
+        internal int ReadAt(long position, byte[] buffer, int offset, int count)
+        {
             if (m_Writer != null)
             {   // map what was written
                 string name = m_Writer.Name;
                 m_Writer.Close();
                 m_Writer = null;
-                long position = m_Position;
+                long current = m_Position;
                 LoadFromFile(name, 0);
-                m_Position = position;
+                m_Position = current;
             }
-            long n = Math.Min(count, m_Size - m_Position);
+            long n = Math.Min(count, m_Size - position);
             if (n <= 0 || m_File == null)
             {
                 return 0;
             }
-            long viewStart = m_Position - (m_Position % Granularity);
-            using (MemoryMappedViewAccessor view = m_File.CreateViewAccessor(viewStart, m_Position - viewStart + n, MemoryMappedFileAccess.Read))
+            long viewStart = position - (position % Granularity);
+            using (MemoryMappedViewAccessor view = m_File.CreateViewAccessor(viewStart, position - viewStart + n, MemoryMappedFileAccess.Read))
             {
-                view.ReadArray(m_Position - viewStart, buffer, offset, (int)n);
+                view.ReadArray(position - viewStart, buffer, offset, (int)n);
             }
-            m_Position += n;
             return (int)n;
         }
 
