@@ -152,7 +152,18 @@ namespace HexViewer.Tests
 
             Assert.Equal(expected, File.ReadAllBytes(output));
         }
+    }
 
+    /// <summary>
+    /// The version check reads and writes Settings.Instance, which other tests replace; these run
+    /// after the parallel tests.
+    /// </summary>
+    [CollectionDefinition("Settings.Instance", DisableParallelization = true)]
+    public class SettingsInstanceCollection { }
+
+    [Collection("Settings.Instance")]
+    public class VersionCheckTests
+    {
         static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);
@@ -163,7 +174,7 @@ namespace HexViewer.Tests
         }
 
         [Fact]
-        public async Task VersionCheckReadsTheDocumentAndComparesWithThisProgram()
+        public async Task VersionCheckReadsTheDocumentAtTheSettingsAddressAndComparesWithThisProgram()
         {
             string prefix = $"http://127.0.0.1:{FreePort()}/";
             var listener = new HttpListener();
@@ -180,10 +191,15 @@ namespace HexViewer.Tests
                         context.Response.OutputStream.Write(body, 0, body.Length);
                         context.Response.Close();
                     });
+                    Settings settings = Settings.Instance;
+                    settings.NewestVersionInfoAddress = prefix + "version.txt";
+                    DateTime before = DateTime.Now;
 
-                    ProgramVersionUpdate pvs = await ProgramVersionUpdate.FetchAsync(prefix + "version.txt");
+                    ProgramVersionUpdate pvs = await ProgramVersionUpdate.CheckAsync();
+                    Assert.NotNull(pvs);
                     await serving;
 
+                    Assert.InRange(settings.CheckForNewestVersionTimestamp, before, DateTime.Now);
                     Assert.Equal(Version.Parse(latest), pvs.LatestVersion);
                     Assert.Equal(new DateTime(2026, 12, 1), pvs.ReleaseDate);
                     Assert.Equal(prefix + "setup.exe", pvs.DownloadURL);
@@ -194,12 +210,23 @@ namespace HexViewer.Tests
             finally
             {
                 listener.Close();
+                Settings.Instance.NewestVersionInfoAddress = null;
             }
         }
 
         [Fact]
-        public async Task VersionCheckAgainstAnUnreachableServerThrows()
+        public async Task VersionCheckDoesNothingWithoutAddressAndGivesNullWhenTheServerIsDown()
         {
+            Settings settings = Settings.Instance;
+            settings.NewestVersionInfoAddress = "";
+            settings.CheckForNewestVersionTimestamp = DateTime.MinValue;
+            Assert.Null(await ProgramVersionUpdate.CheckAsync());
+            Assert.Equal(DateTime.MinValue, settings.CheckForNewestVersionTimestamp);
+
+            settings.NewestVersionInfoAddress = $"http://127.0.0.1:{FreePort()}/version.txt";
+            Assert.Null(await ProgramVersionUpdate.CheckAsync());
+            Assert.NotEqual(DateTime.MinValue, settings.CheckForNewestVersionTimestamp);
+            settings.NewestVersionInfoAddress = null;
             await Assert.ThrowsAsync<WebException>(() => ProgramVersionUpdate.FetchAsync($"http://127.0.0.1:{FreePort()}/version.txt"));
         }
     }

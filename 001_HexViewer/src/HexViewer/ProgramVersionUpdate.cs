@@ -25,6 +25,29 @@ namespace HexViewer
 		}
 
 		/// <summary>
+		/// The check the program runs: with no address in Settings.NewestVersionInfoAddress it does
+		/// nothing and gives null. Otherwise it records the time in
+		/// Settings.CheckForNewestVersionTimestamp and fetches the document; an error is logged and
+		/// gives null.
+		/// </summary>
+		public static async Task<ProgramVersionUpdate> CheckAsync()
+		{
+			string address = Settings.Instance.NewestVersionInfoAddress;
+			if (string.IsNullOrWhiteSpace(address))
+				return null;
+			Settings.Instance.CheckForNewestVersionTimestamp = DateTime.Now;
+			try
+			{
+				return await FetchAsync(address);
+			}
+			catch (Exception ex)
+			{
+				LogServices.Log.LogThis("Cannot check for a newer version at " + address + ": " + ex.Message, LogServices.eloglevel.error);
+				return null;
+			}
+		}
+
+		/// <summary>
 		/// Fetches the version document at address (any address WebClient reads: http, https,
 		/// file) and compares it with the version of this program's assembly. Network and format
 		/// errors are thrown to the caller.

@@ -505,6 +505,15 @@ namespace HexViewer
 			}
 		}
 
+		/// <summary>
+		/// Address of the version document that ProgramVersionUpdate reads. Empty: no check runs.
+		/// </summary>
+		public string NewestVersionInfoAddress
+		{
+			get;
+			set;
+		}
+
 		[XmlElement(typeof(XmlColor))]
 		public Color ActiveSelectionColor
 		{
