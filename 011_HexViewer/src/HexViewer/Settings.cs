@@ -1446,7 +1446,7 @@ namespace HexViewer
 	{
 		INS,
 		OVR,
-		NotEditor
+		NotEditor, WriteShare
 	} ;
 
 	public enum OverWriteModes
