@@ -7,6 +7,10 @@ using Common_Globalization;
 using SyveNor;
 using Xunit;
 
+// Several test classes load and save the one user-settings file (Settings.Instance); run them one
+// after the other so they never open it at the same time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace HexViewer.Tests
 {
     public class InspectorHistogramTests
