@@ -90,7 +90,6 @@ namespace BrightIdeasSoftware
             set { emptyLabel.Font = value; UpdateEmptyMessage(); }
         }
 
-        public AspectGetterDelegate AspectGetterForAll { get; set; }
         public CellToolTipGetterDelegate CellToolTipGetter { get; set; }
         public RowFormatterDelegate RowFormatter { get; set; }
         public CellEditActivateMode CellEditActivation { get; set; }
@@ -242,7 +241,7 @@ namespace BrightIdeasSoftware
         }
 
         /// <summary>Builds the items again from the rows, keeping the selected models selected.</summary>
-        public void BuildList()
+        protected void BuildList()
         {
             HashSet<object> selected = new HashSet<object>(SelectedObjects.Cast<object>());
             BeginUpdate();
@@ -623,7 +622,7 @@ namespace BrightIdeasSoftware
             OLVListItem item = GetItem(row);
             OLVColumn olvColumn = column >= 0 ? Columns[column] as OLVColumn : null;
             if (CellClick != null)
-                CellClick(this, new CellClickEventArgs(this, item, row, column, olvColumn, e.Clicks));
+                CellClick(this, new CellClickEventArgs(this, item, row, column, olvColumn));
             if (e.Button == MouseButtons.Left && column >= 0)
             {
                 OLVListSubItem sub = (OLVListSubItem)MakeItem(row).SubItems[column];
@@ -731,7 +730,7 @@ namespace BrightIdeasSoftware
             editor.Bounds = bounds;
             editor.Font = Font;
             editor.AutoCompleteMode = olvColumn.AutoCompleteEditorMode;
-            CellEditEventArgs e = new CellEditEventArgs(olvColumn, editor, bounds, GetItem(row), column);
+            CellEditEventArgs e = new CellEditEventArgs(olvColumn, editor, GetItem(row), column);
             e.RowObject = model;
             e.Value = value;
             e.NewValue = value;
@@ -908,29 +907,29 @@ namespace BrightIdeasSoftware
             }
         }
 
-        public bool CanExpand(object model)
+        private bool CanExpand(object model)
         {
             return CanExpandGetter != null && CanExpandGetter(model);
         }
 
-        public bool IsExpanded(object model)
+        private bool IsExpanded(object model)
         {
             return model != null && expanded.Contains(model);
         }
 
-        public void Expand(object model)
+        private void Expand(object model)
         {
             if (CanExpand(model) && expanded.Add(model))
                 BuildList();
         }
 
-        public void Collapse(object model)
+        private void Collapse(object model)
         {
             if (model != null && expanded.Remove(model))
                 BuildList();
         }
 
-        public void ToggleExpansion(object model)
+        private void ToggleExpansion(object model)
         {
             if (IsExpanded(model))
                 Collapse(model);
@@ -956,12 +955,6 @@ namespace BrightIdeasSoftware
                         ExpandBranch(children);
                 }
             }
-        }
-
-        public void CollapseAll()
-        {
-            expanded.Clear();
-            BuildList();
         }
 
         /// <summary>Takes the rows again; without preserveState every branch is collapsed first.</summary>
