@@ -96,6 +96,8 @@ namespace HexViewer
 		/// </summary>
 		private void InitializeFeatures()
 		{
+			InitializeHexView();
+			InitializeTools21();
 		}
 
 		/// <summary>
@@ -103,6 +105,7 @@ namespace HexViewer
 		/// </summary>
 		private void AfterFileOpened(string fileName, long address)
 		{
+			LoadFileIntoHexView(fileName, address);
 		}
 
 		/// <summary>
@@ -111,6 +114,7 @@ namespace HexViewer
 		/// </summary>
 		private void BeforeMainFormClosing(FormClosingEventArgs e)
 		{
+			CloseHexViewOnExit(e);
 		}
 
 		private void FormMain_Shown(object sender, EventArgs e)
