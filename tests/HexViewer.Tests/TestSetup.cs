@@ -1,10 +1,6 @@
 using System;
 using System.IO;
 using System.Runtime.CompilerServices;
-using Xunit;
-
-// The tests share the program's singletons (Settings.Instance, the log), so they run one at a time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace System.Runtime.CompilerServices
 {
