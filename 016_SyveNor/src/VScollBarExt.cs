@@ -56,6 +56,9 @@ namespace SyveNor
         public long m_MinValue;
 
         public long m_Value;
+        // Native position last written by the setter: Mono moves the thumb before OnScroll on a
+        // drag and leaves se.OldValue at -1, so the old position is taken from here.
+        private int m_NativeValue;
         public long Value
         {
             set
@@ -84,6 +87,7 @@ namespace SyveNor
                 {
                     base.Value = (int)value;
                 }
+                m_NativeValue = base.Value;
             }
 
             get
@@ -96,11 +100,7 @@ namespace SyveNor
         {
             int lc = LargeChange;
 
-            base.OnScroll(se);
-
-            // The thumb has not moved yet, so base.Value is the old position; Mono leaves
-            // se.OldValue at -1.
-            int OldValue = base.Value;
+            int OldValue = m_NativeValue;
             int ScrollChange = (se.NewValue - OldValue);
 
             if (m_ScaledMode)
@@ -138,6 +138,9 @@ namespace SyveNor
 
             // Writes the accumulated value back so the native thumb matches it.
             Value = m_Value;
+
+            // Raised last, so Scroll handlers read the updated 64-bit Value.
+            base.OnScroll(se);
         }
 
         private long ScrollBarValueToLong(int ScrollValue)

@@ -60,7 +60,7 @@ namespace SyveNor
             m_ColumnModes[0] = s.FirstColumnViewMode;
             m_ColumnModes[1] = s.SecondColumnViewMode;
 
-            m_VScroll.ValueChanged += VScroll_ValueChanged;
+            m_VScroll.Scroll += VScroll_Scroll;
             Controls.Add(m_VScroll);
             m_EmptyGridLabel.Dock = DockStyle.Fill;
             m_EmptyGridLabel.TextAlign = ContentAlignment.MiddleCenter;
@@ -644,7 +644,7 @@ namespace SyveNor
             RefreshView();
         }
 
-        private void VScroll_ValueChanged(object sender, EventArgs e)
+        private void VScroll_Scroll(object sender, ScrollEventArgs e)
         {
             TopLineIndex = m_VScroll.Value;
         }
