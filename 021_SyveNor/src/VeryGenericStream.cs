@@ -17,6 +17,14 @@ namespace SyveNor
         public string FileName { get; set; }
 
         /// <summary>
+        /// Length of the document in bytes.
+        /// </summary>
+        public long Length
+        {
+            get { return m_Data.Size; }
+        }
+
+        /// <summary>
         /// Fills buf from address on and returns how many bytes were read, fewer near the end.
         /// </summary>
         public int Read(ref byte[] buf, long address)

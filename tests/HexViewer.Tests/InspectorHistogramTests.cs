@@ -7,10 +7,6 @@ using Common_Globalization;
 using SyveNor;
 using Xunit;
 
-// Several test classes load and save the one user-settings file (Settings.Instance); run them one
-// after the other so they never open it at the same time.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
-
 namespace HexViewer.Tests
 {
     public class InspectorHistogramTests
@@ -69,6 +65,65 @@ namespace HexViewer.Tests
             Assert.Equal("-6,141", Converters.toInt(b, 1, 2, false, UintFormat.CommasFotThousands));
             Assert.Equal("1000", Converters.toInt(b, 1, 2, true, UintFormat.Normal));
             Assert.Equal("1750", Converters.toOctal(b, 1, 2, true, UintFormat.Normal));
+        }
+
+        private static string TempFile(byte[] data)
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllBytes(file, data);
+            return file;
+        }
+
+        [Fact]
+        public void FileStatsOfAUniformAndAConstantFile()
+        {
+            // As the histogram window reads the file opened: through the engine, with progress.
+            string uniform = TempFile(Enumerable.Range(0, 256).Select(i => (byte)i).ToArray());
+            IntervalDataBlocksWithHistory data = new IntervalDataBlocksWithHistory();
+            Assert.True(data.LoadFromFile(uniform, 1, -1, null, true));
+            VeryGenericStream vgs = new VeryGenericStream(data, uniform);
+            double lastProgress = 0;
+            Func<long, int, byte[]> getData = (address, size) => { byte[] b = new byte[size]; vgs.Read(ref b, address); return b; };
+            using (FileStats fs = new FileStats(getData, vgs, p => { lastProgress = p; return 0; }, 1))
+            {
+                Stats s = fs.GlobalStats;
+                Assert.All(s.Frequencies, f => Assert.Equal(1, f));
+                Assert.Equal(1.0, s.Entropy, 9);
+                Assert.Equal(127.5m, s.Average);
+                Assert.Equal(256, s.UniqueValuesCount);
+                Assert.Equal(1, s.Min);
+                Assert.Equal(1, s.Max);
+                Assert.Equal(256, s.SampleSize);
+                Assert.Equal(100.0, lastProgress);
+            }
+            data.Close();
+
+            // As the encryption dialog reads a file by name.
+
+            string zeros = TempFile(new byte[1000]);
+            using (FileStats fs = new FileStats(zeros, 1, 1048576))
+            {
+                Stats s = fs.GlobalStats;
+                Assert.Equal(1000, fs.Size);
+                Assert.Equal(1000, s.Frequencies[0]);
+                Assert.Equal(0.0, s.Entropy);
+                Assert.Equal(0m, s.Average);
+                Assert.Equal(1, s.UniqueValuesCount);
+                Assert.Equal(0, s.Min);
+                Assert.Equal(1000, s.Max);
+                Assert.Equal("Filled with one value", s.FileType);
+            }
+        }
+
+        [Fact]
+        public void SamplingReadsEveryNthBlockOnly()
+        {
+            string file = TempFile(Enumerable.Range(0, 1000).Select(i => (byte)(i / 100)).ToArray());
+            using (FileStats fs = new FileStats(file, 2, 100))
+            {
+                Assert.Equal(500, fs.GlobalStats.SampleSize);
+                Assert.Equal(new long[] { 100, 0, 100, 0, 100, 0, 100, 0, 100, 0 }, fs.GlobalStats.Frequencies.Take(10));
+            }
         }
 
         [Fact]

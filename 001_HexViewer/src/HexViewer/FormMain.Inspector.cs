@@ -48,7 +48,8 @@ namespace HexViewer
 
 		/// <summary>
 		/// Shows up to 16 bytes from the caret on (fewer at the end of the file); with no file, or
-		/// after it is closed, the inspector is inactive and the histogram empty.
+		/// after it is closed (also when the program ends), the inspector is inactive and the
+		/// histogram empty.
 		/// </summary>
 		private void InspectCaret()
 		{
@@ -76,17 +77,6 @@ namespace HexViewer
 			Array.Resize(ref bytes, read);
 			m_DataInspector.Address = address;
 			m_DataInspector.Value = bytes;
-		}
-
-		/// <summary>
-		/// Stops the histogram's reading before the program ends.
-		/// </summary>
-		private void InspectorAndHistogramClosing(FormClosingEventArgs e)
-		{
-			if (!e.Cancel)
-			{
-				m_Histogram.Cleanup();
-			}
 		}
 	}
 }

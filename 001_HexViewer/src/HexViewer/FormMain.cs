@@ -97,6 +97,7 @@ namespace HexViewer
 		private void InitializeFeatures()
 		{
 			InitializeHexView();
+			InitializeInspectorAndHistogram();
 			InitializeTools21();
 		}
 
@@ -106,6 +107,7 @@ namespace HexViewer
 		private void AfterFileOpened(string fileName, long address)
 		{
 			LoadFileIntoHexView(fileName, address);
+			InspectorAndHistogramFileOpened(fileName);
 		}
 
 		/// <summary>
