@@ -628,6 +628,9 @@ namespace SyveNor
 
         protected override void OnHandleCreated(EventArgs e)
         {
+            // The lines are always drawn here, whatever a designer set after construction.
+            OwnerDraw = true;
+            View = View.Details;
             base.OnHandleCreated(e);
             RefreshView();
         }
