@@ -15,7 +15,9 @@ namespace HexViewer
 			CommonGlobalization cg = Controller.CG;
 			toolsToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] {
 				new ToolStripMenuItem(cg.Translate("&CRC-16..."), Properties.Resources.CRC16, (s, e) => ShowDataToolDialog(new CRC_WPF())),
-				new ToolStripMenuItem(cg.Translate("&Base64 Encode/Decode..."), Properties.Resources.Base64, (s, e) => ShowDataToolDialog(new Base64EncodeDecode_WPF())) });
+				new ToolStripMenuItem(cg.Translate("&S-Record (S19) Decoder..."), null, (s, e) => ShowDataToolDialog(new WPF_S19Decoder())),
+				new ToolStripMenuItem(cg.Translate("&Base64 Encode/Decode..."), Properties.Resources.Base64, (s, e) => ShowDataToolDialog(new Base64EncodeDecode_WPF())),
+				new ToolStripMenuItem(cg.Translate("&Encrypt/Decrypt File..."), Properties.Resources.Lock32, (s, e) => ShowDataToolDialog(new EncryptDecryptFile_WPF())) });
 		}
 
 		/// <summary>
