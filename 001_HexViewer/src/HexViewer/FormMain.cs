@@ -98,6 +98,7 @@ namespace HexViewer
 		{
 			InitializeHexView();
 			InitializeTools21();
+			InitializeTools20();
 		}
 
 		/// <summary>
