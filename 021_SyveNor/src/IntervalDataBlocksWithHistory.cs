@@ -43,7 +43,8 @@ namespace SyveNor
         /// <summary>
         /// Undo of a remove reinserts each saved range back to back from StartAddress, keeping its
         /// byte type. Example: ranges of 3 and 5 at 100 are reinserted at 100 and 103. Redo of a
-        /// remove cuts again without recording undo data.
+        /// remove cuts again without recording undo data. Undo of an insert cuts the inserted bytes
+        /// and redo inserts them again; undo of a replace cuts the new bytes and reinserts the old.
         /// </summary>
         public void UndoRedo(UndoRedoRequestEventArgs e)
         {
@@ -726,7 +727,8 @@ namespace SyveNor
         }
 
         /// <summary>
-        /// Stores data repeated RepeatCount times. Example: 100 bytes repeated 3 times is 300
+        /// Stores length bytes of data from Offset (all of it when length is -1), repeated
+        /// RepeatCount times. Example: 100 bytes repeated 3 times is 300
         /// bytes. A total above MAX_FILE_SIZE is written to a temp file and mapped; a smaller total
         /// stays in memory.
         /// </summary>
@@ -865,8 +867,8 @@ namespace SyveNor
         private EditedDataObject AddDataBlock(Int64 startAddress, String fileSpec, Int64 Offset, Int64 Length,
             int RepeatCount, ByteType byteType, bool CreateTempFile, ProgressChangedEventHandler callback)
         {
-            // A spec containing ':' skips the existence check and, below, the size check. It is
-            // always mapped rather than read into memory.
+            // A spec with ':' after the drive letter (an alternate data stream) skips the existence
+            // check and, below, the size check. It is always mapped rather than read into memory.
             if (!File.Exists(fileSpec) && fileSpec.LastIndexOf(':') < 2)
             {
                 throw new Exception("File '" + fileSpec + "' does not exist");
@@ -945,8 +947,8 @@ namespace SyveNor
                     else
                     {
                         // The copy failed, so the original file is mapped directly. Outside
-                        // WriteShare mode editing is suspended, and the message is shown only when
-                        // a temp copy was requested.
+                        // WriteShare mode editing is suspended, and the message goes to LastError
+                        // only when a temp copy was requested.
                         MemoryMappedStream mmsNewData = new MemoryMappedStream();
                         mmsNewData.LoadFromFile(fileSpec, 0);
                         EditedDataObject cc = this.AddDataBlock(startAddress, Offset, Length, mmsNewData, RepeatCount, byteType);
