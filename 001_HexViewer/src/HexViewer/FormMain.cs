@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
@@ -102,6 +103,14 @@ namespace HexViewer
 		}
 
 		/// <summary>
+		/// Hook: each feature adds the one call that may keep the open file (e.Cancel), e.g. to save
+		/// its changes, before another file replaces it.
+		/// </summary>
+		private void BeforeFileReplaced(CancelEventArgs e)
+		{
+		}
+
+		/// <summary>
 		/// Hook: each feature adds the one call that shows the file just opened.
 		/// </summary>
 		private void AfterFileOpened(string fileName, long address)
@@ -144,11 +153,21 @@ namespace HexViewer
 				return;
 			}
 
+			if (Settings.Instance.IsFileOpen)
+			{
+				CancelEventArgs replacing = new CancelEventArgs();
+				BeforeFileReplaced(replacing);
+				if (replacing.Cancel)
+				{
+					return;
+				}
+			}
+
 			if (File.Exists(fileName))
 			{
 				fileName = Path.GetFullPath(fileName);
 			}
-			Controller.CleanupOnExit(Settings.Instance.MainFileGuid);
+			string previousGuid = Settings.Instance.MainFileGuid;
 			Settings.Instance.MainFileName = fileName;
 			Settings.Instance.IsFileOpen = true;
 			Settings.Instance.Dirty = false;
@@ -162,6 +181,9 @@ namespace HexViewer
 			Log.AddTraceAction("Open file " + fileName);
 
 			AfterFileOpened(fileName, address);
+
+			// The previous file's temporary files go once the new file has replaced it.
+			Controller.CleanupOnExit(previousGuid);
 		}
 
 		private void openToolStripMenuItem_Click(object sender, EventArgs e)
