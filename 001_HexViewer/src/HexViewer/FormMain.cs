@@ -100,6 +100,7 @@ namespace HexViewer
 			InitializeHexView();
 			InitializeInspectorAndHistogram();
 			InitializeTools21();
+			InitializeTools20();
 		}
 
 		/// <summary>
