@@ -101,6 +101,7 @@ namespace HexViewer
 			InitializeInspectorAndHistogram();
 			InitializeTools21();
 			InitializeTools20();
+			InitializeVisualizer();
 		}
 
 		/// <summary>
@@ -118,6 +119,7 @@ namespace HexViewer
 		{
 			LoadFileIntoHexView(fileName, address);
 			InspectorAndHistogramFileOpened(fileName);
+			VisualizerFileOpened(fileName);
 		}
 
 		/// <summary>
@@ -127,6 +129,7 @@ namespace HexViewer
 		private void BeforeMainFormClosing(FormClosingEventArgs e)
 		{
 			CloseHexViewOnExit(e);
+			CloseVisualizerOnExit(e);
 		}
 
 		private void FormMain_Shown(object sender, EventArgs e)

@@ -1,9 +1,6 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
-using Multimedia;
-using SyveNor.Drawing;
-using SyveNor.Utilities;
 using WeifenLuo.WinFormsUI.Docking;
 using SyveNor;
 using SyveNor.WinForms;

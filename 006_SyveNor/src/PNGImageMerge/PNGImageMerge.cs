@@ -1,4 +1,5 @@
 using Hjg.Pngcs;
+using Chunks = Hjg.Pngcs.Chunks;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

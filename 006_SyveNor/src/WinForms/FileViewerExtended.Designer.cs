@@ -250,7 +250,7 @@ namespace SyveNor.WinForms
             this.fileViewer1.Size = new System.Drawing.Size(289, 76);
             this.fileViewer1.TabIndex = 5;
             this.fileViewer1.TileSize = new System.Drawing.Size(256, 256);
-            this.fileViewer1.VisualizerMode = HexViewer.VisualizerDisplayMode.ColorRgb8;
+            this.fileViewer1.VisualizerMode = HexViewer.VisualizerDisplayMode.Linear;
             this.fileViewer1.ZoomFactor = 1;
             this.fileViewer1.CurrentLocationChanged += new System.EventHandler<LocationChangedEventArgs>(this.fileViewer1_CurrentLocationChanged);
             this.fileViewer1.HotLocationChanged += new System.EventHandler<LocationChangedEventArgs>(this.fileViewer1_HotLocationChanged);

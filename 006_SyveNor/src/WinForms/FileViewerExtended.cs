@@ -365,9 +365,9 @@ namespace SyveNor.WinForms
         this.Invalidate();
         this.fileViewer1.FileStream = value;
         this.propertyGrid1.Visible = (value != null);
-        objectListViewSelectionInfo.Visible = propertyGrid1.Visible;
+        objectListViewSelectionInfo.Visible = (value != null);
         this.fileViewer1.Visible = propertyGrid1.Visible;
-        this.groupBox1.Visible = this.propertyGrid1.Visible;
+        this.groupBox1.Visible = (value != null);
         this.toolStripStatusLabelName.Text = "";
         if (value != null)
         {

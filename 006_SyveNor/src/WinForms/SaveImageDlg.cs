@@ -6,10 +6,6 @@ using static SyveNor.Utils;
 
 namespace SyveNor.WinForms
 {
-    public enum SaveImageDialogResult
-    {
-        Cancel, SaveEntireImage, SaveVisiblePart, SaveSection
-    }
     public partial class SaveImageDlg : Form
     {
         public SaveImageDlg()

@@ -36,7 +36,7 @@ namespace SyveNor.WinForms
         [Browsable(true)]
         [Description("Rendering mode. Linear - pixels are rendered sequentially in rows; Hilbert - pixels are rendered using Hilbert transform.")]
         [TypeConverter(typeof(EnumDescriptionTypeConverter))]
-        public SyveNor.WinForms.HexViewer.VisualizerDisplayMode Mode { get; set; }
+        public HexViewer.VisualizerDisplayMode Mode { get; set; }
 
         /// <summary>
         /// Editor choices come from ListTypeConverter, which reads the list assigned through
