@@ -47,9 +47,9 @@ namespace HexViewer
         /// </summary>
         public void ApplyLanguage()
         {
-            tabPageCommonProperties.Text = HexViewer.Common_Globalization.CommonGlobalization.Instance.Translate("Common");
-            tabPageOleProperites.Text = HexViewer.Common_Globalization.CommonGlobalization.Instance.Translate("Extended");
-            tabPageExtra.Text = HexViewer.Common_Globalization.CommonGlobalization.Instance.Translate("File Specific");
+            tabPageCommonProperties.Text = Common_Globalization.CommonGlobalization.Instance.Translate("Common");
+            tabPageOleProperites.Text = Common_Globalization.CommonGlobalization.Instance.Translate("Extended");
+            tabPageExtra.Text = Common_Globalization.CommonGlobalization.Instance.Translate("File Specific");
         }
 
         /// <summary>

@@ -100,6 +100,7 @@ namespace HexViewer
 			InitializeInspectorAndHistogram();
 			InitializeTools21();
 			InitializeTools20();
+			InitializeFileProperties();
 		}
 
 		/// <summary>
@@ -109,6 +110,7 @@ namespace HexViewer
 		{
 			LoadFileIntoHexView(fileName, address);
 			InspectorAndHistogramFileOpened(fileName);
+			FilePropertiesFileOpened(fileName);
 		}
 
 		/// <summary>
@@ -118,6 +120,7 @@ namespace HexViewer
 		private void BeforeMainFormClosing(FormClosingEventArgs e)
 		{
 			CloseHexViewOnExit(e);
+			FilePropertiesClosing(e);
 		}
 
 		private void FormMain_Shown(object sender, EventArgs e)
