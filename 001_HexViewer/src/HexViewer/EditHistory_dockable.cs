@@ -391,9 +391,9 @@ namespace HexViewer
                         break;
                 }
                 // The threshold is the edit's Length, not the size of either byte array. Above 32
-                // bytes the content is read from the undo working set, and nothing is shown if
-                // that file is absent.
-                if (ai.Length <= 32)
+                // bytes the content is read from the undo working set when it was spilled there
+                // (nothing is shown if that file is absent); bytes never spilled are in memory.
+                if (ai.Length <= 32 || filename == null)
                 {
                     //Small sizes are difficult to deal with a file, so we send it inmemory
                     HistoryDetailsViewDlg hdvd = new HistoryDetailsViewDlg(ai, comboBoxNumberFormat.SelectedIndex == 1, 

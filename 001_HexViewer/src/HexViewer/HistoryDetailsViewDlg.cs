@@ -55,13 +55,13 @@ namespace HexViewer
         {
             if ( m_FileName != null )
             {
-                // File-backed entries are read from offset 0; otherwise the old values are shown,
-                // repeated RepeatCount times.
+                // File-backed entries are read from offset 0; otherwise the new or old values are
+                // shown, repeated RepeatCount times.
                 verySimpleListView1.LoadFromFile( m_FileName, 0 );
             }
             else
             {
-                verySimpleListView1.LoadFromMemory( m_ActionItem.OldValues, m_ActionItem.RepeatCount, ByteType.Unchanged );
+                verySimpleListView1.LoadFromMemory( m_NewValueColumn ? m_ActionItem.NewValues : m_ActionItem.OldValues, m_ActionItem.RepeatCount, ByteType.Unchanged );
             }
             verySimpleListView1.LimitedMenuOptions = true;
             verySimpleListView1.LimitedEditing = true;

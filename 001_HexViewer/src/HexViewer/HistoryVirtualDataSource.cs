@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using BrightIdeasSoftware;
 using System.Windows.Forms;
 using SyveNor;
-using WindowsNativeAPI;
+using static SyveNor.WindowsNativeAPI;
 
 namespace HexViewer
 {
