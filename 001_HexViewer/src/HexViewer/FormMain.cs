@@ -98,6 +98,7 @@ namespace HexViewer
 		{
 			InitializeHexView();
 			InitializeTools21();
+			InitializeLogViewer();
 		}
 
 		/// <summary>

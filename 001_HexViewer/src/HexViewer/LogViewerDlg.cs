@@ -21,6 +21,10 @@ namespace HexViewer
             buttonClose.Text = Common_Globalization.CommonGlobalization.Instance.Translate("&Close");
 
             labelFilter.Text = Common_Globalization.CommonGlobalization.Instance.Translate("Filter:");
+            // The viewer filters by regular expression when UseRegExp is set; this box sets it.
+            CheckBox checkBoxRegExp = new CheckBox { Text = Common_Globalization.CommonGlobalization.Instance.Translate("Regular expression"), Dock = DockStyle.Right, AutoSize = true };
+            checkBoxRegExp.CheckedChanged += (s, e) => this.loggerViewer1.UseRegExp = checkBoxRegExp.Checked;
+            panel1.Controls.Add(checkBoxRegExp);
             olvColumnRowNumber.Text = Common_Globalization.CommonGlobalization.Instance.Translate("Row #");
             olvColumnTimeStamp.Text = Common_Globalization.CommonGlobalization.Instance.Translate("Timestamp");
             olvColumnType.Text = Common_Globalization.CommonGlobalization.Instance.Translate("Type");
@@ -38,6 +42,7 @@ namespace HexViewer
 
 
             this.loggerViewer1.FlushRequred = true;
+            this.loggerViewer1.Autorefresh = true;
             this.loggerViewer1.FileChanged += loggerViewer1_FileChanged;
             this.loggerViewer1.OnContextMenuOpen += loggerViewer1_OnContextMenuOpen;
 
@@ -243,7 +248,7 @@ namespace HexViewer
             fullBody.Append('\n');
 
             fullBody.Append("Usage Count: ");
-            fullBody.Append(HexEdit.Settings.Instance.UsageCount);
+            fullBody.Append(Settings.Instance.UsageCount);
             fullBody.Append('\n');
 
             // If the log cannot be read, only the header lines are kept and the mail is still

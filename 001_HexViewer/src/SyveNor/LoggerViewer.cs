@@ -708,7 +708,7 @@ namespace SyveNor
 
 
 
-            if (sFileName.Contains(":") == false)  //this is a relative path, rather than a full path
+            if (!Path.IsPathRooted(sFileName))  //this is a relative path, rather than a full path
             {
                 sFileName = Path.GetDirectoryName(LogServices.Log.LogPath) + "\\" + sFileName;
             }
@@ -805,7 +805,7 @@ namespace SyveNor
             int totalLines = 0;
             string TotalLinesDescription = "";
 
-            if (sFileName.Contains(":") == false)  //this is a relative path, rather than a full path
+            if (!Path.IsPathRooted(sFileName))  //this is a relative path, rather than a full path
             {
                 sFileName = Path.GetDirectoryName(LogServices.Log.LogPath) + "\\" + sFileName;
             }
@@ -851,9 +851,9 @@ namespace SyveNor
         /// </summary>
         private void ReadLogFileSmartWay(string FileName)
         {
-            // A name without ':' is taken as relative to the directory of the application's own
+            // A name that is not rooted is taken as relative to the directory of the application's own
             // log. For example, "old.log" becomes "<log dir>\old.log".
-            if (FileName.Contains(":") == false)  //this is a relative path, rather than a full path
+            if (!Path.IsPathRooted(FileName))  //this is a relative path, rather than a full path
             {
                 FileName = Path.GetDirectoryName(LogServices.Log.LogPath) + "\\" + FileName;
             }
@@ -940,10 +940,15 @@ namespace SyveNor
             bool Landscape = HexViewer.Settings.Instance.PagePrintPageSetupLanscape;
 
             pageSetupDialog1.Document = this.listViewPrinter1;
-            this.pageSetupDialog1.PageSettings.Margins.Left = leftmargin;
-            this.pageSetupDialog1.PageSettings.Margins.Right = rightmargin;
-            this.pageSetupDialog1.PageSettings.Margins.Top = topmargin;
-            this.pageSetupDialog1.PageSettings.Margins.Bottom = bottommargin;
+            // Page settings cannot be read while no printer is installed (Mono throws), so the
+            // saved margins are then left to PageSetup.
+            if (this.listViewPrinter1.PrinterSettings.IsValid)
+            {
+                this.pageSetupDialog1.PageSettings.Margins.Left = leftmargin;
+                this.pageSetupDialog1.PageSettings.Margins.Right = rightmargin;
+                this.pageSetupDialog1.PageSettings.Margins.Top = topmargin;
+                this.pageSetupDialog1.PageSettings.Margins.Bottom = bottommargin;
+            }
 
 
             ApplyModernFormatting();

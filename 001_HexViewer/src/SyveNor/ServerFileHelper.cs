@@ -131,7 +131,7 @@ namespace SyveNor
 
                             RawListItem ll = new RawListItem();
 
-                            // Row numbers restart at 1 for each call, counting only the new lines.
+                            // Row numbers restart at 1 for each batch, counting only its new lines.
                             ll.RowNumber = ++i;
 
                             ll.unParsedLine = sr.ReadLine();
@@ -158,6 +158,7 @@ namespace SyveNor
                                     // The callback must copy the list if it keeps it, because the
                                     // same list is cleared right after.
                                     list.Clear();
+                                    i = 0;
                                 }
                             }
 
@@ -207,9 +208,9 @@ namespace SyveNor
             FileSize = 0;
             StreamSize = 0;
 
-            //If the name does not have any colon then it might be just the relative file name so 
+            //If the name is not rooted then it might be just the relative file name so 
             //append folder of the current log books to it
-            if (!sFileName.Contains(":"))
+            if (!Path.IsPathRooted(sFileName))
             {
                 sFileName = System.IO.Path.GetDirectoryName(Log.LogPath) + "\\" + sFileName;
 
