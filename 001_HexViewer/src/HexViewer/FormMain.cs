@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
@@ -97,8 +98,18 @@ namespace HexViewer
 		private void InitializeFeatures()
 		{
 			InitializeHexView();
+			InitializeInspectorAndHistogram();
 			InitializeTools21();
 			InitializeLogViewer();
+			InitializeTools20();
+		}
+
+		/// <summary>
+		/// Hook: each feature adds the one call that may keep the open file (e.Cancel), e.g. to save
+		/// its changes, before another file replaces it.
+		/// </summary>
+		private void BeforeFileReplaced(CancelEventArgs e)
+		{
 		}
 
 		/// <summary>
@@ -107,6 +118,7 @@ namespace HexViewer
 		private void AfterFileOpened(string fileName, long address)
 		{
 			LoadFileIntoHexView(fileName, address);
+			InspectorAndHistogramFileOpened(fileName);
 		}
 
 		/// <summary>
@@ -143,11 +155,21 @@ namespace HexViewer
 				return;
 			}
 
+			if (Settings.Instance.IsFileOpen)
+			{
+				CancelEventArgs replacing = new CancelEventArgs();
+				BeforeFileReplaced(replacing);
+				if (replacing.Cancel)
+				{
+					return;
+				}
+			}
+
 			if (File.Exists(fileName))
 			{
 				fileName = Path.GetFullPath(fileName);
 			}
-			Controller.CleanupOnExit(Settings.Instance.MainFileGuid);
+			string previousGuid = Settings.Instance.MainFileGuid;
 			Settings.Instance.MainFileName = fileName;
 			Settings.Instance.IsFileOpen = true;
 			Settings.Instance.Dirty = false;
@@ -161,6 +183,9 @@ namespace HexViewer
 			Log.AddTraceAction("Open file " + fileName);
 
 			AfterFileOpened(fileName, address);
+
+			// The previous file's temporary files go once the new file has replaced it.
+			Controller.CleanupOnExit(previousGuid);
 		}
 
 		private void openToolStripMenuItem_Click(object sender, EventArgs e)
