@@ -27,7 +27,7 @@ namespace HexViewer.Tests
         {
             object bag = Find<PropertyGrid>(inspector).SelectedObject;
             PropertyDescriptor row = TypeDescriptor.GetProperties(bag).Cast<PropertyDescriptor>()
-                                        .Single(p => p.Name == name && p.Category == category);
+                                        .Single(p => p.DisplayName == name && p.Category == category);
             return row.Converter.ConvertToString(row.GetValue(bag));
         }
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing.Design;
+using System.Linq;
 
 namespace SyveNor
 {
@@ -108,6 +109,9 @@ namespace SyveNor
             List<PropertyDescriptor> props = new List<PropertyDescriptor>();
             foreach (PropertySpec spec in m_Properties)
             {
+                // The same name may stand in several categories (e.g. "Hexadecimal" of 1, 2 and 4
+                // bytes); the grid tells rows apart by name, so such rows get the category in it.
+                string name = m_Properties.Count(other => other.Name == spec.Name) > 1 ? spec.Category + "." + spec.Name : spec.Name;
                 List<Attribute> attrs = new List<Attribute>();
                 if (spec.Category != null)
                     attrs.Add(new CategoryAttribute(spec.Category));
@@ -119,7 +123,7 @@ namespace SyveNor
                     attrs.Add(new TypeConverterAttribute(spec.ConverterTypeName));
                 if (spec.Attributes != null)
                     attrs.AddRange(spec.Attributes);
-                props.Add(new PropertySpecDescriptor(spec, this, attrs.ToArray()));
+                props.Add(new PropertySpecDescriptor(name, spec, this, attrs.ToArray()));
             }
             return new PropertyDescriptorCollection(props.ToArray());
         }
@@ -146,12 +150,14 @@ namespace SyveNor
             private readonly PropertySpec m_Spec;
             private readonly PropertyBag m_Bag;
 
-            public PropertySpecDescriptor(PropertySpec spec, PropertyBag bag, Attribute[] attrs)
-                : base(spec.Name, attrs)
+            public PropertySpecDescriptor(string name, PropertySpec spec, PropertyBag bag, Attribute[] attrs)
+                : base(name, attrs)
             {
                 m_Spec = spec;
                 m_Bag = bag;
             }
+
+            public override string DisplayName { get { return m_Spec.Name; } }
 
             public override Type ComponentType { get { return m_Bag.GetType(); } }
 
