@@ -99,6 +99,7 @@ namespace HexViewer
 			InitializeHexView();
 			InitializeInspectorAndHistogram();
 			InitializeTools21();
+			InitializeTools20();
 		}
 
 		/// <summary>
