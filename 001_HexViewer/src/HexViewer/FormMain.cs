@@ -104,6 +104,7 @@ namespace HexViewer
 			InitializeTools20();
 			InitializeFileProperties();
 			InitializeEditHistory();
+			InitializeDrives();
 		}
 
 		/// <summary>
@@ -123,6 +124,7 @@ namespace HexViewer
 			InspectorAndHistogramFileOpened(fileName);
 			FilePropertiesFileOpened(fileName);
 			EditHistoryFileOpened();
+			DrivesFileOpened(fileName);
 		}
 
 		/// <summary>
@@ -154,7 +156,7 @@ namespace HexViewer
 		/// </summary>
 		public void OpenFile(string fileName, long address)
 		{
-			if (!File.Exists(fileName) && !fileName.StartsWith(Settings.PHYSICAL_DRIVE_SIG) && !fileName.StartsWith(Settings.VOLUME_SIG))
+			if (!File.Exists(fileName) && !fileName.StartsWith(Settings.PHYSICAL_DRIVE_SIG) && !fileName.StartsWith(Settings.VOLUME_SIG) && fileName.LastIndexOf(':') < 2)
 			{
 				Log.LogThis("Cannot open file, it does not exist: " + fileName, eloglevel.error);
 				MessageBox.Show(this, string.Format(Controller.CG.Translate("File '{0}' does not exist."), fileName), Controller.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);

@@ -198,9 +198,9 @@ namespace HexViewer
 
         #region Public Functions
 
-        public TreeNode<DiskMapEntry> AddEntry(TreeNode<DiskMapEntry> Parent, String Name, UInt64 StartAddress, UInt64 EndAddress, string AddtlInfo)
+        public TreeNode<DiskMapEntry> AddEntry(TreeNode<DiskMapEntry> Parent, String Name, UInt64 StartAddress, UInt64 Length, string AddtlInfo)
         {
-            DiskMapEntry dme = new DiskMapEntry(Name, StartAddress, EndAddress, AddtlInfo);
+            DiskMapEntry dme = new DiskMapEntry(Name, StartAddress, Length, AddtlInfo);
 
             if (Parent != null)
             {

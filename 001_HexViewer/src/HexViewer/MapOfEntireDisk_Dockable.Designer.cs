@@ -1,5 +1,3 @@
-using Common_Controls;
-
 namespace HexViewer
 {
     partial class MapOfEntireDisk_Dockable

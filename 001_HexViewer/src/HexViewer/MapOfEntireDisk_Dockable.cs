@@ -1,5 +1,4 @@
 using System;
-using Common_Controls;
 
 namespace HexViewer
 {
@@ -15,9 +14,9 @@ namespace HexViewer
             this.MapOfEntireDisk.GoToRequested += mapOfEntireDisk_GoToRequested;
         }
 
-        public TreeNode<DiskMapEntry> AddEntry(TreeNode<DiskMapEntry> Parent, string Name, UInt64 StartAddress, UInt64 EndAddress, string AddtlInfo)
+        public TreeNode<DiskMapEntry> AddEntry(TreeNode<DiskMapEntry> Parent, string Name, UInt64 StartAddress, UInt64 Length, string AddtlInfo)
         {
-            return this.MapOfEntireDisk.AddEntry(Parent, Name, StartAddress, EndAddress, AddtlInfo);
+            return this.MapOfEntireDisk.AddEntry(Parent, Name, StartAddress, Length, AddtlInfo);
         }
 
         public void Clear()
