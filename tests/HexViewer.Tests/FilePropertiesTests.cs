@@ -145,6 +145,22 @@ namespace HexViewer.Tests
         }
 
         [Fact]
+        public void AsfContentDescriptionOfAWma()
+        {
+            Func<string, byte[]> text = s => Encoding.Unicode.GetBytes(s + "\0");
+            Func<string, byte[], byte[]> asfObject = (guid, body) => Bytes(new Guid(guid).ToByteArray(), BitConverter.GetBytes(24L + body.Length), body);
+            byte[] cd = asfObject("75B22633-668E-11CF-A6D9-00AA0062CE6C", Bytes((ushort)20, (ushort)14, (ushort)2, (ushort)2, (ushort)2, text("WMA Title"), text("Author"), text(""), text(""), text("")));
+            byte[] ex = asfObject("D2D0A440-E307-11D2-97F0-00C04F8EDCF1", Bytes((ushort)1, (ushort)30, text("WM/TrackNumber"), (ushort)3, (ushort)4, 9u));
+            byte[] header = Bytes(new Guid("75B22630-668E-11CF-A6D9-00AA0062CE6C").ToByteArray(), BitConverter.GetBytes(30L + cd.Length + ex.Length), 2u, (ushort)0x201, cd, ex);
+            FileProperties fp = Properties(TempFile(Bytes(header, new byte[200])));
+            Assert.Equal("WMA Title", fp.ASF.ContentDescription.Title);
+            Assert.Equal("Author", fp.ASF.ContentDescription.Author);
+            Assert.Empty(fp.ASF.ContentDescription.Ratings);
+            Assert.Equal(9u, fp.ASF.ExContentDescription["WM/TrackNumber"]);
+            Assert.Null(fp.RIFFProps);
+        }
+
+        [Fact]
         public void ExifTagsOfAJpeg()
         {
             FileProperties fp = Properties(TempFile(Convert.FromBase64String(ExifJpeg)));
