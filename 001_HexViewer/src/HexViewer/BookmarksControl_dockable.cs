@@ -489,7 +489,7 @@ namespace HexViewer
         }
       else
         {
-        MessageBox.Show(@"<!--Bookmarks-->There are no Saved Bookmarks to Load", @"<!--Bookmarks-->Cannot Load", MessageBoxButtons.OK, MessageBoxIcon.Information);
+        MessageBox.Show(CommonGlobalization.Instance.Translate(@"<!--Bookmarks-->There are no Saved Bookmarks to Load"), CommonGlobalization.Instance.Translate(@"<!--Bookmarks-->Cannot Load"), MessageBoxButtons.OK, MessageBoxIcon.Information);
         }
       }
 

@@ -99,6 +99,7 @@ namespace HexViewer
 			InitializeHexView();
 			InitializeInspectorAndHistogram();
 			InitializeTools21();
+			InitializeBookmarks();
 		}
 
 		/// <summary>
@@ -108,6 +109,7 @@ namespace HexViewer
 		{
 			LoadFileIntoHexView(fileName, address);
 			InspectorAndHistogramFileOpened(fileName);
+			BookmarksFileOpened();
 		}
 
 		/// <summary>
@@ -117,6 +119,7 @@ namespace HexViewer
 		private void BeforeMainFormClosing(FormClosingEventArgs e)
 		{
 			CloseHexViewOnExit(e);
+			BookmarksFileClosed(e);
 		}
 
 		private void FormMain_Shown(object sender, EventArgs e)

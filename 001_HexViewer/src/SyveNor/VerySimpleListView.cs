@@ -40,6 +40,12 @@ namespace SyveNor
 
         public event EventHandler CaretPositionChanged;
 
+        /// <summary>
+        /// Optional background of the byte at an address (null for none), drawn under the caret and
+        /// the selection; the main window highlights the bookmarked ranges with it.
+        /// </summary>
+        public Func<long, Brush> ByteBackBrush { get; set; }
+
         public VerySimpleListView()
         {
             View = View.Details;
@@ -724,6 +730,12 @@ namespace SyveNor
                     long address = lineStart + i;
                     Color back = Color.Empty;
                     bool active = Focused && c == m_ActiveColumn;
+                    Brush mark = ByteBackBrush == null ? null : ByteBackBrush(address);
+                    if (mark != null)
+                    {
+                        // A highlighted range runs on through the space before its next value.
+                        g.FillRectangle(mark, cellX, row.Y, (i + n < count && ByteBackBrush(address + n) == mark ? stride : CellChars(mode)) * m_CharWidth, row.Height);
+                    }
                     if (m_CaretAddress >= address && m_CaretAddress < address + n)
                     {
                         back = active ? ActiveSelectionBgColor : InactiveSelectionBgColor;

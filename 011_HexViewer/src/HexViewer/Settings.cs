@@ -1415,7 +1415,11 @@ namespace HexViewer
 	{
 		File,
 		Extension,
-		None
+		None,
+		FileName = File,
+		FileExtension = Extension,
+		ByFileName = File,
+		ByExtension = Extension
 	}
 
 

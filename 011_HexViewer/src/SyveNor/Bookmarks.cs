@@ -181,6 +181,7 @@ namespace SyveNor
                                 m_BookmarksByName.Remove(Name);
                                 m_BookmarksByEndAddress.Remove(bookmarkItem);
                                 m_BookmarksByStartAddress.Remove(bookmarkItem);
+                                return true;
                             }
                         }
                     }
@@ -475,21 +476,18 @@ namespace SyveNor
 
 
         /// <summary>
-        /// Looks only at the middle bookmark of the start-sorted list and returns it if its
-        /// inclusive range holds Address.
+        /// Returns the first bookmark, in start-address order, whose inclusive range holds Address.
         /// </summary>
         public BookmarkItem BookmarkStatus(Int64 Address)
         {
             if (m_BookmarksByStartAddress == null)
                 return null;
 
-            BookmarkItem pivot = m_BookmarksByStartAddress[m_BookmarksByStartAddress.Count >> 1];
-            do
+            foreach (BookmarkItem pivot in m_BookmarksByStartAddress)
             {
                 if (Address >= pivot.StartAddress && Address <= pivot.EndAddress)
                     return pivot;
             }
-            while (Address <= pivot.StartAddress && (pivot != null));
 
             return null;
         }
