@@ -102,6 +102,7 @@ namespace HexViewer
 			InitializeTools21();
 			InitializeLogViewer();
 			InitializeTools20();
+			InitializeFileProperties();
 			InitializeEditHistory();
 			InitializeBookmarks();
 		}
@@ -121,6 +122,7 @@ namespace HexViewer
 		{
 			LoadFileIntoHexView(fileName, address);
 			InspectorAndHistogramFileOpened(fileName);
+			FilePropertiesFileOpened(fileName);
 			EditHistoryFileOpened();
 			BookmarksFileOpened();
 		}
@@ -132,6 +134,7 @@ namespace HexViewer
 		private void BeforeMainFormClosing(FormClosingEventArgs e)
 		{
 			CloseHexViewOnExit(e);
+			FilePropertiesClosing(e);
 			CloseEditHistory(e);
 			BookmarksFileClosed(e);
 		}
