@@ -104,6 +104,7 @@ namespace HexViewer
 			InitializeTools20();
 			InitializeFileProperties();
 			InitializeEditHistory();
+			InitializeBookmarks();
 		}
 
 		/// <summary>
@@ -123,6 +124,7 @@ namespace HexViewer
 			InspectorAndHistogramFileOpened(fileName);
 			FilePropertiesFileOpened(fileName);
 			EditHistoryFileOpened();
+			BookmarksFileOpened();
 		}
 
 		/// <summary>
@@ -134,6 +136,7 @@ namespace HexViewer
 			CloseHexViewOnExit(e);
 			FilePropertiesClosing(e);
 			CloseEditHistory(e);
+			BookmarksFileClosed(e);
 		}
 
 		private void FormMain_Shown(object sender, EventArgs e)
