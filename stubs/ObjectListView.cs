@@ -725,11 +725,13 @@ namespace BrightIdeasSoftware
                 return;
             object model = rows[row];
             object value = olvColumn.GetValue(model);
-            TextBox editor = new TextBox();
+            // A true/false cell is chosen from a list, any other is typed.
+            Control editor = value is bool ? new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Items = { true.ToString(), false.ToString() } } : (Control)new TextBox();
             editor.Text = value == null ? "" : value.ToString();
             editor.Bounds = bounds;
             editor.Font = Font;
-            editor.AutoCompleteMode = olvColumn.AutoCompleteEditorMode;
+            if (editor is TextBox)
+                ((TextBox)editor).AutoCompleteMode = olvColumn.AutoCompleteEditorMode;
             CellEditEventArgs e = new CellEditEventArgs(olvColumn, editor, GetItem(row), column);
             e.RowObject = model;
             e.Value = value;

@@ -101,6 +101,7 @@ namespace HexViewer
 			InitializeInspectorAndHistogram();
 			InitializeTools21();
 			InitializeTools20();
+			InitializeSettings();
 		}
 
 		/// <summary>

@@ -1231,6 +1231,7 @@ namespace HexViewer
             this.olvColumnMalpListDummy = new OLVColumn();
             this.olvColumnColorMapName = new OLVColumn();
             this.olvColumnMapDescription = new OLVColumn();
+            this.olvColumnIsDefault = new OLVColumn();
             this.contextMenuStripColorMapList = new ContextMenuStrip(this.components);
             this.defineNewColorMapToolStripMenuItem = new ToolStripMenuItem();
             this.delecteSelectedMapToolStripMenuItem = new ToolStripMenuItem();
@@ -2111,10 +2112,12 @@ namespace HexViewer
             this.objectListViewColorMapList.AllColumns.Add(this.olvColumnMalpListDummy);
             this.objectListViewColorMapList.AllColumns.Add(this.olvColumnColorMapName);
             this.objectListViewColorMapList.AllColumns.Add(this.olvColumnMapDescription);
+            this.objectListViewColorMapList.AllColumns.Add(this.olvColumnIsDefault);
             this.objectListViewColorMapList.CellEditActivation = ObjectListView.CellEditActivateMode.DoubleClick;
             this.objectListViewColorMapList.Columns.Add(this.olvColumnMalpListDummy);
             this.objectListViewColorMapList.Columns.Add(this.olvColumnColorMapName);
             this.objectListViewColorMapList.Columns.Add(this.olvColumnMapDescription);
+            this.objectListViewColorMapList.Columns.Add(this.olvColumnIsDefault);
             this.objectListViewColorMapList.ContextMenuStrip = this.contextMenuStripColorMapList;
             this.objectListViewColorMapList.Cursor = Cursors.Default;
             this.objectListViewColorMapList.Dock = DockStyle.Fill;
@@ -2159,6 +2162,13 @@ namespace HexViewer
             this.olvColumnMapDescription.FillsFreeSpace = true;
             this.olvColumnMapDescription.Text = "Description";
             this.olvColumnMapDescription.Width = 103;
+            // 
+            // olvColumnIsDefault: the fourth column (sub-item 3) that
+            // objectListViewColorMapList_CellEditFinishing reads as the default flag
+            // 
+            this.olvColumnIsDefault.AspectName = "IsDefault";
+            this.olvColumnIsDefault.Text = "Default";
+            this.olvColumnIsDefault.Width = 50;
             // 
             // contextMenuStripColorMapList
             // 
@@ -2358,6 +2368,7 @@ namespace HexViewer
         private ToolStripMenuItem delecteSelectedMapToolStripMenuItem;
         private OLVColumn olvColumnColorMapDummy;
         private OLVColumn olvColumnMalpListDummy;
+        private OLVColumn olvColumnIsDefault;
         private ContextMenuStrip contextMenuStripColorMap;
         private ToolStripMenuItem colorToolStripMenuItem;
         private ToolStripMenuItem descriptionToolStripMenuItem;
