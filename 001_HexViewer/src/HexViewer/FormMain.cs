@@ -100,7 +100,11 @@ namespace HexViewer
 			InitializeHexView();
 			InitializeInspectorAndHistogram();
 			InitializeTools21();
+			InitializeLogViewer();
 			InitializeTools20();
+			InitializeFileProperties();
+			InitializeEditHistory();
+			InitializeBookmarks();
 			InitializeSettings();
 		}
 
@@ -119,6 +123,9 @@ namespace HexViewer
 		{
 			LoadFileIntoHexView(fileName, address);
 			InspectorAndHistogramFileOpened(fileName);
+			FilePropertiesFileOpened(fileName);
+			EditHistoryFileOpened();
+			BookmarksFileOpened();
 		}
 
 		/// <summary>
@@ -128,6 +135,9 @@ namespace HexViewer
 		private void BeforeMainFormClosing(FormClosingEventArgs e)
 		{
 			CloseHexViewOnExit(e);
+			FilePropertiesClosing(e);
+			CloseEditHistory(e);
+			BookmarksFileClosed(e);
 		}
 
 		private void FormMain_Shown(object sender, EventArgs e)
