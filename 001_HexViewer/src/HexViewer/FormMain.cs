@@ -105,6 +105,7 @@ namespace HexViewer
 			InitializeFileProperties();
 			InitializeEditHistory();
 			InitializeBookmarks();
+			InitializeSettings();
 		}
 
 		/// <summary>
