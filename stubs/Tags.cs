@@ -86,7 +86,7 @@ namespace Tags.ID3
                 return;
             HaveTag = true;
             int version = header[3];
-            byte[] tag = ID3Info.Read(stream, 10, SyncSafe(header, 6));
+            byte[] tag = ID3Info.Read(stream, 10, (int)Math.Min(SyncSafe(header, 6), stream.Length - 10));
             if ((header[5] & 0x80) != 0)
                 tag = RemoveUnsynchronisation(tag);
             int pos = 0;
