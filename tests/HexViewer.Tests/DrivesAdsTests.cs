@@ -16,6 +16,7 @@ namespace HexViewer.Tests
     /// an image made by the test, read through the engine), and the naming of a new alternate
     /// data stream in RenameADSDialog. Drive lists and NTFS streams need Windows and are not run.
     /// </summary>
+    [Collection("Settings.Instance")]
     public class DrivesAdsTests : IDisposable
     {
         private readonly string m_File = Path.GetTempFileName();

@@ -104,6 +104,8 @@ namespace HexViewer
 			InitializeTools20();
 			InitializeFileProperties();
 			InitializeEditHistory();
+			InitializeBookmarks();
+			InitializeSettings();
 			InitializeDrives();
 		}
 
@@ -124,6 +126,7 @@ namespace HexViewer
 			InspectorAndHistogramFileOpened(fileName);
 			FilePropertiesFileOpened(fileName);
 			EditHistoryFileOpened();
+			BookmarksFileOpened();
 			DrivesFileOpened(fileName);
 		}
 
@@ -136,6 +139,7 @@ namespace HexViewer
 			CloseHexViewOnExit(e);
 			FilePropertiesClosing(e);
 			CloseEditHistory(e);
+			BookmarksFileClosed(e);
 		}
 
 		private void FormMain_Shown(object sender, EventArgs e)
