@@ -100,7 +100,11 @@ namespace HexViewer
                     object[] parameterArray;
 
                     parameterArray = (object[])parameters;
-                    ScanFilesWithinThreadUsingAPIs((string)parameterArray[0], (string)parameterArray[1], (Boolean)parameterArray[2], (Boolean)parameterArray[3]);
+                    // kernel32's FindFirstFile exists only on Windows; elsewhere the managed walk runs.
+                    if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                        ScanFilesWithinThreadUsingAPIs((string)parameterArray[0], (string)parameterArray[1], (Boolean)parameterArray[2], (Boolean)parameterArray[3]);
+                    else
+                        ScanFilesWithinThread((string)parameterArray[0], (string)parameterArray[1], (Boolean)parameterArray[2], (Boolean)parameterArray[3]);
                     // A cancel seen here is reported as UserCancel even if the scan had already
                     // finished every folder.
                     if (m_CancelRequest)
@@ -172,7 +176,7 @@ namespace HexViewer
                         {
                             if (m_CancelRequest)
                             {
-                                return;
+                                break;
                             }
 
                             // this is the folder we care about
@@ -191,13 +195,18 @@ namespace HexViewer
                         {
                             if (m_CancelRequest)
                             {
-                                return;
+                                break;
                             }
 
+                            ++m_MatchedFiles;
                             OnMatchFound(Path + win32FindData.cFileName, (Int64)0, win32FindData);
+                            if (ScanADS)
+                            {
+                                ScanStreams(Path + win32FindData.cFileName, win32FindData);
+                            }
                             if (m_CancelRequest)
                             {
-                                return;
+                                break;
                             }
                         }
 
@@ -211,7 +220,7 @@ namespace HexViewer
 
                         if (m_CancelRequest)
                         {
-                            return;
+                            break;
                         }
                     }
                 }
@@ -231,6 +240,31 @@ namespace HexViewer
                 {
                     e.Source = Path;
                 }
+                m_Exceptions.Add(e);
+            }
+
+            // This folder is done
+            m_SearchInProgress--;
+        }
+
+        /// <summary>
+        /// Reports each alternate data stream of a matching file as a match of its own,
+        /// "file:stream:$DATA"; a file whose streams cannot be listed adds one error.
+        /// </summary>
+        static private void ScanStreams(string FileName, WIN32_FIND_DATA findFileInfo)
+        {
+            try
+            {
+                foreach (SyveNor.StreamInfo stream in SyveNor.ADS.GetStreams(FileName))
+                {
+                    if (stream.Type == SyveNor.FileStreamType.Alternate)
+                    {
+                        OnMatchFound(FileName + stream.Name, (Int64)0, findFileInfo);
+                    }
+                }
+            }
+            catch (Exception e)
+            {
                 m_Exceptions.Add(e);
             }
         }
@@ -278,6 +312,10 @@ namespace HexViewer
             {
                 // Update count
                 ++m_ScannedFiles;
+
+                // Directory.GetFiles listed only the files that match the mask
+                ++m_MatchedFiles;
+                OnMatchFound(FileName, (Int64)0, new WIN32_FIND_DATA());
 
                 if (System.DateTime.Now.Subtract(m_LastProgressReportedTime).TotalMilliseconds
                     > m_ProgressThrottleTime)

@@ -103,6 +103,8 @@ namespace HexViewer
 			InitializeLogViewer();
 			InitializeTools20();
 			InitializeEditHistory();
+			InitializeSearch();
+			InitializeFindInFiles();
 		}
 
 		/// <summary>
@@ -131,6 +133,7 @@ namespace HexViewer
 		{
 			CloseHexViewOnExit(e);
 			CloseEditHistory(e);
+			CloseFindInFiles(e);
 		}
 
 		private void FormMain_Shown(object sender, EventArgs e)

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
 using BrightIdeasSoftware;
+using HexViewer;
 
 namespace SyveNor
 {
