@@ -51,7 +51,7 @@ namespace HexViewer
             buttonEdit.Click += buttonEdit_Click;
             buttonDelete.Click += buttonDelete_Click;
 
-            Panel panelButtons = new Panel { Dock = DockStyle.Bottom, Height = 40 };
+            Panel panelButtons = new Panel { Dock = DockStyle.Bottom, Height = 40, Width = ClientSize.Width };
             panelButtons.Controls.AddRange(new Control[] { buttonLoad, buttonEdit, buttonDelete, buttonOK, buttonCancel });
             Controls.Add(listViewSets);
             Controls.Add(panelButtons);
