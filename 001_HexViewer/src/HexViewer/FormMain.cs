@@ -103,6 +103,7 @@ namespace HexViewer
 			InitializeLogViewer();
 			InitializeTools20();
 			InitializeEditHistory();
+			InitializeMappedStructures();
 		}
 
 		/// <summary>
@@ -121,6 +122,7 @@ namespace HexViewer
 			LoadFileIntoHexView(fileName, address);
 			InspectorAndHistogramFileOpened(fileName);
 			EditHistoryFileOpened();
+			MappedStructuresFileOpened(fileName);
 		}
 
 		/// <summary>
@@ -131,6 +133,7 @@ namespace HexViewer
 		{
 			CloseHexViewOnExit(e);
 			CloseEditHistory(e);
+			CloseMappedStructures(e);
 		}
 
 		private void FormMain_Shown(object sender, EventArgs e)

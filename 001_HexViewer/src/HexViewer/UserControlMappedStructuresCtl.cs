@@ -10,7 +10,6 @@ using SyveNor;
 using SyveNor.WinForms;
 using SyveNor.Utilities;
 using FarsiLibrary.Win;
-using SyveNor.Drawing;
 
 namespace HexViewer
 {
