@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using BrightIdeasSoftware;
 using System.Collections;
-using CSharpEditBox;
 
 namespace HexViewer
 {
