@@ -102,7 +102,10 @@ namespace HexViewer
 			InitializeTools21();
 			InitializeLogViewer();
 			InitializeTools20();
+			InitializeFileProperties();
 			InitializeEditHistory();
+			InitializeBookmarks();
+			InitializeSettings();
 			InitializeMappedStructures();
 		}
 
@@ -121,7 +124,9 @@ namespace HexViewer
 		{
 			LoadFileIntoHexView(fileName, address);
 			InspectorAndHistogramFileOpened(fileName);
+			FilePropertiesFileOpened(fileName);
 			EditHistoryFileOpened();
+			BookmarksFileOpened();
 			MappedStructuresFileOpened(fileName);
 		}
 
@@ -132,7 +137,9 @@ namespace HexViewer
 		private void BeforeMainFormClosing(FormClosingEventArgs e)
 		{
 			CloseHexViewOnExit(e);
+			FilePropertiesClosing(e);
 			CloseEditHistory(e);
+			BookmarksFileClosed(e);
 			CloseMappedStructures(e);
 		}
 
