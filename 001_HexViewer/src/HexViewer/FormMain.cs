@@ -105,6 +105,8 @@ namespace HexViewer
 			InitializeFileProperties();
 			InitializeEditHistory();
 			InitializeBookmarks();
+			InitializeSettings();
+			InitializeMappedStructures();
 		}
 
 		/// <summary>
@@ -125,6 +127,7 @@ namespace HexViewer
 			FilePropertiesFileOpened(fileName);
 			EditHistoryFileOpened();
 			BookmarksFileOpened();
+			MappedStructuresFileOpened(fileName);
 		}
 
 		/// <summary>
@@ -137,6 +140,7 @@ namespace HexViewer
 			FilePropertiesClosing(e);
 			CloseEditHistory(e);
 			BookmarksFileClosed(e);
+			CloseMappedStructures(e);
 		}
 
 		private void FormMain_Shown(object sender, EventArgs e)
