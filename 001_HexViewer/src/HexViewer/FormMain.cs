@@ -102,7 +102,11 @@ namespace HexViewer
 			InitializeTools21();
 			InitializeLogViewer();
 			InitializeTools20();
+			InitializeFileProperties();
 			InitializeEditHistory();
+			InitializeBookmarks();
+			InitializeSettings();
+			InitializeMappedStructures();
 			InitializeSearch();
 			InitializeFindInFiles();
 		}
@@ -122,7 +126,10 @@ namespace HexViewer
 		{
 			LoadFileIntoHexView(fileName, address);
 			InspectorAndHistogramFileOpened(fileName);
+			FilePropertiesFileOpened(fileName);
 			EditHistoryFileOpened();
+			BookmarksFileOpened();
+			MappedStructuresFileOpened(fileName);
 		}
 
 		/// <summary>
@@ -132,7 +139,10 @@ namespace HexViewer
 		private void BeforeMainFormClosing(FormClosingEventArgs e)
 		{
 			CloseHexViewOnExit(e);
+			FilePropertiesClosing(e);
 			CloseEditHistory(e);
+			BookmarksFileClosed(e);
+			CloseMappedStructures(e);
 			CloseFindInFiles(e);
 		}
 
