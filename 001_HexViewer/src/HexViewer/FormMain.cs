@@ -106,6 +106,9 @@ namespace HexViewer
 			InitializeEditHistory();
 			InitializeBookmarks();
 			InitializeSettings();
+			InitializeMappedStructures();
+			InitializeSearch();
+			InitializeFindInFiles();
 			InitializeDrives();
 		}
 
@@ -127,6 +130,7 @@ namespace HexViewer
 			FilePropertiesFileOpened(fileName);
 			EditHistoryFileOpened();
 			BookmarksFileOpened();
+			MappedStructuresFileOpened(fileName);
 			DrivesFileOpened(fileName);
 		}
 
@@ -140,6 +144,8 @@ namespace HexViewer
 			FilePropertiesClosing(e);
 			CloseEditHistory(e);
 			BookmarksFileClosed(e);
+			CloseMappedStructures(e);
+			CloseFindInFiles(e);
 		}
 
 		private void FormMain_Shown(object sender, EventArgs e)
