@@ -100,7 +100,16 @@ namespace HexViewer
 			InitializeHexView();
 			InitializeInspectorAndHistogram();
 			InitializeTools21();
+			InitializeLogViewer();
 			InitializeTools20();
+			InitializeFileProperties();
+			InitializeEditHistory();
+			InitializeBookmarks();
+			InitializeSettings();
+			InitializeMappedStructures();
+			InitializeSearch();
+			InitializeFindInFiles();
+			InitializeDrives();
 			InitializeVisualizer();
 		}
 
@@ -119,6 +128,11 @@ namespace HexViewer
 		{
 			LoadFileIntoHexView(fileName, address);
 			InspectorAndHistogramFileOpened(fileName);
+			FilePropertiesFileOpened(fileName);
+			EditHistoryFileOpened();
+			BookmarksFileOpened();
+			MappedStructuresFileOpened(fileName);
+			DrivesFileOpened(fileName);
 			VisualizerFileOpened(fileName);
 		}
 
@@ -129,6 +143,11 @@ namespace HexViewer
 		private void BeforeMainFormClosing(FormClosingEventArgs e)
 		{
 			CloseHexViewOnExit(e);
+			FilePropertiesClosing(e);
+			CloseEditHistory(e);
+			BookmarksFileClosed(e);
+			CloseMappedStructures(e);
+			CloseFindInFiles(e);
 			CloseVisualizerOnExit(e);
 		}
 
@@ -150,7 +169,7 @@ namespace HexViewer
 		/// </summary>
 		public void OpenFile(string fileName, long address)
 		{
-			if (!File.Exists(fileName) && !fileName.StartsWith(Settings.PHYSICAL_DRIVE_SIG) && !fileName.StartsWith(Settings.VOLUME_SIG))
+			if (!File.Exists(fileName) && !fileName.StartsWith(Settings.PHYSICAL_DRIVE_SIG) && !fileName.StartsWith(Settings.VOLUME_SIG) && fileName.LastIndexOf(':') < 2)
 			{
 				Log.LogThis("Cannot open file, it does not exist: " + fileName, eloglevel.error);
 				MessageBox.Show(this, string.Format(Controller.CG.Translate("File '{0}' does not exist."), fileName), Controller.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
