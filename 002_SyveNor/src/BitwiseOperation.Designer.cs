@@ -96,7 +96,7 @@ namespace SyveNor
             this.comboBoxOperation.FormattingEnabled = true;
             this.comboBoxOperation.Items.AddRange(new object[] {
             "Bitwise OR",
-            "Bitwise END",
+            "Bitwise AND",
             "Bitwise XOR",
             "Logical Shift Right >>",
             "Arithmetic Shift Rigth",

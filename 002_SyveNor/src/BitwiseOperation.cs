@@ -4,7 +4,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using System.Threading;
-using SyveNor.WindowsNativeAPI;
+using static SyveNor.WindowsNativeAPI;
 namespace SyveNor
 {
     /// <summary>
@@ -221,10 +221,10 @@ namespace SyveNor
         /// ShiftBytesLeft moves all of the bits to the left. 
         /// </summary>
         /// <param name="ToMove">This is the bit array in which to move the bits.</param>
-        /// <param name="BytesCount">This is how many bits to move the bits.</param>
+        /// <param name="BytesCount">This is how many bytes to move the bits.</param>
         public void ShiftBytesLeft(byte[] ToMove, int BytesCount)
         {
-            ByteMath.ShiftBitsLeft(ToMove, BytesCount);
+            ByteMath.ShiftBitsLeft(ToMove, BytesCount * 8);
         }
         /// <summary>
         /// This method arithmetically shifts the bits of a an array of bytes by a number of bits to the right.

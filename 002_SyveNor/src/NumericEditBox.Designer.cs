@@ -17,6 +17,13 @@ namespace SyveNor
 			{
 				components.Dispose();
 			}
+			if (disposing)
+			{
+				// Mono's ContextMenuStrip(IContainer) does not join components, and a bitwise
+				// editor left to the finalizer ends the program there.
+				contextMenuStripForNumerics.Dispose();
+				contextMenuStripForText.Dispose();
+			}
 			base.Dispose(disposing);
 		}
 

@@ -94,11 +94,13 @@ namespace SyveNor
 					// Runs after the base paint so the border is drawn over it. DCX_WINDOW covers
 					// the non-client area; the CreateGraphics fallback reaches only the client
 					// area.
-					IntPtr hdc = WindowsNativeAPI.GetDCEx(m.HWnd, (IntPtr)1, DCX_WINDOW | DCX_PARENTCLIP);
+					IntPtr hdc = IntPtr.Zero;
+					try { hdc = WindowsNativeAPI.GetDCEx(m.HWnd, (IntPtr)1, DCX_WINDOW | DCX_PARENTCLIP); }
+					catch (Exception) { } // no user32 (Mono): the fallback below draws
 					if (hdc != IntPtr.Zero)
 					{
-						Graphics g = Graphics.FromHdc(hdc);
-						DrawFlatBorder(g);
+						using (Graphics g = Graphics.FromHdc(hdc))
+							DrawFlatBorder(g);
 						m.Result = (IntPtr)1;
 						WindowsNativeAPI.ReleaseDC(m.HWnd, hdc);
 						return;
@@ -953,11 +955,10 @@ namespace SyveNor
 				if (this.EditStyle != HexViewerDataDispalyMode.Ascii &&
 				    this.EditStyle != HexViewerDataDispalyMode.Unicode)
 				{
-					Lines[0] = val.PadLeft(sizeInChars, '0');
 
 					this.Text = val.PadLeft(sizeInChars, '0');
 					
-					this.Text = Lines[0];
+					if (Lines.Length > 0) this.Text = Lines[0]; // Lines is empty under Mono while every position holds the prompt character
 				}
 				else
 				{

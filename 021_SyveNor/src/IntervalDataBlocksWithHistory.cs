@@ -1123,7 +1123,7 @@ namespace SyveNor
             if (Idx >= m_Intervals.Count) return false;
             if (
                 edo.DataLocation == DataLocation.Memory &&
-                m_AssociatedObjects[Idx].DataLocation == DataLocation.Memory)
+                m_AssociatedObjects[Idx].DataLocation == DataLocation.Memory && m_AssociatedObjects[Idx].ByteType == edo.ByteType)
             {
                 EditedDataObject me = m_AssociatedObjects[Idx];
                 byte[] data = new byte[me.Length + edo.Length];
@@ -1157,7 +1157,7 @@ namespace SyveNor
 
             if (
                 edo.DataLocation == DataLocation.Memory &&
-                m_AssociatedObjects[Idx].DataLocation == DataLocation.Memory)
+                m_AssociatedObjects[Idx].DataLocation == DataLocation.Memory && m_AssociatedObjects[Idx].ByteType == edo.ByteType)
             {
                 EditedDataObject me = m_AssociatedObjects[Idx];
                 byte[] data = new byte[me.Length + edo.Length];
@@ -1194,7 +1194,7 @@ namespace SyveNor
             if (Idx >= m_Intervals.Count) return false;
 
             if ((edo.DataLocation == DataLocation.Memory &&
-                m_AssociatedObjects[Idx].DataLocation == DataLocation.Memory))
+                m_AssociatedObjects[Idx].DataLocation == DataLocation.Memory) && m_AssociatedObjects[Idx].ByteType == edo.ByteType)
             {
                 EditedDataObject me = m_AssociatedObjects[Idx];
                 byte[] data = new byte[me.Length + edo.Length];
@@ -1410,9 +1410,9 @@ namespace SyveNor
             {
                 EditedDataObject prevBlock = m_AssociatedObjects[i - 1];
                 EditedDataObject nextBlock = m_AssociatedObjects[i];
-                if ((prevBlock.DataLocation == DataLocation.Memory &&
+                if (((prevBlock.DataLocation == DataLocation.Memory &&
                     nextBlock.DataLocation == DataLocation.Memory) ||
-                    (prevBlock.ID == nextBlock.ID))
+                    (prevBlock.ID == nextBlock.ID)) && prevBlock.ByteType == nextBlock.ByteType)
                 {
                     // Joins only when the next block continues exactly where the previous one ends
                     // in its source. Example: offset 0 and length 10, followed by offset 10.

@@ -99,6 +99,7 @@ namespace HexViewer
 			InitializeHexView();
 			InitializeInspectorAndHistogram();
 			InitializeTools21();
+			InitializeEditing();
 		}
 
 		/// <summary>
@@ -116,6 +117,7 @@ namespace HexViewer
 		/// </summary>
 		private void BeforeMainFormClosing(FormClosingEventArgs e)
 		{
+			e.Cancel = e.Cancel || !ConfirmCloseModifiedFile();
 			CloseHexViewOnExit(e);
 		}
 
@@ -144,6 +146,7 @@ namespace HexViewer
 				return;
 			}
 
+			if (!ConfirmCloseModifiedFile()) return;
 			if (File.Exists(fileName))
 			{
 				fileName = Path.GetFullPath(fileName);

@@ -13,7 +13,7 @@ namespace SyveNor
     /// IntervalDataBlocksWithHistory, and VScollBarExt scrolls over the whole data, so the first
     /// shown line (TopLineIndex) is a long.
     /// </summary>
-    public class VerySimpleListView : ListView
+    public partial class VerySimpleListView : ListView
     {
         private const int CELL_PADDING = 4;
         private static VerySimpleListView s_ColumnMenuOwner = null;
