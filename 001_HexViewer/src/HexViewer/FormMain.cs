@@ -1,4 +1,5 @@
 using System;
+using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
@@ -99,7 +100,22 @@ namespace HexViewer
 			InitializeHexView();
 			InitializeInspectorAndHistogram();
 			InitializeTools21();
+			InitializeLogViewer();
+			InitializeTools20();
+			InitializeFileProperties();
+			InitializeEditHistory();
+			InitializeBookmarks();
+			InitializeSettings();
 			InitializeEditing();
+		}
+
+		/// <summary>
+		/// Hook: each feature adds the one call that may keep the open file (e.Cancel), e.g. to save
+		/// its changes, before another file replaces it.
+		/// </summary>
+		private void BeforeFileReplaced(CancelEventArgs e)
+		{
+			e.Cancel = e.Cancel || !ConfirmCloseModifiedFile();
 		}
 
 		/// <summary>
@@ -109,6 +125,9 @@ namespace HexViewer
 		{
 			LoadFileIntoHexView(fileName, address);
 			InspectorAndHistogramFileOpened(fileName);
+			FilePropertiesFileOpened(fileName);
+			EditHistoryFileOpened();
+			BookmarksFileOpened();
 		}
 
 		/// <summary>
@@ -119,6 +138,9 @@ namespace HexViewer
 		{
 			e.Cancel = e.Cancel || !ConfirmCloseModifiedFile();
 			CloseHexViewOnExit(e);
+			FilePropertiesClosing(e);
+			CloseEditHistory(e);
+			BookmarksFileClosed(e);
 		}
 
 		private void FormMain_Shown(object sender, EventArgs e)
@@ -146,12 +168,21 @@ namespace HexViewer
 				return;
 			}
 
-			if (!ConfirmCloseModifiedFile()) return;
+			if (Settings.Instance.IsFileOpen)
+			{
+				CancelEventArgs replacing = new CancelEventArgs();
+				BeforeFileReplaced(replacing);
+				if (replacing.Cancel)
+				{
+					return;
+				}
+			}
+
 			if (File.Exists(fileName))
 			{
 				fileName = Path.GetFullPath(fileName);
 			}
-			Controller.CleanupOnExit(Settings.Instance.MainFileGuid);
+			string previousGuid = Settings.Instance.MainFileGuid;
 			Settings.Instance.MainFileName = fileName;
 			Settings.Instance.IsFileOpen = true;
 			Settings.Instance.Dirty = false;
@@ -165,6 +196,9 @@ namespace HexViewer
 			Log.AddTraceAction("Open file " + fileName);
 
 			AfterFileOpened(fileName, address);
+
+			// The previous file's temporary files go once the new file has replaced it.
+			Controller.CleanupOnExit(previousGuid);
 		}
 
 		private void openToolStripMenuItem_Click(object sender, EventArgs e)
