@@ -106,6 +106,7 @@ namespace HexViewer
 			InitializeEditHistory();
 			InitializeBookmarks();
 			InitializeSettings();
+			InitializeMappedStructures();
 			InitializeEditing();
 		}
 
@@ -128,6 +129,7 @@ namespace HexViewer
 			FilePropertiesFileOpened(fileName);
 			EditHistoryFileOpened();
 			BookmarksFileOpened();
+			MappedStructuresFileOpened(fileName);
 		}
 
 		/// <summary>
@@ -141,6 +143,7 @@ namespace HexViewer
 			FilePropertiesClosing(e);
 			CloseEditHistory(e);
 			BookmarksFileClosed(e);
+			CloseMappedStructures(e);
 		}
 
 		private void FormMain_Shown(object sender, EventArgs e)
