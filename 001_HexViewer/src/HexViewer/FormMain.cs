@@ -110,6 +110,7 @@ namespace HexViewer
 			InitializeSearch();
 			InitializeFindInFiles();
 			InitializeDrives();
+			InitializeEditing();
 			InitializeVisualizer();
 		}
 
@@ -119,6 +120,7 @@ namespace HexViewer
 		/// </summary>
 		private void BeforeFileReplaced(CancelEventArgs e)
 		{
+			e.Cancel = e.Cancel || !ConfirmCloseModifiedFile();
 		}
 
 		/// <summary>
@@ -142,6 +144,7 @@ namespace HexViewer
 		/// </summary>
 		private void BeforeMainFormClosing(FormClosingEventArgs e)
 		{
+			e.Cancel = e.Cancel || !ConfirmCloseModifiedFile();
 			CloseHexViewOnExit(e);
 			FilePropertiesClosing(e);
 			CloseEditHistory(e);
