@@ -710,7 +710,7 @@ namespace SyveNor.WinForms
                 }
             }
             string fileName;
-            using (var dlg = new SaveFileDialog { Filter = "PNG image (*.png)|*.png", DefaultExt = "png", FileName = Path.GetFileNameWithoutExtension(m_FileName ?? "image") + ".png" })
+            using (var dlg = new SaveFileDialog { Filter = "PNG image (*.png)|*.png", DefaultExt = "png", FileName = Path.GetFileNameWithoutExtension(m_FileName ?? (m_FileStream as FileStream)?.Name ?? "image") + ".png" })
             {
                 if (dlg.ShowDialog(this) != DialogResult.OK)
                 {

@@ -206,6 +206,9 @@ namespace SyveNor.WinForms
                     m_LastUse[key] = ++m_UseCounter;
                     TrimTiles();
                     shown = new Rectangle((int)((e.Location.X - m_ViewPoint.X) * zoom), (int)((e.Location.Y - m_ViewPoint.Y) * zoom), m_TileSize.Width * zoom, m_TileSize.Height * zoom);
+                    // Only the part right of and below the client origin: a paint whose clip
+                    // reaches above or left of it asks for a wider one, again and again (Mono).
+                    shown = Rectangle.Intersect(shown, new Rectangle(0, 0, int.MaxValue, int.MaxValue));
                 }
                 var completed = new ImageTileRequestCompletedArgs(shown);
                 if (m_Context != null)
