@@ -26,6 +26,7 @@ namespace HexViewer
 		private readonly List<MatchFoundEventsArgs> m_FindInFilesPending = new List<MatchFoundEventsArgs>();
 		private Label m_FindInFilesStatus;
 		private Button m_FindInFilesCancel;
+		private readonly Timer m_FindInFilesTimer = new Timer { Interval = 500 };
 
 		/// <summary>
 		/// The results list of Find in Files.
@@ -39,12 +40,15 @@ namespace HexViewer
 		{
 			CommonGlobalization cg = Controller.CG;
 			m_FindInFilesList = new VirtualObjectListView { Dock = DockStyle.Fill, FullRowSelect = true, MultiSelect = false, View = View.Details };
-			m_FindInFilesList.Columns.Add(new OLVColumn { Text = "Row", Width = 50, AspectGetter = o => m_FindInFilesResults.IndexOf((MatchFoundEventsArgs)o) + 1 });
+			// The row number is the place in the list, whatever the order (the data source never sorts "Row").
+			m_FindInFilesList.Columns.Add(new OLVColumn { Text = "Row", Width = 50 });
+			m_FindInFilesList.FormatRow += (s, e) => e.Item.SubItems[0].Text = (e.RowIndex + 1).ToString();
 			m_FindInFilesList.Columns.Add(new OLVColumn { Text = cg.Translate("File"), Width = 220, AspectGetter = o => Path.GetFileName(((MatchFoundEventsArgs)o).FileSpec) });
 			m_FindInFilesList.Columns.Add(new OLVColumn { Text = cg.Translate("Folder"), Width = 500, AspectGetter = o => Path.GetDirectoryName(((MatchFoundEventsArgs)o).FileSpec) });
 			m_FindInFilesSource = new SyveNor.ExampleVirtualDataSource(m_FindInFilesList, m_FindInFilesResults);
 			m_FindInFilesList.VirtualListDataSource = m_FindInFilesSource;
 			m_FindInFilesList.ItemActivate += (s, e) => OpenFindInFilesResult();
+			m_FindInFilesTimer.Tick += (s, e) => FlushFindInFilesMatches();
 
 			m_FindInFilesStatus = new Label { Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleLeft, AutoEllipsis = true };
 			m_FindInFilesCancel = new Button { Text = cg.Translate("&Cancel"), Dock = DockStyle.Right, Enabled = false };
@@ -62,6 +66,7 @@ namespace HexViewer
 			FindInFilesHelper.ScanCompleted += FindInFiles_ScanCompleted;
 			Disposed += (s, e) =>
 			{
+				m_FindInFilesTimer.Dispose();
 				FindInFilesHelper.MatchFound -= FindInFiles_MatchFound;
 				FindInFilesHelper.ScanProgress -= FindInFiles_ScanProgress;
 				FindInFilesHelper.ScanCompleted -= FindInFiles_ScanCompleted;
@@ -136,30 +141,30 @@ namespace HexViewer
 			m_FindInFilesStatus.Text = string.Format(Controller.CG.Translate("Searching {0} for {1}..."), path, mask);
 			m_FindInFilesCancel.Enabled = true;
 			m_FindInFilesWindow.Show(dockPanel, DockState.DockBottom);
+			m_FindInFilesTimer.Start();
 			FindInFilesHelper.ScanFiles(path, mask, includeSubfolders, scanADS);
 		}
 
 		/// <summary>
-		/// Raised on the scan's thread: the match waits in a queue that the UI thread empties into
-		/// the list, so a burst of matches costs one list update.
+		/// Raised on the scan's thread: the match waits in a queue that a timer of the UI thread
+		/// empties into the list twice a second, so a burst of matches costs one list update.
 		/// </summary>
 		private void FindInFiles_MatchFound(MatchFoundEventsArgs e)
 		{
 			lock (m_FindInFilesPending)
 			{
 				m_FindInFilesPending.Add(e);
-				if (m_FindInFilesPending.Count > 1)
-				{
-					return;
-				}
 			}
-			PostToUI(FlushFindInFilesMatches);
 		}
 
 		private void FlushFindInFilesMatches()
 		{
 			lock (m_FindInFilesPending)
 			{
+				if (m_FindInFilesPending.Count == 0)
+				{
+					return;
+				}
 				m_FindInFilesResults.AddRange(m_FindInFilesPending);
 				m_FindInFilesPending.Clear();
 			}
@@ -188,6 +193,7 @@ namespace HexViewer
 			}
 			PostToUI(() =>
 			{
+				m_FindInFilesTimer.Stop();
 				FlushFindInFilesMatches();
 				m_FindInFilesStatus.Text = string.Format(cg.Translate("{0} found. "), m_FindInFilesResults.Count) + text;
 				m_FindInFilesCancel.Enabled = false;
