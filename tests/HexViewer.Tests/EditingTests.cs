@@ -165,6 +165,33 @@ namespace HexViewer.Tests
         }
 
         [Fact]
+        public void MainWindowUndoesRedoesAndSavesTheEdits()
+        {
+            FormMain form = new FormMain(null, null, false);
+            try
+            {
+                form.Show();
+                form.OpenFile(m_File, 0);
+                form.HexView.WriteBytes(0, new byte[] { 0xAA }, false, "overwrite");
+                form.HexView.WriteBytes(1, new byte[] { 0xBB, 0xCC }, true, "insert");
+                Func<ToolStripMenuItem, string, ToolStripItem> item = (menu, text) => menu.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text.Replace("&", "") == text);
+                item(form.editToolStripMenuItem, "Undo").PerformClick();
+                item(form.editToolStripMenuItem, "Undo").PerformClick();
+                item(form.editToolStripMenuItem, "Redo").PerformClick();
+                Assert.True(Settings.Instance.Dirty);
+                item(form.fileToolStripMenuItem, "Save").PerformClick();
+                Assert.False(Settings.Instance.Dirty);
+                Assert.Equal(new byte[] { 0xAA, 0x01, 0x02 }, File.ReadAllBytes(m_File).Take(3).ToArray());
+                Assert.Equal(32, new FileInfo(m_File).Length);
+            }
+            finally
+            {
+                form.HexView.CloseFile();
+                form.Dispose();
+            }
+        }
+
+        [Fact]
         public void EditorReadsItsTextInEachModeAndByteOrder()
         {
             using (Form form = new Form())

@@ -282,6 +282,12 @@ namespace HexViewer
             }
         }
 
+        /// <summary>
+        /// Edit ▸ Undo and Redo: what the Undo and Redo buttons do, whether the window shows or not.
+        /// </summary>
+        public void Undo() { buttonUndo_Click(this, EventArgs.Empty); }
+        public void Redo() { buttonRedo_Click(this, EventArgs.Empty); }
+
         private void buttonUndo_Click(object sender, EventArgs e)
         {
             if (CurrentPosition >= 0)

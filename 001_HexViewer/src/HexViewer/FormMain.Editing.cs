@@ -8,7 +8,7 @@ using SyveNor;
 namespace HexViewer
 {
 	/// <summary>
-	/// Editing the main file: File ▸ Save and Save As, Edit ▸ Cut, Copy, Paste and Delete (the
+	/// Editing the main file: File ▸ Save and Save As, Edit ▸ Undo, Redo, Cut, Copy, Paste and Delete (the
 	/// hex view does the work and handles the same keys itself), the INS/OVR mode in the status
 	/// strip, and FileWasEditedDlg before a modified file is closed or replaced.
 	/// </summary>
@@ -36,6 +36,10 @@ namespace HexViewer
 			ToolStripMenuItem paste = new ToolStripMenuItem(cg.Translate("&Paste"), null, (s, e) => m_HexView.Paste()) { ShortcutKeyDisplayString = "Ctrl+V" };
 			ToolStripMenuItem delete = new ToolStripMenuItem(cg.Translate("&Delete"), null, (s, e) => m_HexView.DeleteSelection()) { ShortcutKeyDisplayString = "Del" };
 			editToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { new ToolStripSeparator(), cut, copy, paste, delete });
+			// Undo and Redo step through the Edit History window's list, so both stay in step.
+			editToolStripMenuItem.DropDownItems.Insert(0, new ToolStripSeparator());
+			editToolStripMenuItem.DropDownItems.Insert(0, new ToolStripMenuItem(cg.Translate("&Redo"), null, (s, e) => m_EditHistory.Redo(), Keys.Control | Keys.Y));
+			editToolStripMenuItem.DropDownItems.Insert(0, new ToolStripMenuItem(cg.Translate("&Undo"), null, (s, e) => m_EditHistory.Undo(), Keys.Control | Keys.Z));
 			editToolStripMenuItem.DropDownOpening += (s, e) =>
 			{
 				cut.Enabled = delete.Enabled = m_HexView.CanEdit && m_HexView.DataSize > 0;
