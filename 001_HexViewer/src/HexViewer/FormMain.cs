@@ -111,6 +111,7 @@ namespace HexViewer
 			InitializeFindInFiles();
 			InitializeDrives();
 			InitializeEditing();
+			InitializeVisualizer();
 		}
 
 		/// <summary>
@@ -134,6 +135,7 @@ namespace HexViewer
 			BookmarksFileOpened();
 			MappedStructuresFileOpened(fileName);
 			DrivesFileOpened(fileName);
+			VisualizerFileOpened(fileName);
 		}
 
 		/// <summary>
@@ -149,6 +151,7 @@ namespace HexViewer
 			BookmarksFileClosed(e);
 			CloseMappedStructures(e);
 			CloseFindInFiles(e);
+			CloseVisualizerOnExit(e);
 		}
 
 		private void FormMain_Shown(object sender, EventArgs e)
