@@ -57,7 +57,7 @@ namespace HexViewer
 
 		private void UpdateEditModeStatus()
 		{
-			toolStripStatusLabelEditMode.Text = m_HexView.CanEdit ? Settings.Instance.EditMode.ToString() : Controller.CG.Translate("Read only");
+			toolStripStatusLabelEditMode.Text = m_HexView.Data == null ? "" : (m_HexView.CanEdit ? Settings.Instance.EditMode.ToString() : Controller.CG.Translate("Read only"));
 		}
 
 		/// <summary>
@@ -117,9 +117,19 @@ namespace HexViewer
 		/// <summary>
 		/// Before the open file is closed or replaced: when it was modified, FileWasEditedDlg asks
 		/// whether to save it first (OK), drop the changes (Ignore) or keep it open (Abort). True
-		/// when the file may go.
+		/// when the file may go; its read-only state goes with it (the next file's load decides again).
 		/// </summary>
 		private bool ConfirmCloseModifiedFile()
+		{
+			bool close = AskToSaveModifiedFile();
+			if (close)
+			{
+				Settings.Instance.EditingSuspended = false;
+			}
+			return close;
+		}
+
+		private bool AskToSaveModifiedFile()
 		{
 			m_HexView.EndEdit();
 			if (!Settings.Instance.IsFileOpen || !Settings.Instance.Dirty)
