@@ -109,6 +109,9 @@ namespace HexViewer
 			InitializeMappedStructures();
 			InitializeSearch();
 			InitializeFindInFiles();
+			InitializeDrives();
+			InitializeEditing();
+			InitializeVisualizer();
 		}
 
 		/// <summary>
@@ -117,6 +120,7 @@ namespace HexViewer
 		/// </summary>
 		private void BeforeFileReplaced(CancelEventArgs e)
 		{
+			e.Cancel = e.Cancel || !ConfirmCloseModifiedFile();
 		}
 
 		/// <summary>
@@ -130,6 +134,8 @@ namespace HexViewer
 			EditHistoryFileOpened();
 			BookmarksFileOpened();
 			MappedStructuresFileOpened(fileName);
+			DrivesFileOpened(fileName);
+			VisualizerFileOpened(fileName);
 		}
 
 		/// <summary>
@@ -138,12 +144,14 @@ namespace HexViewer
 		/// </summary>
 		private void BeforeMainFormClosing(FormClosingEventArgs e)
 		{
+			e.Cancel = e.Cancel || !ConfirmCloseModifiedFile();
 			CloseHexViewOnExit(e);
 			FilePropertiesClosing(e);
 			CloseEditHistory(e);
 			BookmarksFileClosed(e);
 			CloseMappedStructures(e);
 			CloseFindInFiles(e);
+			CloseVisualizerOnExit(e);
 		}
 
 		private void FormMain_Shown(object sender, EventArgs e)
@@ -164,7 +172,7 @@ namespace HexViewer
 		/// </summary>
 		public void OpenFile(string fileName, long address)
 		{
-			if (!File.Exists(fileName) && !fileName.StartsWith(Settings.PHYSICAL_DRIVE_SIG) && !fileName.StartsWith(Settings.VOLUME_SIG))
+			if (!File.Exists(fileName) && !fileName.StartsWith(Settings.PHYSICAL_DRIVE_SIG) && !fileName.StartsWith(Settings.VOLUME_SIG) && fileName.LastIndexOf(':') < 2)
 			{
 				Log.LogThis("Cannot open file, it does not exist: " + fileName, eloglevel.error);
 				MessageBox.Show(this, string.Format(Controller.CG.Translate("File '{0}' does not exist."), fileName), Controller.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
