@@ -263,6 +263,16 @@ namespace HexViewer.Tests
                 form.FindInFilesList.Items[0].Selected = true;
                 form.OpenFindInFilesResult();
                 Assert.Equal(first.FileSpec, form.HexView.FileSpec);
+
+                // A folder that cannot be read is listed under the results.
+                m_Done.Reset();
+                form.StartFindInFiles(Path.Combine(m_Root, "missing"), "*.bin", false, false);
+                Assert.True(m_Done.WaitOne(10000));
+                until = DateTime.Now.AddSeconds(10);
+                while (form.FindInFilesErrorList.Items.Count == 0 && DateTime.Now < until)
+                    Application.DoEvents();
+                Assert.Contains("missing", form.FindInFilesErrorList.Items[0].Text);
+                Assert.Empty(form.FindInFilesList.Items);
             }
         }
     }

@@ -24,6 +24,8 @@ namespace HexViewer
 		private SyveNor.ExampleVirtualDataSource m_FindInFilesSource;
 		private readonly List<MatchFoundEventsArgs> m_FindInFilesResults = new List<MatchFoundEventsArgs>();
 		private readonly List<MatchFoundEventsArgs> m_FindInFilesPending = new List<MatchFoundEventsArgs>();
+		private VirtualObjectListView m_FindInFilesErrorList;
+		private readonly List<Exception> m_FindInFilesErrors = new List<Exception>();
 		private Label m_FindInFilesStatus;
 		private Button m_FindInFilesCancel;
 		private readonly Timer m_FindInFilesTimer = new Timer { Interval = 500 };
@@ -34,6 +36,14 @@ namespace HexViewer
 		internal VirtualObjectListView FindInFilesList
 		{
 			get { return m_FindInFilesList; }
+		}
+
+		/// <summary>
+		/// The folders the last scan could not read, shown under the results when there are any.
+		/// </summary>
+		internal VirtualObjectListView FindInFilesErrorList
+		{
+			get { return m_FindInFilesErrorList; }
 		}
 
 		private void InitializeFindInFiles()
@@ -49,6 +59,9 @@ namespace HexViewer
 			m_FindInFilesList.VirtualListDataSource = m_FindInFilesSource;
 			m_FindInFilesList.ItemActivate += (s, e) => OpenFindInFilesResult();
 			m_FindInFilesTimer.Tick += (s, e) => FlushFindInFilesMatches();
+			m_FindInFilesErrorList = new VirtualObjectListView { Dock = DockStyle.Bottom, Height = 80, FullRowSelect = true, View = View.Details, Visible = false };
+			m_FindInFilesErrorList.Columns.Add(new OLVColumn { Text = cg.Translate("Error"), Width = 720, AspectGetter = o => ((Exception)o).Message });
+			m_FindInFilesErrorList.VirtualListDataSource = new HexViewer.ExampleVirtualDataSource(m_FindInFilesErrorList, m_FindInFilesErrors);
 
 			m_FindInFilesStatus = new Label { Dock = DockStyle.Fill, TextAlign = ContentAlignment.MiddleLeft, AutoEllipsis = true };
 			m_FindInFilesCancel = new Button { Text = cg.Translate("&Cancel"), Dock = DockStyle.Right, Enabled = false };
@@ -59,6 +72,7 @@ namespace HexViewer
 
 			m_FindInFilesWindow = new DockContent { Text = cg.Translate("Find in Files"), HideOnClose = true };
 			m_FindInFilesWindow.Controls.Add(m_FindInFilesList);
+			m_FindInFilesWindow.Controls.Add(m_FindInFilesErrorList);
 			m_FindInFilesWindow.Controls.Add(top);
 
 			FindInFilesHelper.MatchFound += FindInFiles_MatchFound;
@@ -197,6 +211,10 @@ namespace HexViewer
 				FlushFindInFilesMatches();
 				m_FindInFilesStatus.Text = string.Format(cg.Translate("{0} found. "), m_FindInFilesResults.Count) + text;
 				m_FindInFilesCancel.Enabled = false;
+				m_FindInFilesErrors.Clear();
+				m_FindInFilesErrors.AddRange(errors);
+				m_FindInFilesErrorList.UpdateVirtualListSize();
+				m_FindInFilesErrorList.Visible = errors.Count > 0;
 			});
 		}
 
