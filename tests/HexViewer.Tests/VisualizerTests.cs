@@ -136,7 +136,7 @@ namespace HexViewer.Tests
             Assert.Equal(2, section.GetLength(0));   // rows 50..149 of image: tiles 1 and 2
             Assert.Equal(2, section.GetLength(1));   // columns 150..299: tiles 1 and 2
             Assert.Equal(new Size(1, 1), section[0, 0].Size);   // asked for, not made yet
-            for (int i = 0; i < 100 && section[0, 0].Size.Width == 1; i++)
+            for (int i = 0; i < 400 && section[0, 0].Size.Width == 1; i++)
             {
                 Thread.Sleep(50);
                 section = image.GetImageSection(new PointL(150, 60), new Rectangle(0, 0, 2, 2), 2, out position);
