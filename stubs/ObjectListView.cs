@@ -534,6 +534,18 @@ namespace BrightIdeasSoftware
             UpdateEmptyMessage();
         }
 
+        /// <summary>Mono drops the column header of a list filled while hidden (a dock window
+        /// in the back when another file opens); laying it out again as it shows brings it back.</summary>
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            base.OnVisibleChanged(e);
+            if (Visible)
+            {
+                BeginUpdate();
+                EndUpdate();
+            }
+        }
+
         protected override void OnColumnWidthChanged(ColumnWidthChangedEventArgs e)
         {
             base.OnColumnWidthChanged(e);
