@@ -107,6 +107,9 @@ namespace HexViewer
 			InitializeBookmarks();
 			InitializeSettings();
 			InitializeMappedStructures();
+			InitializeSearch();
+			InitializeFindInFiles();
+			InitializeDrives();
 		}
 
 		/// <summary>
@@ -128,6 +131,7 @@ namespace HexViewer
 			EditHistoryFileOpened();
 			BookmarksFileOpened();
 			MappedStructuresFileOpened(fileName);
+			DrivesFileOpened(fileName);
 		}
 
 		/// <summary>
@@ -141,6 +145,7 @@ namespace HexViewer
 			CloseEditHistory(e);
 			BookmarksFileClosed(e);
 			CloseMappedStructures(e);
+			CloseFindInFiles(e);
 		}
 
 		private void FormMain_Shown(object sender, EventArgs e)
@@ -161,7 +166,7 @@ namespace HexViewer
 		/// </summary>
 		public void OpenFile(string fileName, long address)
 		{
-			if (!File.Exists(fileName) && !fileName.StartsWith(Settings.PHYSICAL_DRIVE_SIG) && !fileName.StartsWith(Settings.VOLUME_SIG))
+			if (!File.Exists(fileName) && !fileName.StartsWith(Settings.PHYSICAL_DRIVE_SIG) && !fileName.StartsWith(Settings.VOLUME_SIG) && fileName.LastIndexOf(':') < 2)
 			{
 				Log.LogThis("Cannot open file, it does not exist: " + fileName, eloglevel.error);
 				MessageBox.Show(this, string.Format(Controller.CG.Translate("File '{0}' does not exist."), fileName), Controller.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
