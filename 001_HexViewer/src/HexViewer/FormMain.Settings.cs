@@ -26,7 +26,7 @@ namespace HexViewer
 			SettingsDlgNew dlg = new SettingsDlgNew();
 			dlg.EditingVisible = true;
 			dlg.RedrawRequested += SettingsDlg_RedrawRequested;
-			// Issue 11: dlg.ColorMapChanged calls VisualizerNew_Dockable.ColorMapChaged() once the visualizer window is built.
+			dlg.ColorMapChanged += (s, e) => m_Visualizer.ColorMapChaged();
 			return dlg;
 		}
 

@@ -110,6 +110,8 @@ namespace HexViewer
 			InitializeSearch();
 			InitializeFindInFiles();
 			InitializeDrives();
+			InitializeEditing();
+			InitializeVisualizer();
 		}
 
 		/// <summary>
@@ -118,6 +120,7 @@ namespace HexViewer
 		/// </summary>
 		private void BeforeFileReplaced(CancelEventArgs e)
 		{
+			e.Cancel = e.Cancel || !ConfirmCloseModifiedFile();
 		}
 
 		/// <summary>
@@ -132,6 +135,7 @@ namespace HexViewer
 			BookmarksFileOpened();
 			MappedStructuresFileOpened(fileName);
 			DrivesFileOpened(fileName);
+			VisualizerFileOpened(fileName);
 		}
 
 		/// <summary>
@@ -140,12 +144,14 @@ namespace HexViewer
 		/// </summary>
 		private void BeforeMainFormClosing(FormClosingEventArgs e)
 		{
+			e.Cancel = e.Cancel || !ConfirmCloseModifiedFile();
 			CloseHexViewOnExit(e);
 			FilePropertiesClosing(e);
 			CloseEditHistory(e);
 			BookmarksFileClosed(e);
 			CloseMappedStructures(e);
 			CloseFindInFiles(e);
+			CloseVisualizerOnExit(e);
 		}
 
 		private void FormMain_Shown(object sender, EventArgs e)
