@@ -535,7 +535,8 @@ namespace BrightIdeasSoftware
         }
 
         /// <summary>Mono drops the column header of a list filled while hidden (a dock window
-        /// in the back when another file opens); laying it out again as it shows brings it back.</summary>
+        /// in the back when another file opens), and the empty message had no width then; both
+        /// are laid out again as the list shows.</summary>
         protected override void OnVisibleChanged(EventArgs e)
         {
             base.OnVisibleChanged(e);
@@ -543,6 +544,7 @@ namespace BrightIdeasSoftware
             {
                 BeginUpdate();
                 EndUpdate();
+                UpdateEmptyMessage();
             }
         }
 
