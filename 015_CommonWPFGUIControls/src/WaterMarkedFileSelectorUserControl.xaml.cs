@@ -24,8 +24,8 @@ namespace Common_WPF_GUI_Controls
 
         public string Watermark
         {
-            get { return watermarkTextBlock.Text; }
-            set { watermarkTextBlock.Text = value; }
+            get { return textBox.Watermark; }
+            set { textBox.Watermark = value; }
         }
 
         public string Text
@@ -57,7 +57,6 @@ namespace Common_WPF_GUI_Controls
 
         private void textBox_TextChanged(object sender, TextChangedEventArgs e)
         {
-            watermarkTextBlock.Visibility = string.IsNullOrEmpty(textBox.Text) ? Visibility.Visible : Visibility.Hidden;
             TextChaged(this, e);
         }
 
