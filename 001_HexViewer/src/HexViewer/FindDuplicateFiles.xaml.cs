@@ -48,26 +48,49 @@ namespace HexViewer
             }
         }
 
+        private int groupsFound;
+
         /// <summary>
-        /// Searches a fixed folder for every file with no excluded folders, and each result is
-        /// passed to Found.
+        /// Asks for a folder and searches it for every file with no excluded folders, and each
+        /// result is passed to Found.
         /// </summary>
         private async void buttonFindDups_Click(object sender, RoutedEventArgs e)
         {
+            string folder;
+            using (var dialog = new System.Windows.Forms.FolderBrowserDialog())
+            {
+                if (dialog.ShowDialog() != System.Windows.Forms.DialogResult.OK)
+                    return;
+                folder = dialog.SelectedPath;
+            }
+            listBoxDuplicates.Items.Clear();
+            groupsFound = 0;
+            textBlockReady.Text = "Searching " + folder;
             FindDuplicateFiles FDup = new FindDuplicateFiles();
-            await FDup.FindDuplicates(FilesPath: @"C:\xen\", 
+            await FDup.FindDuplicates(FilesPath: folder, 
                                       ExcludeFolders: null, 
                                       FileMask: "*.*",
                                       Found: Found);
+            textBlockReady.Text = "Search ended: " + groupsFound + " group(s) of duplicate files found";
         } // Click()
 
+        /// <summary>
+        /// Called on a worker thread for each group: shows its length and files in the list.
+        /// </summary>
         void Found(Tuple<long, long, List<string>> s)
         {
+            Dispatcher.Invoke(() =>
+            {
+                groupsFound++;
+                listBoxDuplicates.Items.Add(s.Item1 + " bytes:");
+                foreach (string file in s.Item3)
+                    listBoxDuplicates.Items.Add("    " + file);
+            });
         }
 
         private void buttonCancel_Click(object sender, RoutedEventArgs e)
         {
-                
+            Close();
         }
 
         private void HorizontalProgressDialogUserControl_ActionCompleted(object sender, ProgressDialogOperationCopletedEventArgs e)
