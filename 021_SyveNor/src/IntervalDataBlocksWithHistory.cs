@@ -892,7 +892,7 @@ namespace SyveNor
                     {
                         Log.LogThis("File is small converting it to sequence of bytes in memory", eloglevel.info);
                     }
-                    FileStream fs = new FileStream(fileSpec, FileMode.Open);
+                    FileStream fs = new FileStream(fileSpec, FileMode.Open, FileAccess.Read);
                     using (BinaryReader rdr = new BinaryReader(fs))
                     {
                         byte[] b = rdr.ReadBytes((Int32)fs.Length);

@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Common_Globalization;
 using LogServices;
 using SyveNor;
 using Xunit;
@@ -45,6 +48,49 @@ namespace HexViewer.Tests
                 Settings.Instance.MRU.RemoveRange(0, 2);
                 Settings.SaveUserSettings();
             }
+        }
+
+        /// <summary>
+        /// Opens a 3000-byte file through the main window while another handle holds it with the
+        /// given sharing (FileShare.Read makes it read-only for the program); a message shown is
+        /// closed; check is then given the window and the file's name.
+        /// </summary>
+        private static void OpenHeldFile(FileShare share, Action<FormMain, string> check)
+        {
+            if (CommonGlobalization.CultureName == null)
+                CommonGlobalization.CultureName = "en-US";
+            string file = Path.GetTempFileName();
+            File.WriteAllBytes(file, new byte[3000]);
+            using (new FileStream(file, FileMode.Open, FileAccess.Read, share))
+            using (FormMain form = new FormMain(null, null, false))
+            using (Timer closeMessage = new Timer { Interval = 50 })
+            {
+                closeMessage.Tick += (s, e) => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name.Contains("MessageBox"))?.Close();
+                closeMessage.Start();
+                form.Show();
+                form.OpenFile(file, 0);
+                check(form, file);
+                form.HexView.CloseFile();
+            }
+            File.Delete(file);
+        }
+
+        [Fact]
+        public void ASmallFileThatCanOnlyBeReadOpens()
+        {
+            OpenHeldFile(FileShare.Read, (form, file) => Assert.Equal(3000, form.HexView.DataSize));
+        }
+
+        [Fact]
+        public void AFileThatFailsToLoadIsNotShownNorAddedToRecentFiles()
+        {
+            OpenHeldFile(FileShare.None, (form, file) =>
+            {
+                Assert.Null(form.HexView.Data);
+                Assert.Equal(Controller.ApplicationName, form.Text);
+                Assert.Equal("Ready", form.toolStripStatusLabelMain.Text);
+                Assert.DoesNotContain(file, Settings.Instance.MRU);
+            });
         }
 
         [Fact]

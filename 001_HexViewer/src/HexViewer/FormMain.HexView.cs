@@ -119,6 +119,8 @@ namespace HexViewer
 				MessageBox.Show(this, string.Format(Controller.CG.Translate("File '{0}' cannot be opened.\n\n{1}"), fileName, m_HexView.LastError), Controller.ApplicationName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
 				Settings.Instance.IsFileOpen = false;
 				m_HexViewDocument.Text = Controller.CG.Translate("Hex View");
+				Text = Controller.ApplicationName;
+				toolStripStatusLabelMain.Text = Controller.CG.Translate("Ready");
 			}
 			m_HexView.Focus();
 		}

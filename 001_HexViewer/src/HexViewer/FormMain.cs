@@ -168,7 +168,8 @@ namespace HexViewer
 
 		/// <summary>
 		/// Makes fileName the main file: records it in the settings (name, open flag, a new GUID
-		/// for its temporary files) and in the recent files, and shows it in the title.
+		/// for its temporary files) and shows it in the title; once it has loaded, it goes to the
+		/// recent files.
 		/// </summary>
 		public void OpenFile(string fileName, long address)
 		{
@@ -198,8 +199,6 @@ namespace HexViewer
 			Settings.Instance.IsFileOpen = true;
 			Settings.Instance.Dirty = false;
 			Settings.Instance.MainFileGuid = Guid.NewGuid().ToString();
-			Settings.Instance.appendToMRU(fileName);
-			UpdateRecentFiles();
 
 			Text = Path.GetFileName(fileName) + " - " + Controller.ApplicationName;
 			toolStripStatusLabelMain.Text = fileName;
@@ -207,6 +206,11 @@ namespace HexViewer
 			Log.AddTraceAction("Open file " + fileName);
 
 			AfterFileOpened(fileName, address);
+			if (Settings.Instance.IsFileOpen)
+			{
+				Settings.Instance.appendToMRU(fileName);
+				UpdateRecentFiles();
+			}
 
 			// The previous file's temporary files go once the new file has replaced it.
 			Controller.CleanupOnExit(previousGuid);
