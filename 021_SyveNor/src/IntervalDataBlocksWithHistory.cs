@@ -867,9 +867,11 @@ namespace SyveNor
         private EditedDataObject AddDataBlock(Int64 startAddress, String fileSpec, Int64 Offset, Int64 Length,
             int RepeatCount, ByteType byteType, bool CreateTempFile, ProgressChangedEventHandler callback)
         {
-            // A spec with ':' after the drive letter (an alternate data stream) skips the existence
-            // check and, below, the size check. It is always mapped rather than read into memory.
-            if (!File.Exists(fileSpec) && fileSpec.LastIndexOf(':') < 2)
+            // A device (drive or volume, decided first) and a spec with ':' after the drive letter
+            // (an alternate data stream) skip the existence check and, below, the size check: they
+            // are never read into memory. A device is not copied either, so it opens read-only.
+            bool device = MemoryMappedStream.IsDevice(fileSpec);
+            if (!device && !File.Exists(fileSpec) && fileSpec.LastIndexOf(':') < 2)
             {
                 throw new Exception("File '" + fileSpec + "' does not exist");
             }
@@ -880,7 +882,7 @@ namespace SyveNor
                     Log.LogThis("Adding Data Block from file: " + fileSpec, eloglevel.info);
                 }
                 FileInfo fi = null;
-                if (fileSpec.LastIndexOf(':') < 2) //not Alternate Data Stream
+                if (!device && fileSpec.LastIndexOf(':') < 2) //not Alternate Data Stream
                 {
                     fi = new FileInfo(fileSpec);
                 }
@@ -921,7 +923,7 @@ namespace SyveNor
                 {
                     bool success = false;
                     string tempFileName;
-                    if (CreateTempFile)
+                    if (CreateTempFile && !device)
                     {
                         tempFileName = Utils.CreateTempFileName("WorkingSet", "-MappedFile",HexViewer.Settings.Instance.MainFileGuid);
                         success = ADS.CopyStream(fileSpec, tempFileName, callback);
@@ -946,9 +948,9 @@ namespace SyveNor
                     }
                     else
                     {
-                        // The copy failed, so the original file is mapped directly. Outside
-                        // WriteShare mode editing is suspended, and the message goes to LastError
-                        // only when a temp copy was requested.
+                        // The copy failed (a device is not copied), so the original is opened
+                        // directly. Outside WriteShare mode editing is suspended, and the message
+                        // goes to LastError only when a temp copy was requested.
                         MemoryMappedStream mmsNewData = new MemoryMappedStream();
                         mmsNewData.LoadFromFile(fileSpec, 0);
                         EditedDataObject cc = this.AddDataBlock(startAddress, Offset, Length, mmsNewData, RepeatCount, byteType);

@@ -1,17 +1,23 @@
 using System;
+using System.ComponentModel;
 using System.IO;
 using System.IO.MemoryMappedFiles;
+using Microsoft.Win32.SafeHandles;
 
 namespace SyveNor.MemoryMappedFiles
 {
     /// <summary>
     /// A read-only Stream over a memory-mapped file. Each read maps a view that starts on a
     /// Granularity boundary. A stream made with () and written to keeps the bytes in a working
-    /// file, which is mapped when it is first read.
+    /// file, which is mapped when it is first read. A device (drive or volume) cannot be mapped:
+    /// it is read through its handle in whole sectors.
     /// </summary>
     public class MemoryMappedStream : Stream
     {
+        private const uint IOCTL_DISK_GET_LENGTH_INFO = 0x0007405C;
+        private const int SectorSize = 512;
         private MemoryMappedFile m_File;
+        private FileStream m_Device;
         private FileStream m_Writer;
         private long m_Size;
         private long m_Position;
@@ -28,6 +34,21 @@ namespace SyveNor.MemoryMappedFiles
         public void LoadFromFile(string fileName, long capacity)
         {
             ReleaseFile();
+            if (IsDevice(fileName))
+            {
+                SafeFileHandle handle = WindowsNativeAPI.CreateFile(fileName, FileAccess.Read, FileShare.ReadWrite, IntPtr.Zero, FileMode.Open, 0, IntPtr.Zero);
+                uint returned;
+                if (handle.IsInvalid || !WindowsNativeAPI.DeviceIoControl(handle, IOCTL_DISK_GET_LENGTH_INFO, IntPtr.Zero, 0, out m_Size, sizeof(long), out returned, IntPtr.Zero))
+                {
+                    using (handle)
+                    {
+                        throw new Win32Exception();
+                    }
+                }
+                m_Device = new FileStream(handle, FileAccess.Read, 1);  // unbuffered: ReadAt asks for whole sectors
+                m_Position = 0;
+                return;
+            }
             FileStream fs = (fileName.LastIndexOf(':') > 1)
                 ? ADS.CreateFileStream(fileName, FileAccess.Read, FileMode.Open, FileShare.Read)
                 : new FileStream(fileName, FileMode.Open, FileAccess.Read, FileShare.Read);
@@ -39,6 +60,14 @@ namespace SyveNor.MemoryMappedFiles
                 return;
             }
             m_File = MemoryMappedFile.CreateFromFile(fs, null, m_Size, MemoryMappedFileAccess.Read, null, HandleInheritability.None, false);
+        }
+
+        /// <summary>
+        /// A drive or volume: the name starts with \\.\, or with \\?\ and is no existing file.
+        /// </summary>
+        public static bool IsDevice(string fileName)
+        {
+            return fileName.StartsWith(HexViewer.Settings.PHYSICAL_DRIVE_SIG) || (fileName.StartsWith(HexViewer.Settings.VOLUME_SIG) && !File.Exists(fileName));
         }
 
         /// <summary>
@@ -108,9 +137,21 @@ namespace SyveNor.MemoryMappedFiles
                 m_Position = current;
             }
             long n = Math.Min(count, m_Size - position);
-            if (n <= 0 || m_File == null)
+            if (n <= 0 || (m_File == null && m_Device == null))
             {
                 return 0;
+            }
+            if (m_Device != null)
+            {
+                long first = position - (position % SectorSize);
+                byte[] sectors = new byte[(position + n - first + SectorSize - 1) / SectorSize * SectorSize];
+                lock (m_Device)
+                {
+                    m_Device.Position = first;
+                    m_Device.Read(sectors, 0, sectors.Length);
+                }
+                Buffer.BlockCopy(sectors, (int)(position - first), buffer, offset, (int)n);
+                return (int)n;
             }
             long viewStart = position - (position % Granularity);
             using (MemoryMappedViewAccessor view = m_File.CreateViewAccessor(viewStart, position - viewStart + n, MemoryMappedFileAccess.Read))
@@ -187,6 +228,11 @@ namespace SyveNor.MemoryMappedFiles
             {
                 m_File.Dispose();
                 m_File = null;
+            }
+            if (m_Device != null)
+            {
+                m_Device.Close();
+                m_Device = null;
             }
             m_Size = 0;
         }

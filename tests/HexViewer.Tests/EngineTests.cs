@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using Common_Globalization;
 using SyveNor;
 using SyveNor.MemoryMappedFiles;
@@ -186,6 +187,50 @@ namespace HexViewer.Tests
             m_Engine.Flush();
             Assert.Equal(expected, File.ReadAllBytes(Path.Combine(m_Folder, "doc.bin")));
             Assert.Equal(0, m_Engine.Size);
+        }
+
+        // ---- devices ----
+
+        /// <summary>
+        /// An ordinary file read as a device must be read: from a sector boundary, whole sectors.
+        /// </summary>
+        private class SectorFile : FileStream
+        {
+            public SectorFile(string path) : base(path, FileMode.Open, FileAccess.Read)
+            {
+            }
+
+            public override int Read(byte[] array, int offset, int count)
+            {
+                Assert.Equal(0L, Position % 512);
+                Assert.Equal(0, count % 512);
+                return base.Read(array, offset, count);
+            }
+        }
+
+        [Fact]
+        public void ADeviceIsReadInWholeSectors()
+        {
+            byte[] content = Pattern(1300);
+            MemoryMappedStream device = new MemoryMappedStream();
+            typeof(MemoryMappedStream).GetField("m_Device", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(device, new SectorFile(MakeFile("disk.img", content)));
+            typeof(MemoryMappedStream).GetField("m_Size", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(device, (long)content.Length);
+            // Inside one sector, across a sector boundary, and past the end.
+            foreach (int[] read in new[] { new[] { 10, 20 }, new[] { 500, 30 }, new[] { 1290, 100 } })
+            {
+                byte[] buffer = new byte[read[1] + 1];
+                int n = device.ReadAt(read[0], buffer, 1, read[1]);
+                Assert.Equal(content.Skip(read[0]).Take(read[1]), buffer.Skip(1).Take(n));
+            }
+            device.Close();
+        }
+
+        [Fact]
+        public void ADeviceNameIsOpenedAsADeviceNotRefusedAsMissing()
+        {
+            Assert.False(m_Engine.LoadFromFile(@"\\.\PhysicalDrive0", 1, -1, null, true));
+            // The device open calls kernel32's CreateFileW, which Mono does not have.
+            Assert.Contains("CreateFileW", m_Engine.LastError);
         }
 
         // ---- error paths ----
