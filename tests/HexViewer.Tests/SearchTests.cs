@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
@@ -98,6 +99,20 @@ namespace HexViewer.Tests
             Assert.Equal(first + 6, m_Form.FindNext(false));
             Assert.Equal(first, m_Form.FindNext(false));
             Assert.Equal(-1, m_Form.FindNext(false));
+        }
+
+        [Fact]
+        public void F3InTheWindowsKeyProcessingFindsTheNextMatch()
+        {
+            byte[] sequence = { 0xDE, 0xAD, 0xBE, 0xEF };
+            m_Form.SearchInput.ViewMode = HexOrTextViewMode.BinarySequence;
+            m_Form.SearchInput.SequenceToSearchFor = sequence;
+            Message key = Message.Create(m_Form.HexView.Handle, 0x100, (IntPtr)Keys.F3, IntPtr.Zero);
+            object handled = typeof(Form).GetMethod("ProcessCmdKey", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(m_Form, new object[] { key, Keys.F3 });
+            Assert.True((bool)handled);
+            Assert.Equal(IndexOf(m_Data, sequence, 0), m_Form.HexView.SelectionStart);
+            Assert.Equal(4, m_Form.HexView.SelectionLength);
         }
 
         [Fact]

@@ -26,7 +26,7 @@ namespace HexViewer
 
 			bookmarksToolStripMenuItem = new ToolStripMenuItem(Controller.CG.Translate("&Bookmarks"), null, (s, e) => m_Bookmarks.Show(dockPanel, DockState.DockBottom));
 			viewToolStripMenuItem.DropDownItems.Add(bookmarksToolStripMenuItem);
-			addBookmarkToolStripMenuItem = new ToolStripMenuItem(Controller.CG.Translate("Add &Bookmark..."), null, (s, e) => AddBookmarkFromSelection(), Keys.Control | Keys.B);
+			addBookmarkToolStripMenuItem = new ToolStripMenuItem(Controller.CG.Translate("Add &Bookmark..."), null, (s, e) => AddBookmarkFromSelection()) { ShortcutKeys = Keys.Control | Keys.B };
 			editToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { new ToolStripSeparator(), addBookmarkToolStripMenuItem });
 
 			m_HexView.ByteBackBrush = BookmarkBrushAt;

@@ -22,7 +22,7 @@ namespace HexViewer
 		{
 			CommonGlobalization cg = Controller.CG;
 
-			saveToolStripMenuItem = new ToolStripMenuItem(cg.Translate("&Save"), null, (s, e) => SaveMainFile(false, true), Keys.Control | Keys.S);
+			saveToolStripMenuItem = new ToolStripMenuItem(cg.Translate("&Save"), null, (s, e) => SaveMainFile(false, true)) { ShortcutKeys = Keys.Control | Keys.S };
 			saveAsToolStripMenuItem = new ToolStripMenuItem(cg.Translate("Save &As..."), null, (s, e) => SaveMainFile(true, true));
 			int index = fileToolStripMenuItem.DropDownItems.IndexOf(recentFilesToolStripMenuItem) + 1;
 			fileToolStripMenuItem.DropDownItems.Insert(index, saveAsToolStripMenuItem);
@@ -38,8 +38,8 @@ namespace HexViewer
 			editToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { new ToolStripSeparator(), cut, copy, paste, delete });
 			// Undo and Redo step through the Edit History window's list, so both stay in step.
 			editToolStripMenuItem.DropDownItems.Insert(0, new ToolStripSeparator());
-			editToolStripMenuItem.DropDownItems.Insert(0, new ToolStripMenuItem(cg.Translate("&Redo"), null, (s, e) => m_EditHistory.Redo(), Keys.Control | Keys.Y));
-			editToolStripMenuItem.DropDownItems.Insert(0, new ToolStripMenuItem(cg.Translate("&Undo"), null, (s, e) => m_EditHistory.Undo(), Keys.Control | Keys.Z));
+			editToolStripMenuItem.DropDownItems.Insert(0, new ToolStripMenuItem(cg.Translate("&Redo"), null, (s, e) => m_EditHistory.Redo()) { ShortcutKeys = Keys.Control | Keys.Y });
+			editToolStripMenuItem.DropDownItems.Insert(0, new ToolStripMenuItem(cg.Translate("&Undo"), null, (s, e) => m_EditHistory.Undo()) { ShortcutKeys = Keys.Control | Keys.Z });
 			editToolStripMenuItem.DropDownOpening += (s, e) =>
 			{
 				cut.Enabled = delete.Enabled = m_HexView.CanEdit && m_HexView.DataSize > 0;

@@ -86,7 +86,7 @@ namespace HexViewer
 				FindInFilesHelper.ScanCompleted -= FindInFiles_ScanCompleted;
 			};
 
-			toolsToolStripMenuItem.DropDownItems.Add(new ToolStripMenuItem(cg.Translate("Find in F&iles..."), null, (s, e) => ShowFindInFilesDialog(), Keys.Control | Keys.Shift | Keys.F));
+			toolsToolStripMenuItem.DropDownItems.Add(new ToolStripMenuItem(cg.Translate("Find in F&iles..."), null, (s, e) => ShowFindInFilesDialog()) { ShortcutKeys = Keys.Control | Keys.Shift | Keys.F });
 		}
 
 		private void ShowFindInFilesDialog()

@@ -53,8 +53,8 @@ namespace HexViewer
 			statusStripMain.Items.Add(toolStripStatusLabelCaret);
 			statusStripMain.Items.Add(toolStripStatusLabelSelection);
 
-			goToToolStripMenuItem = new ToolStripMenuItem(cg.Translate("&Go To..."), null, (s, e) => ShowGoToDialog(), Keys.Control | Keys.G);
-			selectAllToolStripMenuItem = new ToolStripMenuItem(cg.Translate("Select &All"), null, (s, e) => m_HexView.SelectAll(), Keys.Control | Keys.A);
+			goToToolStripMenuItem = new ToolStripMenuItem(cg.Translate("&Go To..."), null, (s, e) => ShowGoToDialog()) { ShortcutKeys = Keys.Control | Keys.G };
+			selectAllToolStripMenuItem = new ToolStripMenuItem(cg.Translate("Select &All"), null, (s, e) => m_HexView.SelectAll()) { ShortcutKeys = Keys.Control | Keys.A };
 			editToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { goToToolStripMenuItem, selectAllToolStripMenuItem });
 
 			bytesPerLineToolStripMenuItem = new ToolStripMenuItem(cg.Translate("&Bytes per Line"));

@@ -76,9 +76,9 @@ namespace HexViewer
 
 			editToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] {
 				new ToolStripSeparator(),
-				new ToolStripMenuItem(cg.Translate("&Find..."), null, (s, e) => ShowFindDialog(), Keys.Control | Keys.F),
-				new ToolStripMenuItem(cg.Translate("Find &Next"), null, (s, e) => FindNext(true), Keys.F3),
-				new ToolStripMenuItem(cg.Translate("Find &Previous"), null, (s, e) => FindNext(false), Keys.Shift | Keys.F3) });
+				new ToolStripMenuItem(cg.Translate("&Find..."), null, (s, e) => ShowFindDialog()) { ShortcutKeys = Keys.Control | Keys.F },
+				new ToolStripMenuItem(cg.Translate("Find &Next"), null, (s, e) => FindNext(true)) { ShortcutKeys = Keys.F3 },
+				new ToolStripMenuItem(cg.Translate("Find &Previous"), null, (s, e) => FindNext(false)) { ShortcutKeys = Keys.Shift | Keys.F3 } });
 		}
 
 		private void ShowFindDialog()

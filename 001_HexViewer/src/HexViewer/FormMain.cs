@@ -59,7 +59,7 @@ namespace HexViewer
 			helpToolStripMenuItem = new ToolStripMenuItem(cg.Translate("&Help"));
 			menuStripMain.Items.AddRange(new ToolStripItem[] { fileToolStripMenuItem, editToolStripMenuItem, viewToolStripMenuItem, toolsToolStripMenuItem, helpToolStripMenuItem });
 
-			openToolStripMenuItem = new ToolStripMenuItem(cg.Translate("&Open..."), null, openToolStripMenuItem_Click, Keys.Control | Keys.O);
+			openToolStripMenuItem = new ToolStripMenuItem(cg.Translate("&Open..."), null, openToolStripMenuItem_Click) { ShortcutKeys = Keys.Control | Keys.O };
 			recentFilesToolStripMenuItem = new ToolStripMenuItem(cg.Translate("Recent &Files"));
 			exitToolStripMenuItem = new ToolStripMenuItem(cg.Translate("E&xit"), null, (s, e) => Close());
 			fileToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] { openToolStripMenuItem, recentFilesToolStripMenuItem, new ToolStripSeparator(), exitToolStripMenuItem });
