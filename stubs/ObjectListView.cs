@@ -183,7 +183,11 @@ namespace BrightIdeasSoftware
                     return;
                 try
                 {
-                    TopItem = Items[value];
+                    // As the library: the row goes to the top only as far as the list scrolls, else
+                    // the last page shows (Mono's TopItem would scroll the last row to the top).
+                    EnsureVisible(Items.Count - 1);
+                    if (TopItem != null && value < TopItem.Index)
+                        TopItem = Items[value];
                 }
                 catch (Exception)
                 {

@@ -82,6 +82,18 @@ namespace HexViewer.Tests
         }
 
         [Fact]
+        public void FollowingTheNewestLineKeepsTheFirstRowInViewWhileAllRowsFit()
+        {
+            using (LogViewerDlg dlg = OpenDialog(out LoggerViewer viewer))
+            {
+                dlg.Show();
+                viewer.RefreshView();
+                Application.DoEvents();
+                Assert.Equal(0, viewer.TopItemIndex);
+            }
+        }
+
+        [Fact]
         public void APatternThatIsNoRegularExpressionIsMatchedAsText()
         {
             using (LogViewerDlg dlg = OpenDialog(out LoggerViewer viewer))
