@@ -2,8 +2,10 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
+using System.Windows.Forms;
 using SyveNor.WinForms;
 using Xunit;
 
@@ -107,6 +109,7 @@ namespace HexViewer.Tests
             byte[] data = Data(40000);   // 1250 rows of 32: three strips
             FileViewer viewer = Viewer(data, VisualizerDisplayMode.Linear);
             string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".png");
+            string visible = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".png");
             try
             {
                 // Off the test thread: the viewer made it a WinForms thread, whose posts nothing pumps here.
@@ -117,10 +120,53 @@ namespace HexViewer.Tests
                     Assert.Equal(Map()[data[1000 * 32 + 9]].ToArgb(), image.GetPixel(9, 1000).ToArgb());
                     Assert.Equal(Map()[data[39999]].ToArgb(), image.GetPixel(31, 1249).ToArgb());
                 }
+
+                // Save Image As, the dialog's preset choice: the part the picture area shows, without the scroll bars.
+                using (var form = new Form())
+                using (var answer = new System.Windows.Forms.Timer { Interval = 50 })
+                {
+                    viewer.ZoomFactor = 2;
+                    viewer.Size = new Size(60, 120);
+                    form.Controls.Add(viewer);
+                    form.Show();
+                    viewer.GlobalCurrentLocation = new PointL(3, 1000);
+                    Form answered = null;
+                    answer.Tick += (s, e) =>
+                    {
+                        Form dlg = Application.OpenForms.Cast<Form>().LastOrDefault(f => f != form && f != answered);
+                        if (dlg == null)
+                            return;
+                        answered = dlg;
+                        if (dlg.ActiveControl is ComboBox name)   // the file dialog's file name
+                            name.Text = visible;
+                        dlg.AcceptButton.PerformClick();
+                    };
+                    answer.Start();
+                    // Mono posts the save's continuations to the thread that first made a WinForms
+                    // context, which nothing pumps here: with no context (and none installed by the
+                    // dialogs) they run on the pool instead.
+                    SynchronizationContext context = SynchronizationContext.Current;
+                    WindowsFormsSynchronizationContext.AutoInstall = false;
+                    SynchronizationContext.SetSynchronizationContext(null);
+                    viewer.SaveImage();
+                    SynchronizationContext.SetSynchronizationContext(context);
+                    WindowsFormsSynchronizationContext.AutoInstall = true;
+                    answer.Stop();
+                    for (int i = 0; i < 400 && viewer.Cursor == Cursors.WaitCursor; i++)
+                        Thread.Sleep(50);
+                    Size shown = viewer.Controls["virtualPictureBox"].ClientSize;
+                    PointL top = viewer.ViewPoint;
+                    using (var image = new Bitmap(visible))
+                    {
+                        Assert.Equal(new Size(shown.Width / 2 * 2, shown.Height / 2 * 2), image.Size);
+                        Assert.Equal(Map()[data[top.Y * 32 + top.X]].ToArgb(), image.GetPixel(1, 1).ToArgb());
+                    }
+                }
             }
             finally
             {
                 File.Delete(file);
+                File.Delete(visible);
             }
         }
 

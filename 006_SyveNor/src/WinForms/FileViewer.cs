@@ -700,8 +700,8 @@ namespace SyveNor.WinForms
                     case SaveImageDialogResult.SaveVisiblePart:
                         zoom = ZoomFactor;
                         first = ViewPoint;
-                        size = new SizeL(Math.Min(VirtualSize.Width - first.X, Math.Max(1, ClientSize.Width / zoom)),
-                                         Math.Min(VirtualSize.Height - first.Y, Math.Max(1, ClientSize.Height / zoom)));
+                        size = new SizeL(Math.Min(VirtualSize.Width - first.X, Math.Max(1, Controls["virtualPictureBox"].ClientSize.Width / zoom)),
+                                         Math.Min(VirtualSize.Height - first.Y, Math.Max(1, Controls["virtualPictureBox"].ClientSize.Height / zoom)));
                         break;
                     case SaveImageDialogResult.SaveSection:
                         first = new PointL(0, (long)dlg.StartRow);
