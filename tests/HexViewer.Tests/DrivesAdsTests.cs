@@ -32,6 +32,7 @@ namespace HexViewer.Tests
 
         public void Dispose()
         {
+            TestSetup.WaitForHistogram(m_Form);
             m_Form.HexView.CloseFile();
             m_Form.Dispose();
             File.Delete(m_File);
@@ -53,6 +54,7 @@ namespace HexViewer.Tests
         {
             File.WriteAllBytes(m_File, image);
             m_Form.OpenFile(m_File, 0);
+            TestSetup.WaitForHistogram(m_Form);
             m_Form.ShowDiskMap(m_File);
             return Find<TreeListView>(m_Form.dockPanel.Contents.OfType<MapOfEntireDisk_Dockable>().Single());
         }

@@ -27,11 +27,13 @@ namespace HexViewer.Tests
             m_Form = new FormMain(null, null, false);
             m_Form.Show();
             m_Form.OpenFile(m_File, 0);
+            TestSetup.WaitForHistogram(m_Form);
             m_Form.viewToolStripMenuItem.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text.Replace("&", "") == "Edit History").PerformClick();
         }
 
         public void Dispose()
         {
+            TestSetup.WaitForHistogram(m_Form);
             m_Form.HexView.CloseFile();
             m_Form.Dispose();
             File.Delete(m_File);
@@ -121,6 +123,7 @@ namespace HexViewer.Tests
 
             Data.AddDataBlock(0, new byte[] { 4 }, ByteType.Inserted, 1, "before reopening");
             m_Form.OpenFile(m_File, 0);
+            TestSetup.WaitForHistogram(m_Form);
             Assert.Empty(Rows());
             Assert.False(Undo.Enabled);
             Data.AddDataBlock(0, new byte[] { 5 }, ByteType.Inserted, 1, "in the file opened again");

@@ -172,6 +172,7 @@ namespace HexViewer.Tests
             {
                 form.Show();
                 form.OpenFile(m_File, 0);
+                TestSetup.WaitForHistogram(form);
                 form.HexView.WriteBytes(0, new byte[] { 0xAA }, false, "overwrite");
                 form.HexView.WriteBytes(1, new byte[] { 0xBB, 0xCC }, true, "insert");
                 Func<ToolStripMenuItem, string, ToolStripItem> item = (menu, text) => menu.DropDownItems.Cast<ToolStripItem>().Single(i => i.Text.Replace("&", "") == text);
@@ -186,6 +187,7 @@ namespace HexViewer.Tests
             }
             finally
             {
+                TestSetup.WaitForHistogram(form);
                 form.HexView.CloseFile();
                 form.Dispose();
             }

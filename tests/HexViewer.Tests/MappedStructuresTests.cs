@@ -58,6 +58,7 @@ namespace HexViewer.Tests
             {
                 form.Show();
                 form.OpenFile(file, 0);
+                TestSetup.WaitForHistogram(form);
                 ToolStripMenuItem map = form.editToolStripMenuItem.DropDownItems.OfType<ToolStripMenuItem>().Single(i => i.Text.Replace("&", "") == "Map Structure at Caret");
                 foreach (var at in new[] { Tuple.Create(0x10L, "RECT"), Tuple.Create(0x30L, "GUID"), Tuple.Create(0x50L, "FILETIME") })
                 {
@@ -104,6 +105,7 @@ namespace HexViewer.Tests
             }
             finally
             {
+                TestSetup.WaitForHistogram(form);
                 form.HexView.CloseFile();
                 form.Dispose();
                 File.Delete(file);

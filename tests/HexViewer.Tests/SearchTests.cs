@@ -38,10 +38,12 @@ namespace HexViewer.Tests
             m_Form = new FormMain(null, null, false);
             m_Form.Show();
             m_Form.OpenFile(m_File, 0);
+            TestSetup.WaitForHistogram(m_Form);
         }
 
         public void Dispose()
         {
+            TestSetup.WaitForHistogram(m_Form);
             m_Form.HexView.CloseFile();
             m_Form.Dispose();
             File.Delete(m_File);
@@ -277,6 +279,7 @@ namespace HexViewer.Tests
                 MatchFoundEventsArgs first = (MatchFoundEventsArgs)form.FindInFilesList.GetModelObject(0);
                 form.FindInFilesList.Items[0].Selected = true;
                 form.OpenFindInFilesResult();
+                TestSetup.WaitForHistogram(form);
                 Assert.Equal(first.FileSpec, form.HexView.FileSpec);
 
                 // A folder that cannot be read is listed under the results.

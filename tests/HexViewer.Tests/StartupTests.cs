@@ -70,6 +70,7 @@ namespace HexViewer.Tests
                 form.Show();
                 form.OpenFile(file, 0);
                 check(form, file);
+                TestSetup.WaitForHistogram(form);
                 form.HexView.CloseFile();
             }
             File.Delete(file);

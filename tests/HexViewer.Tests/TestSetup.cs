@@ -1,6 +1,8 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Runtime.CompilerServices;
+using System.Threading;
 
 // Windows Forms under Mono (libgdiplus, pango) is not safe to draw from several test threads at once.
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -31,6 +33,18 @@ namespace HexViewer.Tests
             {
                 try { Directory.Delete(folder, true); } catch (IOException) { }
             };
+        }
+
+        /// <summary>
+        /// Waits until the main window's histogram has read the file opened. The tests never show
+        /// that window, so it has no handle and its worker fills the chart on its own thread; a
+        /// file opened or closed meanwhile fills or clears the chart on this one, and Windows Forms
+        /// under Mono breaks when two threads lay out one list.
+        /// </summary>
+        internal static void WaitForHistogram(FormMain form)
+        {
+            object histogram = typeof(FormMain).GetField("m_Histogram", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+            ((Thread)typeof(Histogram_Dockable).GetField("m_Worker", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(histogram))?.Join();
         }
     }
 }
