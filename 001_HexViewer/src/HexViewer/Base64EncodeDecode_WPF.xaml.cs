@@ -213,6 +213,10 @@ namespace HexViewer
                 // safely touch the controls.
                 var progressA = new Progress<Tuple<int, TimeSpan>>(ReportProgress);
 
+                if (File.Exists(m_DstFile))
+                {
+                    File.Delete(m_DstFile);
+                }
                 // Run passes the arguments through to Encode as args, in this order: input path,
                 // output path, progress. Encode casts them by position, so the order must match.
                 var elapsedTime = await horizontalProgressDialog.Run(Encode, this.textBoxInputFile.Text.Trim(), this.textBoxOutputFile.Text.Trim(), progressA);
@@ -253,18 +257,14 @@ namespace HexViewer
                 return false;
             }
 
-            // Verify that destination file can be opened for writing (es found or created)
-            if (VerifyFile(outputFileName, false) == false)
-            {
-                this.DisableEnableButtons(true);
-                this.textBoxOutputFile.Focus();
-                this.textBoxOutputFile.SelectAll();
-                return false;
-            }
-
             // Check that both source and destination files are different. # 180411
-            string dstFileUPP = new FileInfo(outputFileName).FullName.ToUpper();
+            string dstFileUPP = "";
             string srcFileUPP = new FileInfo(inputFileName).FullName.ToUpper();
+            try
+            {
+                dstFileUPP = new FileInfo(outputFileName).FullName.ToUpper();
+            }
+            catch { }
 
             if (dstFileUPP == srcFileUPP)
             {
@@ -273,6 +273,15 @@ namespace HexViewer
                 string title = CommonGlobalization.Instance.Translate("<!--FileUtils-->Cannot continue");
                 MessageBox.Show(msg, title, MessageBoxButton.OK, MessageBoxImage.Asterisk);
                 // Enable buttons 
+                this.DisableEnableButtons(true);
+                this.textBoxOutputFile.Focus();
+                this.textBoxOutputFile.SelectAll();
+                return false;
+            }
+
+            // Verify that destination file can be opened for writing (es found or created)
+            if (VerifyFile(outputFileName, false) == false)
+            {
                 this.DisableEnableButtons(true);
                 this.textBoxOutputFile.Focus();
                 this.textBoxOutputFile.SelectAll();
@@ -337,10 +346,9 @@ namespace HexViewer
                     // Verify the check bytes are within valid range.
                     for (int i = 0; i < readCount; i++)
                     {
-                        // Every byte at or below 0x20 is rejected, which includes space, tab, CR
-                        // and LF. An input whose first 4096 bytes contain a line break is
-                        // therefore refused, even though its other characters are printable ASCII.
-                        if (buffer[i] <= 0x20 || buffer[i] > 0x7e)
+                        // Control bytes below 0x20 are rejected, except tab, CR and LF, which
+                        // Base64 text may contain as whitespace along with space.
+                        if ((buffer[i] < 0x20 && buffer[i] != 0x09 && buffer[i] != 0x0a && buffer[i] != 0x0d) || buffer[i] > 0x7e)
                         {
                             MessageBox.Show("Input file does not appear to be Base-64 encrypted file. It contains characters with codes out of valid range.", "Cannot continue", MessageBoxButton.OK, MessageBoxImage.Asterisk);
 
@@ -358,6 +366,10 @@ namespace HexViewer
 
                 var progressA = new Progress<Tuple<int, TimeSpan>>(ReportProgress);
 
+                if (File.Exists(m_DstFile))
+                {
+                    File.Delete(m_DstFile);
+                }
                 var elapsedTime = await horizontalProgressDialog.Run(Decode, this.textBoxInputFile.Text.Trim(), this.textBoxOutputFile.Text.Trim(), progressA);
             }
             catch (Exception ex)
@@ -439,11 +451,11 @@ namespace HexViewer
                         {
                             try
                             {
-                                // The existing output is deleted as soon as the user confirms,
-                                // before the operation even starts. If a later check fails (for
-                                // example, identical source and destination) or decoding fails,
-                                // the old content is already gone.
-                                destinationFileInfo.Delete();
+                                // The existing output is only checked for writing here; it is
+                                // deleted just before the operation starts.
+                                using (destinationFileInfo.Open(FileMode.Open, FileAccess.Write))
+                                {
+                                }
                             }
                             catch (Exception ex2)
                             {
