@@ -40,19 +40,19 @@ namespace HexViewer
             {
                 item = Journal[Journal.Count - 1];
                 // The change merges only when the newest entry has the same action and address
-                // lies within one byte of its range; for a range of 10..12, addresses 9 through 13
-                // qualify.
+                // lies from its start up to one byte past its end; for a range of 10..12,
+                // addresses 10 through 13 qualify.
                 if ((item.Action == EditActions.Edit) && 
-                    (address >= item.startAddress - 1) && 
+                    (address >= item.startAddress) && 
                     (address <= item.endAddress + 1))
                 {
                     // adjust the last journal item
                     List<byte> values = item.values;
-                    int k = (int)(address - item.startAddress - 1);
-                    item.endAddress += Math.Max(item.endAddress, item.startAddress + k + b.Length);
+                    int k = (int)(address - item.startAddress);
+                    item.endAddress = Math.Max(item.endAddress, item.startAddress + k + b.Length);
                     for (int i = 0; i < b.Length; ++i)
                     {
-                        if (k + i > values.Count)
+                        if (k + i >= values.Count)
                         {
                             values.Add(b[i]);
                         }
@@ -67,7 +67,7 @@ namespace HexViewer
 
             // Create a new item
             item = new editJouralItem();
-            item.Action = EditActions.Insert;
+            item.Action = EditActions.Edit;
             item.startAddress = address;
             item.endAddress = address;
             item.Timestamp = DateTime.Now;
@@ -90,10 +90,10 @@ namespace HexViewer
             if (Journal.Count > 0)
             {
                 item = Journal[Journal.Count - 1];
-                // This uses the same one-byte tolerance as EditByte, but it applies only to a
-                // preceding Insert entry.
+                // This merges only with a preceding Insert entry, from its start address up to
+                // one byte past its end.
                 if ((item.Action == EditActions.Insert) &&
-                    (address >= item.startAddress - 1) &&
+                    (address >= item.startAddress) &&
                     (address <= item.endAddress + 1))
                 {
                     // adjust the last journal item
@@ -101,7 +101,7 @@ namespace HexViewer
                     int k = (int)(address - item.startAddress - 1);
                     for (int i = 0; i < b.Length; ++i)
                     {
-                        values.Insert(k + 1, b[i]);
+                        values.Insert(k + 1 + i, b[i]);
                     }
                     // The range grows by the number of inserted bytes, so three bytes inserted
                     // into 10..12 give 10..15.
