@@ -1,6 +1,8 @@
 using System;
 using System.Windows;
 using System.Windows.Input;
+using System.Windows.Controls.Primitives;
+using System.Windows.Media;
 using System.Management;
 
 namespace HexViewer
@@ -96,10 +98,22 @@ namespace HexViewer
             // DragMove throws InvalidOperationException unless the left button is down, so both
             // the changed button and the current state are checked.
             if (e.ChangedButton == MouseButton.Left
-                && e.LeftButton == MouseButtonState.Pressed)
+                && e.LeftButton == MouseButtonState.Pressed
+                && !IsInButton(e.OriginalSource as DependencyObject))
             {
                 DragMove();
             }
+        }
+
+        private static bool IsInButton(DependencyObject d)
+        {
+            while (d != null)
+            {
+                if (d is ButtonBase)
+                    return true;
+                d = d is Visual ? VisualTreeHelper.GetParent(d) : LogicalTreeHelper.GetParent(d);
+            }
+            return false;
         }
 
         private void button_Click(object sender, RoutedEventArgs e)
