@@ -100,6 +100,19 @@ namespace HexViewer
                     inputFileNameTextBox.Focus();
                     return;
                 }
+                try
+                {
+                    if (File.Exists(m_DstFile))
+                    {
+                        File.Delete(m_DstFile);
+                    }
+                }
+                catch (Exception ex)
+                {
+                    _ = System.Windows.MessageBox.Show($"Cannot overwrite existing file.\n{ex.Message}", "Cannot overwrite", MessageBoxButton.OK, MessageBoxImage.Asterisk);
+                    DisableEnableButtons(true);
+                    return;
+                }
                 horizontalProgressDialog.Visibility = Visibility.Visible;
                 textBlockReady.Text = "";
                 if (isThisEncryption)
@@ -235,7 +248,9 @@ namespace HexViewer
                         }
                         try
                         {
-                            fiOut.Delete();
+                            using (fiOut.Open(FileMode.Open, FileAccess.Write))
+                            {
+                            };
                         }
                         catch (Exception ex)
                         {
