@@ -97,9 +97,9 @@ namespace HexViewer
                                     frm.Text, typeof(SyveNor.DateTimePickerEditor), typeof(SyveNor.DateTimeConverter));
                 prop.Attributes = new Attribute[] { ReadOnlyAttribute.Yes };
                 ExtendedPropertiesBag.Properties.Add(prop);
-                // The frame display name is the dictionary key, and Add throws ArgumentException
-                // if the same name occurs twice in one tag.
-                TextFramesValues.Add(Tags.ID3.ID3v2Frames.FramesInfo.GetFrame(frm.FrameID).Name, frm.Text);
+                // The frame display name is the dictionary key, and a later frame with the same
+                // name replaces the earlier text.
+                TextFramesValues[Tags.ID3.ID3v2Frames.FramesInfo.GetFrame(frm.FrameID).Name] = frm.Text;
             }
 
         }
@@ -509,6 +509,7 @@ namespace HexViewer
 
                 foreach (PropertyTagId id in fp.ImageInfo.PropertyItems.Keys)
                 {
+                    if (fp.ImageInfo.PropertyItems[id] == null) continue;
                     // The spec type is the runtime type of the stored item, while the value shown
                     // is the display text from GetDisplayPropertyValue.
                     prop = new SyveNor.PropertySpec(PropertyTag.PropertyTagName(id), fp.ImageInfo.PropertyItems[id].GetType(),
@@ -969,8 +970,8 @@ namespace HexViewer
         }
 
         /// <summary>
-        /// The branch is chosen by which source fp holds, checked in this order: image data, RIFF,
-        /// then ID3. Within the ID3 branch the spec's category selects the "ID3.V1", "ASF" or
+        /// The branch is chosen by which source fp holds, checked in the same order as setFileName:
+        /// image data, then ID3 or ASF, then RIFF. Within the ID3 branch the spec's category selects the "ID3.V1", "ASF" or
         /// "ID3.V2" lookup.
         /// </summary>
         private void ExtendedPropertiesBag_GetValue(object sender, SyveNor.PropertySpecEventArgs e)
@@ -985,10 +986,11 @@ namespace HexViewer
             }
             else
             {
-                if (fp.RIFFProps != null)
+                if (fp.RIFFProps != null && fp.ASF == null
+                    && !(fp.Id3 != null && (fp.Id3.ID3v1Info.HaveTag || fp.Id3.ID3v2Info.HaveTag)))
                 {
                     // A name missing from RIFFProps leaves e.Value unchanged. The return keeps the
-                    // ID3 branches from running whenever RIFF data is present.
+                    // ID3 branches from running whenever RIFF data fills the tab.
                     if (fp.RIFFProps.ContainsKey(e.Property.Name))
                     {
                         e.Value = fp.RIFFProps[e.Property.Name].PropertyValue;
@@ -996,7 +998,7 @@ namespace HexViewer
                     return;
                 }
                 else
-                if (fp.Id3 != null)
+                if (fp.Id3 != null || fp.ASF != null)
                 {
                     // Categories tell apart properties that share a name in different tags. For
                     // example, "Title" exists under both "ID3.V1" and "ASF".
