@@ -61,6 +61,11 @@ namespace HexViewer.Tests
                 dlg.Controls.Find("panel1", true).Single().Controls.OfType<CheckBox>().Single().Checked = true;
                 filter.Text = @"(:error:|\.txt$)";
                 Assert.Equal(new[] { 2, 4 }, Shown(viewer));
+
+                // A stack-trace line of a logged exception has a '-' before its first colon but no date.
+                File.AppendAllLines(viewer.ViewedFile, new[] { @"   at Viewer.Load(String file-name) in C:\src\a.cs:line 5" });
+                viewer.RefreshView();
+                Assert.Equal("", viewer.AllColumns[1].GetValue(viewer.LoggerLines[4]));
             }
         }
 

@@ -97,7 +97,10 @@ namespace HexViewer
                             string datePart = timestampString.Substring(0, msIndexOfSeparator);
                             string timePart = timestampString.Substring(msIndexOfSeparator + 1);
                             timePart = timePart.Replace('.', ':');
-                            return DateTime.Parse(datePart).Add(TimeSpan.Parse(timePart));
+                            DateTime date;
+                            TimeSpan time;
+                            if (DateTime.TryParse(datePart, out date) && TimeSpan.TryParse(timePart, out time))
+                                return date.Add(time);
                         }
                     }
                     // Lines without a colon or a '-' get an empty cell instead of a DateTime.
