@@ -627,19 +627,17 @@ namespace HexViewer
 
         private void changeLabelFontStyle(string ComboText, Label lbl)
         {
-            switch (ComboText)
+            if (ComboText == CommonGlobalization.Instance.Translate("<!-SettingsDlg-->Underline"))
             {
-                case "Underline":
-                    lbl.Font = new Font(lbl.Font, FontStyle.Underline);
-                    break;
-
-                case "Strikeout":
-                    lbl.Font = new Font(lbl.Font, FontStyle.Strikeout);
-                    break;
-
-                case "Regular":
-                    lbl.Font = new Font(lbl.Font, FontStyle.Regular);
-                    break;
+                lbl.Font = new Font(lbl.Font, FontStyle.Underline);
+            }
+            else if (ComboText == CommonGlobalization.Instance.Translate("<!-SettingsDlg-->Strikeout"))
+            {
+                lbl.Font = new Font(lbl.Font, FontStyle.Strikeout);
+            }
+            else if (ComboText == CommonGlobalization.Instance.Translate("<!-SettingsDlg-->Regular"))
+            {
+                lbl.Font = new Font(lbl.Font, FontStyle.Regular);
             }
         }
 
