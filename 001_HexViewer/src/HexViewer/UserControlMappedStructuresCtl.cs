@@ -201,12 +201,11 @@ namespace HexViewer
                             }
                             FATabStrip FTStrip = null;
 
-                            // Strips are keyed by the short name alone. Two files ending in the
-                            // same name therefore share one strip, and its Tag keeps the full name
-                            // of the first file seen.
+                            // Strips are keyed by the full file name held in their Tag, so files
+                            // ending in the same name in different folders get separate strips.
                             foreach (FarsiLibrary.Win.FATabStrip strip in m_StripsPerStream)
                             {
-                                if (strip.Name == fn)
+                                if ((string)strip.Tag == bl.Stream.FileName)
                                 {
                                     FTStrip = strip;
                                     break;
@@ -309,6 +308,8 @@ namespace HexViewer
         /// </summary>
         private void m_faTabStripAllStreams_TabStripItemSelectionChanged(TabStripItemChangedEventArgs e)
         {
+            if (suspendSelectionEvents)
+            { return; }
             FarsiLibrary.Win.FATabStripItem FTITem = e.Item;
             string fileName = null;
             if (FTITem.Controls.Count > 0)
@@ -725,9 +726,10 @@ namespace HexViewer
             Control fts = m_CurrrentTab.Parent;
             if (fts is FarsiLibrary.Win.FATabStrip)
             {
+                FarsiLibrary.Win.FATabStripItem tab = m_CurrrentTab;
                 FarsiLibrary.Win.FATabStrip f = (FATabStrip)fts;
-                f.RemoveTab(m_CurrrentTab);
-                RemoveItem(m_CurrrentTab, f);
+                f.RemoveTab(tab);
+                RemoveItem(tab, f);
             }
         }
     }
