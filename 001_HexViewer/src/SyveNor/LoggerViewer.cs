@@ -57,6 +57,10 @@ namespace SyveNor
             InitializeComponent();
 
             this.FullRowSelect = true;
+            this.ColumnClick += new System.Windows.Forms.ColumnClickEventHandler(LoggerViewer_ColumnClick);
+            this.Resize += new System.EventHandler(LoggerViewer_Resize);
+            this.timer1.Tick += new System.EventHandler(this.timer1_Tick);
+            this.ContextMenuStrip = this.contextMenuStrip1;
             InitializePrinter();
 
         }
@@ -443,11 +447,11 @@ namespace SyveNor
         /// </summary>
         private void threadSafeRefresh()
         {
-            if (this.Parent.IsDisposed || this.Parent.Disposing)
+            if (this.Parent != null && (this.Parent.IsDisposed || this.Parent.Disposing))
             {
                 //the parent is going away, nothing to refresh
             }
-            else if (this.Parent.InvokeRequired == true)
+            else if (this.Parent != null && this.Parent.InvokeRequired == true)
             {
                 if (this.Parent.IsHandleCreated)
                 {
@@ -498,6 +502,7 @@ namespace SyveNor
 
                         string sDir = System.IO.Path.GetDirectoryName(m_CurrentLogFile);
                         string sFile = System.IO.Path.GetFileName(m_CurrentLogFile);
+                        SetAutorefresh(false);
 
 
                         // Events stay off until both handlers are attached, so no change can
