@@ -234,6 +234,7 @@ namespace SyveNor
         /// <param name="BytesCount">This is the number of bits to shift the data by.</param>
         public void ArithmeticShiftBitsRight(byte[] ToMove, int BytesCount)
         {
+            while (BytesCount > 8) { ArithmeticShiftBitsRight(ToMove, 8); BytesCount -= 8; }
            
            
             // Byte 0 is treated as the most significant byte, and the bits shifted out of each
@@ -278,6 +279,7 @@ namespace SyveNor
         
         public void RotateBitsRight(byte[] ToMove, int BytesCount)
         {
+            while (BytesCount > 8) { RotateBitsRight(ToMove, 8); BytesCount -= 8; }
             // Bits leave the last byte and wrap into the top of byte 0, e.g. {0x01, 0x00} rotated
             // right by 1 gives {0x80, 0x00}.
             byte overflow = 0;
@@ -306,6 +308,7 @@ namespace SyveNor
       
         public void RotateBitsLeft(byte[] ToMove, int BytesCount)
         {
+            while (BytesCount > 8) { RotateBitsLeft(ToMove, 8); BytesCount -= 8; }
             byte overflow = 0;
             
             // The walk runs from the last byte toward byte 0, so each byte's high bits carry into

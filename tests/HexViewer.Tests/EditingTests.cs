@@ -251,6 +251,16 @@ namespace HexViewer.Tests
                 Assert.Equal(new byte[] { 0x34, 0x00 }, b);
                 bitwise.ShiftBytesRight(b, 1);
                 Assert.Equal(new byte[] { 0x00, 0x34 }, b);
+
+                // Bit rotations and the arithmetic shift by more than one byte's bits.
+                b = new byte[] { 0x12, 0x34 };
+                bitwise.RotateBitsRight(b, 12);
+                Assert.Equal(new byte[] { 0x23, 0x41 }, b);
+                bitwise.RotateBitsLeft(b, 12);
+                Assert.Equal(new byte[] { 0x12, 0x34 }, b);
+                b = new byte[] { 0x80, 0x00 };
+                bitwise.ArithmeticShiftBitsRight(b, 12);
+                Assert.Equal(new byte[] { 0xFF, 0xF8 }, b);
             }
         }
     }
