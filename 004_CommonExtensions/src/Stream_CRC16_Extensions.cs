@@ -131,9 +131,9 @@ namespace Common_Extensions
                         retValue[type] = ByteArray_CRC16_Extensions.SwapBytes(crcVal);
                         break;
                     case CRC16Type.DNP:
-                        // The inversion sets the upper bits as well; the UInt32 SwapBytes keeps
-                        // them, so the DNP result has 0xFFFF in its high half.
-                        crcVal =  ~crcVal;
+                        // The inversion sets the upper bits as well, so they are masked off before
+                        // the UInt32 SwapBytes to keep the DNP result within 16 bits.
+                        crcVal =  ~crcVal & 0x00FFFF;
                         retValue[type] = ByteArray_CRC16_Extensions.SwapBytes(crcVal);
                         break;
                     default:

@@ -41,8 +41,7 @@ namespace HexViewer.Tests
             using (var stream = new MemoryStream(check))
             {
                 var fromStream = await stream.Crc16(AllCrcTypes, CancellationToken.None, null);
-                // The dialog shows the low 16 bits only.
-                Assert.Equal(expected, fromStream.ToDictionary(kv => kv.Key, kv => kv.Value & 0xFFFF));
+                Assert.Equal(expected, fromStream);
             }
         }
 
