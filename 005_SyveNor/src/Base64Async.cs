@@ -79,8 +79,11 @@ namespace SyveNor
 		{
 			Stopwatch sw = Stopwatch.StartNew();
 
-			CodeAccessPermission st = new FileIOPermission(FileIOPermissionAccess.Write, outputFileName);
-			st.Assert();
+			if (outputFileName != null)
+			{
+				CodeAccessPermission st = new FileIOPermission(FileIOPermissionAccess.Write, outputFileName);
+				st.Assert();
+			}
 
 			DateTime reportingStart = DateTime.Now;
 			FromBase64Transform base64Xfrm = new FromBase64Transform();
