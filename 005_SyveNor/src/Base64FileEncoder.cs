@@ -51,7 +51,7 @@ namespace SyveNor
 			}
 			catch (Exception)
 			{
-				ProgressCallback(0, 0, ThreadProgressIndicator.Failed);
+				if (ProgressCallback != null) ProgressCallback(0, 0, ThreadProgressIndicator.Failed);
 			}
 		}
 
@@ -69,7 +69,7 @@ namespace SyveNor
 			}
 			catch (Exception)
 			{
-				ProgressCallback(0, 0, ThreadProgressIndicator.Failed);
+				if (ProgressCallback != null) ProgressCallback(0, 0, ThreadProgressIndicator.Failed);
 			}
 		}
 
