@@ -9,9 +9,9 @@ namespace SyveNor
 	{
 		public static void Convert(Encoding srcEncoding, Encoding dstEncoding, String srcFile, String dstFile)
 		{
-			// The input is opened without a share flag, so the default FileShare.Read and
-			// read-write access apply.
-			using (Stream inFile = new FileStream(srcFile, FileMode.Open))
+			// The input is opened without a share flag, so the default FileShare.Read applies,
+			// with read-only access.
+			using (Stream inFile = new FileStream(srcFile, FileMode.Open, FileAccess.Read))
 			{
 				using (Stream outFile = new FileStream(dstFile, FileMode.Create))
 				{
@@ -27,7 +27,7 @@ namespace SyveNor
 
 			byte[] buffer = new byte[bytesToRead];
 			byte[] bufferUsed;
-			using (Stream inFile = new FileStream(fileSpec, FileMode.Open))
+			using (Stream inFile = new FileStream(fileSpec, FileMode.Open, FileAccess.Read))
 			{
 				int bytes = inFile.Read(buffer, 0, bytesToRead);
 				// Trimming to the bytes actually read keeps unused zero bytes from being converted
@@ -59,7 +59,7 @@ namespace SyveNor
 			int srcBufferData = 0;
 			// srcBufferData is the count of bytes carried to the start of the buffer for the next
 			// chunk.
-			while ((read = srcFile.Read(srcBuffer, srcBufferData, stdBufferSize)) > 0)
+			while ((read = srcFile.Read(srcBuffer, srcBufferData, stdBufferSize - srcBufferData) + srcBufferData) > 0)
 			{
 				byte[] dstBuffer;
 				byte[] srcBufferUsed;
@@ -86,19 +86,19 @@ namespace SyveNor
 						byte[] subsetSrcBufferUsed = new byte[testcase];
 						for (int counter = 0; counter < testcase; counter++)
 						{
-							subsetSrcBufferUsed[counter] = srcBufferUsed[srcBufferUsed.Length - counter];
+							subsetSrcBufferUsed[counter] = srcBufferUsed[srcBufferUsed.Length - testcase + counter];
 						}
 						byte[] subsetDstBuffer = Encoding.Convert(srcEncoding, dstEncoding, subsetSrcBufferUsed);
 						string subsetChar = dstEncoding.GetString(subsetDstBuffer);
 						if (subsetChar.Length == 1 && subsetChar[0] == lastChar)
 						{
 							prefixBytes = testcase;
-							break;
 						}
 					}
+					dstBuffer = Encoding.Convert(srcEncoding, dstEncoding, srcBufferUsed, 0, read - prefixBytes);
 					for (int counter = 0; counter < prefixBytes; counter++)
 					{
-						srcBuffer[counter] = srcBuffer[read - 1 - prefixBytes + counter];
+						srcBuffer[counter] = srcBuffer[read - prefixBytes + counter];
 					}
 				}
 				srcBufferData = prefixBytes;
