@@ -157,7 +157,8 @@ namespace SyveNor.PNGImageMerge
                 PngReader pngr = FileHelper.CreatePngReader(sources[0]);
                 // Output keeps the first image's format and width, with height set by rows.
                 ImageInfo i2 = new ImageInfo(pngr.ImgInfo.Cols, rows, pngr.ImgInfo.BitDepth, pngr.ImgInfo.Alpha, pngr.ImgInfo.Greyscale, pngr.ImgInfo.Indexed);
-                PngWriter pngw = FileHelper.CreatePngWriter(outputImageFileName, i2, true);
+                Stream outputStream = FileHelper.OpenFileForWriting(outputImageFileName, true);
+                PngWriter pngw = new PngWriter(outputStream, i2, outputImageFileName);
                 // Chunks that go before the image data must be copied before any row is written.
                 pngw.CopyChunksFirst(pngr, Chunks.ChunkCopyBehaviour.COPY_ALL_SAFE);
                 int currentRow = 0;
@@ -190,6 +191,7 @@ namespace SyveNor.PNGImageMerge
                         // copied in full.
                         if (token.IsCancellationRequested)
                         {
+                            pngrN.End();
                             return;
                         }
 
@@ -205,12 +207,15 @@ namespace SyveNor.PNGImageMerge
                             currentRow += 1;
 
                         }
+                        pngrN.End();
 
                     }
                 }, token);
                 // On cancel the result is an empty string and the trailing chunks are not written.
                 if (token.IsCancellationRequested)
                 {
+                    pngr.End();
+                    outputStream.Close();
                     return "";
                 }
                 // Trailing chunks come from the first source only, after all rows are written.
