@@ -56,7 +56,7 @@ namespace Common_Globalization
             try
             {
                 CultureInfo c   = new CultureInfo(DefaultCulture);
-                m_CultureDefault = DefaultCulture;
+                m_CultureDefault = c.Name;
             }
             catch (Exception)
             {
