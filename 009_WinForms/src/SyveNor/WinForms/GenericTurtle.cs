@@ -120,9 +120,9 @@ namespace SyveNor.WinForms
       }
       else
       {
-        // we negate the delta values of the x and y coordinates to get right upper corner as the zero point 
-        nextX = (float)(m_X - distance * Math.Sin( this.Angle ));
-        nextY = (float)(m_Y - distance * Math.Cos( this.Angle ));
+        // The heading is in degrees, with the same directions as the cases above: 0 moves toward +Y, 90 toward +X.
+        nextX = (float)(m_X + distance * Math.Sin( this.Angle * Math.PI / 180.0 ));
+        nextY = (float)(m_Y + distance * Math.Cos( this.Angle * Math.PI / 180.0 ));
       }
 
       // The position advances whether or not the pen is down, so penDown false repositions without
