@@ -202,15 +202,17 @@ namespace SyveNor
                     {
                         // Bars are scaled so the highest count fills 0.8 of the height. With a
                         // maximum of 1000, a count of 500 gives 0.4.
-                        m_NormalizedData[i] = 0.8f * Data[i] / m_MaxValue;
+                        m_NormalizedData[i] = m_MaxValue == 0 ? 0f : 0.8f * Data[i] / m_MaxValue;
                         m_NormalizedDataLog[i] = (float)(System.Math.Log(1 + m_EffectiveLogFactor * m_NormalizedData[i]) / denom);
-                        m_NormalizedCummulativeData[i] /= m_TotalCount;
+                        if (m_TotalCount != 0)
+                            m_NormalizedCummulativeData[i] /= m_TotalCount;
                         m_NormalizedCummulativeDataLog[i] = (float)(System.Math.Log(1 + m_EffectiveLogFactor * m_NormalizedCummulativeData[i]) / denom);
                     }
                 }
                 // Image reads the normalized arrays, so it has to run after the block above has
                 // filled them.
-                e.Graphics.DrawImage(Image, 0, 0);
+                using (Image chartImage = Image)
+                    e.Graphics.DrawImage(chartImage, 0, 0);
             }
             else
             {
