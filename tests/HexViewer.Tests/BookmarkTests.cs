@@ -93,6 +93,9 @@ namespace HexViewer.Tests
                 window.LoadPersistedBookmarkSet();
                 Assert.Equal(0, PersistedBookmarks.Instance.ActiveBookmarks.Count);
             }
+
+            PersistedBookmarks.Instance = null;     // saving a set before anything sets the active bookmarks
+            Assert.True(PersistedBookmarks.Instance.AddCurrentToPersitedBookmarks("Empty", "", BookmarkSetAssociationType.None, ""));
             PersistedBookmarks.Instance.RemoveAll();
             PersistedBookmarks.Instance.SavePerisitedBookmarks();
         }

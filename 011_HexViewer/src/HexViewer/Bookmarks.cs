@@ -148,7 +148,7 @@ namespace HexViewer
                 // Each bookmark is copied into a new Bookmarks object, so later edits to the
                 // active bookmarks do not change the saved set. The length is inclusive: start
                 // 0x10 and end 0x1F give 16 bytes.
-                foreach (BookmarkItem bi in m_Bookmarks.BookmarksByName.Values)
+                foreach (BookmarkItem bi in ActiveBookmarks.BookmarksByStartAddress)
                 {
                     bmSet.BookmarkSet.Add(bi.Name, bi.StreamName,
                     bi.StartAddress, (int)(bi.EndAddress - bi.StartAddress + 1),
