@@ -305,7 +305,7 @@ namespace SyveNor
 
     /// <summary>
     /// Returns null while containers are still being generated, or when the index has no realized
-    /// row. Callers stop scanning at the first null.
+    /// row. Callers skip a null and scan on.
     /// </summary>
     private DataGridRow GetRowItem(int index)
     {
@@ -325,7 +325,7 @@ namespace SyveNor
         DataGridRow itm = GetRowItem(i);
         if (itm == null)
         {
-          break;
+          continue;
         }
         if (GetMouseTargetRow(itm, pos))
         {
@@ -348,7 +348,7 @@ namespace SyveNor
         DataGridRow itm = GetRowItem(i);
         if (itm == null)
         {
-          break;
+          continue;
         }
         double distance = GetMouseClosestRowDistance(itm, pos);
         if ( distance < minDistance )

@@ -318,10 +318,10 @@ namespace Common_WPF_FileUtilities
 			    for (int i = 0; i < filesDataGrid.Items.Count; i++)
 			    {
 			          DataGridRow itm = GetRowItem(i);
-			          // The scan stops at the first row without a container. If the pointer is
+			          // Rows without a container are skipped. If the pointer is
 			          // over no generated row, the result is -1.
 			          if (itm == null)
-			               break;
+			               continue;
 			          if (GetMouseTargetRow(itm, pos))
 			          {
 			               curIndex = i;
@@ -339,7 +339,7 @@ namespace Common_WPF_FileUtilities
 			    {
 			        DataGridRow itm = GetRowItem(i);
 			        if (itm == null)
-			              break;
+			              continue;
 			        double closenessOfThisRow = GetMouseClosestRowDistance(itm, pos);
 			        // The strict comparison keeps the earlier row on ties, for example on a shared
 			        // boundary between two rows.
