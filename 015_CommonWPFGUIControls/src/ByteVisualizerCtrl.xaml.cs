@@ -46,6 +46,7 @@ namespace Common_WPF_GUI_Controls
 
     private Button[] m_Buttons;
     private bool m_IsEditable = true;
+    private bool m_UpdatingAscText = false;
 
     /// <summary>
     /// The empty delegate lets ValueChanged be raised without a null check.
@@ -79,7 +80,17 @@ namespace Common_WPF_GUI_Controls
       // The 0xFF substitution only affects the text shown; Value still holds the real byte.
       txt = (Convert.ToChar(value)).ToString();
       if (txt != ascValue.Text)
-        ascValue.Text = txt;
+      {
+        m_UpdatingAscText = true;
+        try
+        {
+          ascValue.Text = txt;
+        }
+        finally
+        {
+          m_UpdatingAscText = false;
+        }
+      }
     }
 
     //------------------------------------------------------
@@ -177,7 +188,7 @@ namespace Common_WPF_GUI_Controls
     {
       // hexValue is null while InitializeComponent is still running, when this handler can already
       // fire.
-      if (hexValue == null || ascValue.Text.Length == 0)
+      if (hexValue == null || ascValue.Text.Length == 0 || m_UpdatingAscText)
         return;
       // The character is truncated to its low byte, so non-ASCII input maps to that byte value.
       byte newVal = (byte)ascValue.Text[0];
@@ -364,7 +375,9 @@ namespace Common_WPF_GUI_Controls
       tb.Text = tb.Text.ToUpper();
       tb.SelectionStart = idx;
 
-      byte b = Convert.ToByte(tb.Text, 16);
+      byte b;
+      if (!byte.TryParse(tb.Text, System.Globalization.NumberStyles.HexNumber, null, out b))
+        return;
       Value = b;
     }
 
