@@ -312,10 +312,10 @@ namespace Common_WPF_GUI_Controls
 
     public void SetValue(ushort val)
     {
-      // Stores high byte first, unlike the BitConverter-based readers, and does not refresh the
+      // Stores low byte first, matching the BitConverter-based readers, and does not refresh the
       // display.
-      Value[0] = (byte)(val / 256);
-      Value[1] = (byte)(val % 256);
+      Value[0] = (byte)(val % 256);
+      Value[1] = (byte)(val / 256);
     }
 
     public void SetValue(byte[] source, int offset)
