@@ -24,7 +24,7 @@ namespace Common_WPF_GUI_Controls
 		static DecimalScrollBar()
 		{
 			LargeChangeProperty = DependencyProperty.Register("LargeChange", typeof(decimal),
-				typeof(DecimalScrollBar), new PropertyMetadata(10m));
+				typeof(DecimalScrollBar), new PropertyMetadata(10m, LargeChangeChanged));
 
 			MaximumProperty = DependencyProperty.Register("Maximum", typeof(decimal),
 				typeof(DecimalScrollBar), new PropertyMetadata(100m, MaximumChanged));
@@ -33,10 +33,10 @@ namespace Common_WPF_GUI_Controls
 				typeof(DecimalScrollBar), new PropertyMetadata(0m, MinimumChanged));
 
 			SmallChangeProperty = DependencyProperty.Register("SmallChange", typeof(decimal),
-				typeof(DecimalScrollBar), new PropertyMetadata(0m));
+				typeof(DecimalScrollBar), new PropertyMetadata(0m, SmallChangeChanged));
 
 			ValueProperty = DependencyProperty.Register("Value", typeof(decimal),
-				typeof(DecimalScrollBar), new PropertyMetadata(0m));
+				typeof(DecimalScrollBar), new PropertyMetadata(0m, ValuePropertyChanged, CoerceDecimalValue));
 		}
 
 		public decimal LargeChange
@@ -53,6 +53,11 @@ namespace Common_WPF_GUI_Controls
 				// scrolling.
 				SetValue(RangeBase.LargeChangeProperty, (Double)value);
 			}
+		}
+
+		private static void LargeChangeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+		{
+			((DecimalScrollBar)d).SetValue(RangeBase.LargeChangeProperty, (Double)(decimal)e.NewValue);
 		}
 
 		public decimal Maximum
@@ -85,6 +90,10 @@ namespace Common_WPF_GUI_Controls
 			{
 				scrollbar.Value = newValue;
 			}
+
+			// The base copy is written after the clamps, as the setter does, so the base control
+			// does not pull Value down through a double first.
+			scrollbar.SetValue(RangeBase.MaximumProperty, (Double)newValue);
 		}
 
 		public decimal Minimum
@@ -105,8 +114,8 @@ namespace Common_WPF_GUI_Controls
 			var scrollbar = (DecimalScrollBar)d;
 			var newValue = (decimal)e.NewValue;
 
-			// The base minimum is updated here in the change callback, while Maximum updates its
-			// base copy in the setter.
+			// The base minimum is updated here in the change callback, as is the base maximum in
+			// MaximumChanged.
 			scrollbar.SetValue(RangeBase.MinimumProperty, (Double)newValue);
 
 			if (scrollbar.Maximum < newValue)
@@ -134,6 +143,11 @@ namespace Common_WPF_GUI_Controls
 			}
 		}
 
+		private static void SmallChangeChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+		{
+			((DecimalScrollBar)d).SetValue(RangeBase.SmallChangeProperty, (Double)(decimal)e.NewValue);
+		}
+
 		public decimal Value
 		{
 			get
@@ -143,9 +157,6 @@ namespace Common_WPF_GUI_Controls
 
 			set
 			{
-				// The event reports the requested value as the old value, not the value that was
-				// stored before.
-				var oldValue = value;
 				// Clamping happens before storing, so Value stays inside the decimal range.
 				if (value < Minimum)
 				{
@@ -157,20 +168,42 @@ namespace Common_WPF_GUI_Controls
 					value = Maximum;
 				}
 				SetValue(ValueProperty, value);
-				var v = (Double)GetValue(RangeBase.ValueProperty);
-				var nv = (double)value;
-				// Rounding to double is compared first so the base value is only written when it
-				// actually differs.
-				if (v != nv)
-				{
-					// This flag blocks OnValueChanged from writing a double back into Value, which
-					// would lose decimal precision and recurse.
-					m_CallValueChangeEvent = false;
-					SetValue(RangeBase.ValueProperty, (double)value);
-					m_CallValueChangeEvent = true;
-				}
-				ValueChanged(this, new RoutedPropertyChangedEventArgs<decimal>(oldValue, value));
 			}
+		}
+
+		private static object CoerceDecimalValue(DependencyObject d, object baseValue)
+		{
+			var scrollbar = (DecimalScrollBar)d;
+			var value = (decimal)baseValue;
+			if (value < scrollbar.Minimum)
+			{
+				value = scrollbar.Minimum;
+			}
+
+			if (value > scrollbar.Maximum)
+			{
+				value = scrollbar.Maximum;
+			}
+			return value;
+		}
+
+		private static void ValuePropertyChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
+		{
+			var scrollbar = (DecimalScrollBar)d;
+			var value = (decimal)e.NewValue;
+			var v = (Double)scrollbar.GetValue(RangeBase.ValueProperty);
+			var nv = (double)value;
+			// Rounding to double is compared first so the base value is only written when it
+			// actually differs.
+			if (v != nv)
+			{
+				// This flag blocks OnValueChanged from writing a double back into Value, which
+				// would lose decimal precision and recurse.
+				scrollbar.m_CallValueChangeEvent = false;
+				scrollbar.SetValue(RangeBase.ValueProperty, nv);
+				scrollbar.m_CallValueChangeEvent = true;
+			}
+			scrollbar.ValueChanged(scrollbar, new RoutedPropertyChangedEventArgs<decimal>((decimal)e.OldValue, value));
 		}
 		private bool m_CallValueChangeEvent = true;
 		protected override void OnValueChanged(double oldValue, double newValue)
