@@ -18,10 +18,18 @@ namespace Common_WPF_GUI_Controls
         private int m_PreviousComboBoxIdx = -1;
 
         public static readonly RoutedEvent ValueChangingEvent = EventManager.RegisterRoutedEvent("ValueChanging", RoutingStrategy.Bubble, typeof(ValueChangingRoutedEventHandler), typeof(FileSizeInputBox));
-        public static readonly DependencyProperty MaximumProperty = DependencyProperty.Register("Maximum", typeof(Int64), typeof(FileSizeInputBox), new PropertyMetadata((Int64)Int64.MaxValue));
-        public static readonly DependencyProperty MinimumProperty = DependencyProperty.Register("Minimum", typeof(Int64), typeof(FileSizeInputBox), new PropertyMetadata((Int64)0));
+        public static readonly DependencyProperty MaximumProperty = DependencyProperty.Register("Maximum", typeof(Int64), typeof(FileSizeInputBox), new PropertyMetadata((Int64)Int64.MaxValue, OnMaximumChanged));
+        public static readonly DependencyProperty MinimumProperty = DependencyProperty.Register("Minimum", typeof(Int64), typeof(FileSizeInputBox), new PropertyMetadata((Int64)0, OnMinimumChanged));
         public static readonly DependencyProperty ValueProperty = DependencyProperty.Register("Value", typeof(Int64), typeof(FileSizeInputBox), new PropertyMetadata((Int64)100));
         public static readonly RoutedEvent ValueChangedEvent = EventManager.RegisterRoutedEvent("ValueChanged", RoutingStrategy.Bubble, typeof(RoutedEventHandler), typeof(FileSizeInputBox));
+
+        private static void OnMaximumChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) {
+            ((FileSizeInputBox)d).numericTextBox.Maximum = (Int64)e.NewValue;
+        }
+
+        private static void OnMinimumChanged(DependencyObject d, DependencyPropertyChangedEventArgs e) {
+            ((FileSizeInputBox)d).numericTextBox.Minimum = (Int64)e.NewValue;
+        }
 
         public FileSizeInputBox() {
             InitializeComponent();
@@ -97,10 +105,12 @@ namespace Common_WPF_GUI_Controls
                 // Re-compared because a ValueChanging handler may have set NewValue back to the
                 // current value, in which case nothing is stored or raised.
                 if (value != Value) {
-                    // numericTextBox receives the value without dividing by Multiplier, so with KB
-                    // selected, setting 2048 shows 2048 in the box and Value then reads 2048 *
-                    // 1024.
-                    numericTextBox.Value = value;
+                    // numericTextBox holds the number in the selected unit, so it receives the
+                    // byte count divided by Multiplier; a count that is no whole number of that
+                    // unit is shown in bytes.
+                    if (value % Multiplier != 0)
+                        comboBoxUnits.SelectedIndex = 0;
+                    numericTextBox.Value = value / Multiplier;
                     SetValue(ValueProperty, value);
                     RoutedEventArgs eventArgs = new RoutedEventArgs(ValueChangedEvent);
                     RaiseEvent(eventArgs);
