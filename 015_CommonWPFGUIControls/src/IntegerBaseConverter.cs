@@ -238,8 +238,8 @@ namespace Common_WPF_GUI_Controls
 
             // Bytes are read big-endian, with the last element as the lowest byte. For example,
             // {0x01, 0x00} gives 256.
-            UInt64 bigIntValue = 0;
-            UInt64 multiplier = 1;
+            BigInteger bigIntValue = 0;
+            BigInteger multiplier = 1;
             for (Int32 i = value.Length - 1; i >= 0; i--)
             {
                 bigIntValue += (value[i] * multiplier);
