@@ -54,9 +54,9 @@ namespace Common_WPF_GUI_Controls
 
       private void Window_MouseDown(object sender, MouseButtonEventArgs e)
       {
-         // DragMove only works while the left button is down; a right or middle click here throws
-         // InvalidOperationException.
-         this.DragMove();
+         // DragMove only works while the left button is down, so only a left click starts a drag.
+         if (e.ChangedButton == MouseButton.Left && e.LeftButton == MouseButtonState.Pressed)
+            this.DragMove();
       }
       #endregion
 
