@@ -116,9 +116,8 @@ namespace Common_WPF_GUI_Controls {
 					this.LowValue = this.Minimum;
 				}
 				if (this.Minimum > (this.HighValue - this.m_MinimumDelta)) {
-					// The backing field is written first, so the HighValue setter sees no change
-					// and HighValueChaged does not fire here.
-					this.HighValue = (this.m_HighValue = this.Minimum + this.m_MinimumDelta);
+					// The HighValue setter raises HighValueChaged when the value changes.
+					this.HighValue = this.Minimum + this.m_MinimumDelta;
 				}
 				this.RedrawControl();
 			}
@@ -131,8 +130,8 @@ namespace Common_WPF_GUI_Controls {
 				return this.m_MinimumDelta;
 			}
 			set {
-				// Only a shrinking delta re-runs the Maximum and Minimum setters to re-clamp the
-				// handles; a growing delta is stored without re-clamping.
+				// Any change of delta re-runs the Minimum and Maximum setters to re-clamp the
+				// range and the handles.
 				if (this.MinimumDelta > value) {
 					this.m_MinimumDelta = value;
 
@@ -141,6 +140,13 @@ namespace Common_WPF_GUI_Controls {
 				}
 				else {
 					this.m_MinimumDelta = value;
+
+					this.Minimum = this.Minimum;
+					this.Maximum = this.Maximum;
+				}
+				if (this.HighValue - this.LowValue < this.m_MinimumDelta) {
+					this.HighValue = this.LowValue + this.m_MinimumDelta;
+					this.LowValue = this.HighValue - this.m_MinimumDelta;
 				}
 				this.RedrawControl();
 			}
