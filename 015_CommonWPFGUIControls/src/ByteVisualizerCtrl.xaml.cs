@@ -253,7 +253,7 @@ namespace Common_WPF_GUI_Controls
       if (val > 0xff)
         val = 0xff;
 
-      text = String.Format("{0:###,##0}", val);
+      text = String.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:###,##0}", val);
 
       // Caret position normalized to logical chars
       int newNormCaret = CharCounterBefore(text, ',', selStart);
@@ -334,7 +334,7 @@ namespace Common_WPF_GUI_Controls
       int v = System.Convert.ToInt32(str, 10);
       if (v > 255)
         v = 255;
-      source.Text = string.Format("{0:###,##0}", v);
+      source.Text = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:###,##0}", v);
     }
 
     private void hexValue_PreviewTextInput(object sender, System.Windows.Input.TextCompositionEventArgs e)

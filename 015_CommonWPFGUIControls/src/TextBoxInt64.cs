@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -56,9 +57,8 @@ namespace Common_WPF_GUI_Controls {
 														 DependencyPropertyChangedEventArgs e) {
 			TextBoxInt64 texBox = (TextBoxInt64)d;
 			texBox.ValueChanged(texBox, EventArgs.Empty);
-			// The text is rewritten with digit grouping, e.g. 1234567 becomes "1,234,567" in a
-			// culture using commas.
-			texBox.Text = string.Format("{0:###,##0}", e.NewValue);
+			// The text is rewritten with digit grouping, e.g. 1234567 becomes "1,234,567".
+			texBox.Text = string.Format(CultureInfo.InvariantCulture, "{0:###,##0}", e.NewValue);
 		}
 
 		public static readonly DependencyProperty MinimumProperty;
@@ -141,7 +141,7 @@ namespace Common_WPF_GUI_Controls {
 				this.Value = this.Minimum;
 			}
 
-			this.Text = string.Format("{0:###,##0}", this.Value);
+			this.Text = string.Format(CultureInfo.InvariantCulture, "{0:###,##0}", this.Value);
 			base.OnPreviewLostKeyboardFocus(e);
 		}
 
@@ -212,7 +212,7 @@ namespace Common_WPF_GUI_Controls {
 			}
 
 			// convert back to a string and add any commas
-			input = string.Format("{0:###,##0}", value);
+			input = string.Format(CultureInfo.InvariantCulture, "{0:###,##0}", value);
 
 			// count commas after insert
 			int plus_pos = CharCounterBefore(input, ',', inputStart);
