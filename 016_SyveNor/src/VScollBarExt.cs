@@ -113,7 +113,7 @@ namespace SyveNor
                     int NewLargeChange = (int)((decimal)m_DesiredLargeChange * (decimal)MAX_SCROLLBAR_VALUE / (decimal)Maximum);
                     if (NewLargeChange > 1)
                     {
-                        base.LargeChange = Math.Max(NewLargeChange, LargeChange);
+                        base.LargeChange = NewLargeChange;
                     }
                     else
                     {
