@@ -411,6 +411,7 @@ namespace Syvenor.HexOrTextInputBox
             base.Name = "BitMaskEditCtl";
             base.Padding = new System.Windows.Forms.Padding(4);
             base.Size = new Size(0x164, 0xd7);
+            base.Load += new EventHandler(this.BitMaskEditCtl_Load);
             this.numericUpDownBitMapSize.EndInit();
             this.panelTopContainer.ResumeLayout(false);
             this.panelContainer.ResumeLayout(false);
