@@ -18,6 +18,7 @@ namespace Syvenor.HexOrTextInputBox
     {
         private bool m_AllCharactersPrintable;
         private bool m_TextChanged;
+        private bool m_TextOnly = true;
         private TextValueChangedHandler TextValueChanged;
         private BinaryValueChangedHandler BinaryValueChanged;
 
@@ -150,6 +151,7 @@ namespace Syvenor.HexOrTextInputBox
         {
             set
             {
+                this.m_TextOnly = value;
                 this.hexBox1.Visible = !value;
                 this.textBox1.Visible = value;
 
@@ -201,7 +203,7 @@ namespace Syvenor.HexOrTextInputBox
             }
             get
             {
-                return this.textBox1.Visible;
+                return this.m_TextOnly;
             }
         }
         /// <summary>
