@@ -188,9 +188,9 @@ namespace SyveNor
             {
                 sourceFileHandle = CreateFileStream(Source, FileAccess.Read, FileMode.Open, FileShare.Read);
 
-                // OpenOrCreate does not truncate, so copying a shorter source over a longer
-                // existing stream leaves its old tail bytes in place.
-                destinationFileHandle = CreateFileStream(Destination, FileAccess.Write, FileMode.OpenOrCreate, FileShare.Write);
+                // Create truncates an existing stream, so copying a shorter source over a longer
+                // existing stream leaves none of its old tail bytes in place.
+                destinationFileHandle = CreateFileStream(Destination, FileAccess.Write, FileMode.Create, FileShare.Write);
                 // The 10,240,000-byte buffer is also the size limit above which progress callbacks
                 // start.
                 var buffer = new byte[10240000];
@@ -474,7 +474,7 @@ namespace SyveNor
             // open a shared handle instead of exclusive handle
             SafeFileHandle hFile = WindowsNativeAPI.CreateFile(
                 directoryName, 
-                0, 
+                FileAccess.Read, 
                 FileShare.ReadWrite, 
                 IntPtr.Zero, 
                 fileMode,
