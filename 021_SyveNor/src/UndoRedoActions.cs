@@ -198,7 +198,7 @@ namespace SyveNor
                 bw_old.Write(OldBytes, 0, (int)nodeTransferSize_old);
                 int bufferSize = (int)Math.Min(pBuffer_old.Length, remainingSize_old);
                 int dwBytesRead = mms.Read(pBuffer_old, StartAddress, bufferSize, out dataTypes);
-                remainingSize_old -= bufferSize;
+                remainingSize_old -= dwBytesRead;
                 // The loop ends when a read returns 0 or nothing remains.
                 while (dwBytesRead > 0)
                 {
