@@ -91,6 +91,22 @@ namespace HexViewer.Tests
         }
 
         [Fact]
+        public void ResizingTheVisualizerKeepsTheCaret()
+        {
+            FileViewer viewer = Viewer(Data(40000), VisualizerDisplayMode.Linear);
+            using (var form = new Form())
+            {
+                viewer.Size = new Size(100, 300);
+                form.Controls.Add(viewer);
+                form.Show();
+                viewer.CurrentAddress = 38403;   // pixel 3 of row 1200, near the end
+                viewer.Height += 200;            // the view is pulled back from the image's end
+                Assert.Equal(38403, viewer.CurrentAddress);
+                Assert.Equal(new PointL(3, 1200), viewer.GlobalCurrentLocation);
+            }
+        }
+
+        [Fact]
         public void HilbertCurveIndexAndPointRoundTrip()
         {
             for (int d = 0; d < 64 * 64; d++)

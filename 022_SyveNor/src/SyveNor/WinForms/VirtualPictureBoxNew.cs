@@ -377,11 +377,12 @@ namespace SyveNor.WinForms
                 if (viewPointChange != PointL.Empty)
                 {
                     this.ViewPoint = newViewPoint;
-                    // Moving the view right by one image pixel should move the marker right on
+                    // Moving the view left by one image pixel should move the marker right on
                     // screen by one zoomed pixel, so the marker stays over the same image pixel
-                    // after the pull-back.
-                    if (AdjustCurrentLocation)
-                        this.CurrentLocation = new Point((int)(this.CurrentLocation.X + viewPointChange.X * this.ZoomFactor), (int)(this.CurrentLocation.Y + viewPointChange.Y * this.ZoomFactor));
+                    // after the pull-back. The ViewPoint setter already does this when a Scrolled
+                    // handler is attached.
+                    if (AdjustCurrentLocation && this.Scrolled == null)
+                        this.CurrentLocation = new Point((int)(this.CurrentLocation.X - viewPointChange.X * this.ZoomFactor), (int)(this.CurrentLocation.Y - viewPointChange.Y * this.ZoomFactor));
                 }
             }
         }
@@ -430,7 +431,8 @@ namespace SyveNor.WinForms
                 // The hot marker is set to the view shift alone rather than to its old position
                 // plus the shift, while the current marker keeps its old position plus the shift.
                 this.HotLocation = new Point((int)(this.ZoomFactor * (-newViewPointX + this.ViewPoint.X)), (int)(this.ZoomFactor * (-newViewPointY + this.ViewPoint.Y)));
-                this.CurrentLocation = new Point((int)(this.CurrentLocation.X + this.ZoomFactor * (-newViewPointX + this.ViewPoint.X)), (int)(this.CurrentLocation.Y + this.ZoomFactor * (-newViewPointY + this.ViewPoint.Y)));
+                if (this.Scrolled == null)
+                    this.CurrentLocation = new Point((int)(this.CurrentLocation.X + this.ZoomFactor * (-newViewPointX + this.ViewPoint.X)), (int)(this.CurrentLocation.Y + this.ZoomFactor * (-newViewPointY + this.ViewPoint.Y)));
                 this.ViewPoint = new PointL(newViewPointX, newViewPointY);
 
                 this.Invalidate();
@@ -690,7 +692,7 @@ namespace SyveNor.WinForms
                             {
                                 // The view only scrolls right while image pixels remain beyond the
                                 // right edge of the client area.
-                                if (this.VirtualSize.Width - this.ViewPoint.X - this.ClientSize.Width / this.ZoomFactor > e.NewLocation.X / this.ZoomFactor)
+                                if (this.VirtualSize.Width - this.ViewPoint.X - this.ClientSize.Width / this.ZoomFactor > 0)
                                 {
                                     this.ViewPoint = new PointL(this.ViewPoint.X + 1, this.ViewPoint.Y);
                                     this.CurrentLocation = new Point((this.ClientSize.Width / this.ZoomFactor) * this.ZoomFactor, this.CurrentLocation.Y);
