@@ -85,10 +85,10 @@ namespace SyveNor.WinForms
 
         private void virtualPictureBox_Scrolled(object sender, LocationChangingEventArgs e)
         {
-            // The location is clamped into 0..Maximum because the view may report positions beyond
-            // the scroll range, and the bars' Value must stay within it.
+            // The location is clamped into the scroll range because the view may report positions
+            // beyond it; the standard horizontal bar ends at Maximum - LargeChange + 1.
             vScrollBar.Value = (int)Math.Min(Math.Max(0, e.NewLocation.Y), vScrollBar.Maximum);
-            hScrollBar.Value = (int)Math.Min(Math.Max(0, e.NewLocation.X), hScrollBar.Maximum);
+            hScrollBar.Value = (int)Math.Min(Math.Max(0, e.NewLocation.X), hScrollBar.Maximum - hScrollBar.LargeChange + 1);
         }
 
 
@@ -170,17 +170,17 @@ namespace SyveNor.WinForms
             // integer division. Example: width 2040, client 400, zoom 2 gives 2040 - 200 = 1840.
             // The result is floored at 0 when the image fits.
             var maxScroll = (int)Math.Max(0, VirtualSize.Width - virtualPictureBox.ClientSize.Width / ZoomFactor);
-            hScrollBar.Maximum = maxScroll < 0 ? int.MaxValue : (int)maxScroll;
+            hScrollBar.LargeChange = (hScrollBar.LargeChange + ZoomFactor - 1) / ZoomFactor * ZoomFactor;
+            hScrollBar.Maximum = maxScroll < 0 ? int.MaxValue : (int)maxScroll + hScrollBar.LargeChange - 1;
             // Hiding the bottom panel also hides the corner filler, so the picture box gets the
             // full height.
-            panelBottom.Visible = hScrollBar.Maximum > 0;
+            panelBottom.Visible = maxScroll > 0;
             maxScroll = (int)Math.Max(0, VirtualSize.Height - virtualPictureBox.ClientSize.Height / ZoomFactor);
             vScrollBar.Maximum = maxScroll < 0 ? int.MaxValue : (int)maxScroll;
             vScrollBar.Visible = vScrollBar.Maximum > 0;
             vScrollBar.SmallChange = ZoomFactor;
             hScrollBar.SmallChange = ZoomFactor;
-            vScrollBar.LargeChange = (vScrollBar.LargeChange + 1) / (decimal)ZoomFactor * ZoomFactor;
-            hScrollBar.LargeChange = (hScrollBar.LargeChange + 1) / ZoomFactor * ZoomFactor;
+            vScrollBar.LargeChange = Math.Ceiling(vScrollBar.LargeChange / (decimal)ZoomFactor) * ZoomFactor;
 
         }
 
