@@ -99,9 +99,9 @@ namespace HexViewer
 		{
 			InitializeHexView();
 			InitializeInspectorAndHistogram();
-			InitializeTools21();
+			InitializeDataTools();
 			InitializeLogViewer();
-			InitializeTools20();
+			InitializeFileTools();
 			InitializeFileProperties();
 			InitializeEditHistory();
 			InitializeBookmarks();

@@ -15,7 +15,7 @@ namespace HexViewer
 	/// </summary>
 	public partial class FormMain
 	{
-		private void InitializeTools20()
+		private void InitializeFileTools()
 		{
 			CommonGlobalization cg = Controller.CG;
 			toolsToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] {

@@ -10,7 +10,7 @@ namespace HexViewer
 	/// </summary>
 	public partial class FormMain
 	{
-		private void InitializeTools21()
+		private void InitializeDataTools()
 		{
 			CommonGlobalization cg = Controller.CG;
 			toolsToolStripMenuItem.DropDownItems.AddRange(new ToolStripItem[] {
