@@ -107,18 +107,17 @@ namespace Syvenor.HexOrTextInputBox
         /// </summary>
         private void ApplySize(int Size)
         {
-            int num;
-            StringBuilder builder = new StringBuilder();
-            StringBuilder builder2 = new StringBuilder();
-            for (num = 0; num < Size; num++)
+            StringBuilder header = new StringBuilder();
+            StringBuilder mask = new StringBuilder();
+            for (int i = 0; i < Size; i++)
             {
-                builder.Append("01234567 ");
-                builder2.Append("00000000 ");
+                header.Append("01234567 ");
+                mask.Append("00000000 ");
             }
             // Mask '0' is a digit slot and the space a literal, so the spaces split the bytes in
             // GetBitmapMask.
-            this.maskedTextBox1.Mask = builder2.ToString().Substring(0, builder2.Length - 1);
-            this.textBoxHeader.Text = builder.ToString().Substring(0, builder.Length - 1);
+            this.maskedTextBox1.Mask = mask.ToString().Substring(0, mask.Length - 1);
+            this.textBoxHeader.Text = header.ToString().Substring(0, header.Length - 1);
             this.panelContainer.Width = TextRenderer.MeasureText(this.textBoxHeader.Text, this.textBoxHeader.Font).Width + 1;
             this.panelContainer.Height = this.maskedTextBox1.Top + this.maskedTextBox1.Height;
             this.textBoxHeader.Width = this.panelContainer.Width - 1;
@@ -152,56 +151,55 @@ namespace Syvenor.HexOrTextInputBox
         /// </summary>
         public void GetBitmapMask(out byte[] Pattern, out byte[] Mask)
         {
-            int num;
-            string[] strArray = this.maskedTextBox1.Text.Split(new char[] { ' ' });
+            string[] groups = this.maskedTextBox1.Text.Split(new char[] { ' ' });
             System.Collections.Generic.List<string> list = new System.Collections.Generic.List<string>();
             int idx = 0;
-            for (num = 0; num < strArray.Length; num++)
+            for (int i = 0; i < groups.Length; i++)
             {
-                if (strArray[num] != "********")
+                if (groups[i] != "********")
                 {
                     break;
                 }
                 idx++;
             }
-            int num2 = idx;
-            for (int i = strArray.Length - 1; i >= idx; i--)
+            int last = idx;
+            for (int i = groups.Length - 1; i >= idx; i--)
             {
-                if (strArray[i] != "********")
+                if (groups[i] != "********")
                 {
-                    num2 = i;
+                    last = i;
                     break;
                 }
             }
-            // All groups were wildcards: pushing idx past num2 skips the copy loop and yields
+            // All groups were wildcards: pushing idx past last skips the copy loop and yields
             // empty arrays.
-            if (num2 == strArray.Length)
+            if (last == groups.Length)
             {
-                idx = num2 + 1;
+                idx = last + 1;
             }
-            for (int j = idx; j <= num2; j++)
+            for (int j = idx; j <= last; j++)
             {
-                if (strArray[j].Length == 8)
+                if (groups[j].Length == 8)
                 {
-                    list.Add(strArray[j]);
+                    list.Add(groups[j]);
                 }
             }
             Pattern = new byte[list.Count];
             Mask = new byte[list.Count];
             for (int k = 0; k < list.Count; k++)
             {
-                string str = list[k];
-                for (num = 0; num < 8; num++)
+                string group = list[k];
+                for (int bit = 0; bit < 8; bit++)
                 {
-                    if (str[num] != '*')
+                    if (group[bit] != '*')
                     {
                         // The leftmost character is bit 7, so header label 0 marks the most
                         // significant bit.
-                        Mask[k] = (byte)(Mask[k] | ((byte)(((int)1) << (7 - num))));
+                        Mask[k] = (byte)(Mask[k] | (1 << (7 - bit)));
                     }
-                    if (str[num] == '1')
+                    if (group[bit] == '1')
                     {
-                        Pattern[k] = (byte)(Pattern[k] | ((byte)(((int)1) << (7 - num))));
+                        Pattern[k] = (byte)(Pattern[k] | (1 << (7 - bit)));
                     }
                 }
             }
