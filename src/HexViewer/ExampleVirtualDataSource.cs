@@ -85,28 +85,28 @@ namespace HexViewer
 
     public override int Compare(System.Exception x, System.Exception y)
     {
-      IComparable comparable1 = this.column.GetValue((object)(x)) as IComparable;
-      IComparable comparable2 = this.column.GetValue((object)(y)) as IComparable;
+      IComparable comparable1 = this.column.GetValue(x) as IComparable;
+      IComparable comparable2 = this.column.GetValue(y) as IComparable;
 
-      int num = 0;
+      int result = 0;
       // A value that is null or not IComparable sorts before any comparable value, and two such
       // values count as equal.
       if (comparable1 == null || comparable2 == null)
       {
         if (comparable1 == null && comparable2 == null)
-          num = 0;
+          result = 0;
         else if (comparable1 != null)
-          num = 1;
+          result = 1;
         else
-          num = -1;
+          result = -1;
       }
       else
-        num = comparable1.CompareTo((object)comparable2);
+        result = comparable1.CompareTo(comparable2);
       // Any order other than Ascending, None included, gives the reversed result.
       if (this.sortOrder != SortOrder.Ascending)
-        return 0 - num;
+        return -result;
       else
-        return num;
+        return result;
     }
   }
 }

@@ -70,9 +70,7 @@ namespace HexViewer
             this.buttonCancel.TabIndex = 3;
             this.buttonCancel.Text = "&Cancel";
             this.buttonCancel.UseVisualStyleBackColor = true;
-            ToolStripItemCollection items = this.contextMenuStripADSFunctions.Items;
-            ToolStripItem[] toolStripItemArray = new ToolStripItem[] { this.aaaToolStripMenuItem, this.aaadToolStripMenuItem };
-            items.AddRange(toolStripItemArray);
+            this.contextMenuStripADSFunctions.Items.AddRange(new ToolStripItem[] { this.aaaToolStripMenuItem, this.aaadToolStripMenuItem });
             this.contextMenuStripADSFunctions.Name = "contextMenuStrip1";
             this.contextMenuStripADSFunctions.Size = new Size(100, 0x30);
             this.aaaToolStripMenuItem.Name = "aaaToolStripMenuItem";
@@ -81,9 +79,7 @@ namespace HexViewer
             this.aaadToolStripMenuItem.Name = "aaadToolStripMenuItem";
             this.aaadToolStripMenuItem.Size = new Size(0x63, 0x16);
             this.aaadToolStripMenuItem.Text = "aaad";
-            ToolStripItemCollection items2 = this.contextMenuStrip2.Items;
-            ToolStripItem[] toolStripItemArray2 = new ToolStripItem[] { this.bbToolStripMenuItem, this.nnnnToolStripMenuItem };
-            items2.AddRange(toolStripItemArray2);
+            this.contextMenuStrip2.Items.AddRange(new ToolStripItem[] { this.bbToolStripMenuItem, this.nnnnToolStripMenuItem });
             this.contextMenuStrip2.Name = "contextMenuStrip2";
             this.contextMenuStrip2.Size = new Size(0x67, 0x30);
             this.bbToolStripMenuItem.Name = "bbToolStripMenuItem";
