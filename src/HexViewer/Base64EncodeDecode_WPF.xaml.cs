@@ -257,7 +257,7 @@ namespace HexViewer
                 return false;
             }
 
-            // Check that both source and destination files are different. # 180411
+            // Check that both source and destination files are different.
             string dstFileUPP = "";
             string srcFileUPP = new FileInfo(inputFileName).FullName.ToUpper();
             try
