@@ -264,10 +264,14 @@ namespace SyveNor
 						throw new Exception("Invalid Size in bytes for HexEditBox");
 				}
 			}
+			// As with EditStyle, the bytes are read under the old length and written back, so the
+			// value is not shifted by the new mask and the new original fits the new length.
 			set
 			{
+				byte[] bytes = this.Bytes;
 				LengthStyleChaged(value, this.m_EditStyle);
 				AutosizeIt();
+				this.Bytes = bytes;
 			}
 		}
 
@@ -306,9 +310,10 @@ namespace SyveNor
 				// Casing is ignored for Ascii and Unicode.
 				if (this.EditStyle != HexViewerDataDispalyMode.Ascii && this.EditStyle != HexViewerDataDispalyMode.Unicode)
 				{
+					UInt64 shown = this.Value;//typed edits included
 					m_Casing = value;
 					LengthStyleChaged(this.Length, this.EditStyle);//FormatString changes here
-					this.Text = string.Format(formatString, m_Value).PadLeft(sizeInChars, '0');//Therefore set it AFTER calling LengthStyleChaged
+					this.Value = shown;//Therefore set it AFTER calling LengthStyleChaged
 				}
 			}
 		}
@@ -316,7 +321,7 @@ namespace SyveNor
 		protected override void OnMouseClick(MouseEventArgs e)
 		{
 			// Moves a caret that sits after the last position back onto the last character.
-			if (this.SelectionStart == sizeInChars)
+			if (sizeInChars > 0 && this.SelectionStart == sizeInChars)
 			{
 				this.SelectionStart--;
 			}
@@ -881,16 +886,18 @@ namespace SyveNor
 		{
 			get
 			{
-				// Unfilled positions come back as spaces or are dropped at the end. They are put
-				// back as '0' so the string has the full mask width.
+				// Unfilled positions come back as spaces or are dropped at the end. In the numeric
+				// styles they are put back as '0' so the string has the full mask width; in Ascii and
+				// Unicode a space is a character of the value and stays one.
 				string val = this.Text;
+				char fill = (this.EditStyle == HexViewerDataDispalyMode.Ascii || this.EditStyle == HexViewerDataDispalyMode.Unicode) ? ' ' : '0';
 
 				StringBuilder sb = new StringBuilder();
 				for (int i = 0; i < val.Length; i++)
 				{
 					if (val[i] == ' ')
 					{
-						sb.Append('0');
+						sb.Append(fill);
 					}
 					else
 					{
@@ -904,7 +911,7 @@ namespace SyveNor
                     int shortInBy = sb.Length;
                     for (j = 0; j< this.Mask.Length - shortInBy; j++)
                     {
-                        sb.Append('0');
+                        sb.Append(fill);
                     }
                 }
 
@@ -1006,10 +1013,9 @@ namespace SyveNor
 					#endregion
 				case HexViewerDataDispalyMode.Unicode:
 					#region unicocde to unit64
-					byte[] unicodes = new byte[strVal.Length * 2];
-					// Copies the UTF-16 code units in the machine's memory order, and BytesToValue
-					// then applies Endian.
-					Buffer.BlockCopy(strVal.ToCharArray(), 0, unicodes, 0, unicodes.Length);
+					// Encodes the UTF-16 code units in the Endian order, as the Value setter decodes
+					// them, and BytesToValue then applies Endian.
+					byte[] unicodes = this.Endian == Endianness.Little ? System.Text.Encoding.Unicode.GetBytes(strVal) : System.Text.Encoding.BigEndianUnicode.GetBytes(strVal);
 					value = this.BytesToValue(unicodes);
 					break;
 					#endregion

@@ -215,10 +215,29 @@ namespace HexViewer.Tests
                 NumericEditBox ascii = box(HexViewerDataDispalyMode.TextAscii, Endianness.Big);
                 ascii.Text = "Hi";
                 Assert.Equal(new byte[] { 0x48, 0x69 }, ascii.Bytes);
+                ascii.Bytes = new byte[] { 0x41, 0x20 };
+                Assert.Equal(new byte[] { 0x41, 0x20 }, ascii.Bytes);
+                NumericEditBox unicode = box(HexViewerDataDispalyMode.TextUnicode, Endianness.Big);
+                unicode.Bytes = new byte[] { 0x00, 0x41 };
+                Assert.Equal(new byte[] { 0x00, 0x41 }, unicode.Bytes);
                 // Writing bytes shows them and makes them the value to go back to.
                 dec.Bytes = new byte[] { 0xFF, 0x00 };
                 Assert.Equal("00255", dec.Text.Replace(' ', '0'));
                 Assert.False(dec.DirtyFlag);
+
+                // A new length or casing keeps the value shown, typed edits included.
+                dec.Length = LengthInBytes.Four;
+                Assert.Equal(new byte[] { 0xFF, 0x00, 0x00, 0x00 }, dec.Bytes);
+                dec.Length = LengthInBytes.One;
+                dec.UndoChanges();
+                Assert.Equal(new byte[] { 0xFF }, dec.Bytes);
+                bin.Casing = EditControlTextCasing.ToLower;
+                Assert.Equal(new byte[] { 0x80, 0x01 }, bin.Bytes);
+
+                // A one-byte Unicode box has no character to put the caret on.
+                NumericEditBox empty = NumericEditBox.Instantiate(HexViewerDataDispalyMode.TextUnicode, LengthInBytes.One, System.Drawing.Color.Blue, System.Drawing.Color.Red, 1, Endianness.Little, EditControlTextCasing.ToUpper, form.Font, form, System.Drawing.Rectangle.Empty);
+                typeof(Control).GetMethod("OnMouseClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(empty, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0) });
+                Assert.Equal(0, empty.SelectionStart);
             }
         }
 
