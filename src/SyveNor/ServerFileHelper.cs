@@ -26,11 +26,11 @@ namespace SyveNor
             }
             try
             {
-                // WMI keys logical disks as "C:" without the trailing backslash, so "Z:\" becomes
-                // "Z:".
-                if (sFilePath.EndsWith(@"\")) sFilePath = sFilePath.Substring(0, sFilePath.Length - 1);
+                // WMI keys logical disks as "C:" without the trailing backslash, so "Z:\" is looked
+                // up as "Z:".
+                string sDrive = sFilePath.EndsWith(@"\") ? sFilePath.Substring(0, sFilePath.Length - 1) : sFilePath;
                 ManagementObject mo = new ManagementObject();
-                mo.Path = new ManagementPath(String.Format("Win32_LogicalDisk='{0}'", sFilePath));
+                mo.Path = new ManagementPath(String.Format("Win32_LogicalDisk='{0}'", sDrive));
 
                 //Mapped drive
                 if (Convert.ToUInt32(mo["DriveType"]) == 4)
@@ -154,7 +154,7 @@ namespace SyveNor
                             {
                                 if (toCall != null)
                                 {
-                                    toCall(list, true, null);
+                                    toCall(list, false, null);
                                     // The callback must copy the list if it keeps it, because the
                                     // same list is cleared right after.
                                     list.Clear();
@@ -254,7 +254,7 @@ namespace SyveNor
                             {
                                 if (toCall != null)
                                 {
-                                    toCall(list, true,null);
+                                    toCall(list, false,null);
                                     list.Clear();
                                 }
                             }

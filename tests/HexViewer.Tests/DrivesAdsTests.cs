@@ -124,6 +124,12 @@ namespace HexViewer.Tests
         }
 
         [Fact]
+        public void ADriveRootThatIsNoMappedDriveComesBackUnchanged()
+        {
+            Assert.Equal(@"C:\", SyveNor.ServerFileHelper.GetUNCPath(@"C:\"));
+        }
+
+        [Fact]
         public void TheStreamNameIsTrimmedAndEmptyOrInvalidNamesAreRefused()
         {
             using (RenameADSDialog dlg = new RenameADSDialog())

@@ -110,6 +110,22 @@ namespace HexViewer.Tests
         }
 
         [Fact]
+        public void OnlyTheLastBatchOfAReadIsReportedAsCompleted()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllLines(file, Lines.Concat(new[] { "2026/12/13-10.00.04:info:last" }));
+            List<bool> completed = new List<bool>();
+            ServerFileHelper.ReadLogFile(file, -1, 2, out long size, out long streamSize, (list, done, ex) => completed.Add(done));
+            Assert.Equal(new[] { false, false, true }, completed);
+
+            completed.Clear();
+            long lastStreamSize = 0;
+            ServerFileHelper.ReadAddedLinesOfLogFile(file, -1, 2, out size, out streamSize, ref lastStreamSize, (list, done, ex) => completed.Add(done));
+            Assert.Equal(new[] { false, false, true }, completed);
+            File.Delete(file);
+        }
+
+        [Fact]
         public void AMissingLogFileIsReportedToTheCallback()
         {
             List<RawListItem> lines = new List<RawListItem>();
