@@ -245,10 +245,16 @@ namespace HexViewer
             catch (Exception ex)
             {
                 // A missing file is checked first and is not an error, so this only catches
-                // failures in reading or deserializing. Failures are logged at Sublog level and
-                // the default empty instance is kept.
-                LogServices.Log.LogThis("Cannot retrieve persisted bookmarks from " + fileName + ". If this is the first time application was run this error is OK. Message=" + ex.Message, eloglevel.Sublog);
-                    
+                // failures in reading or deserializing. The default empty instance is kept, and the
+                // file is copied aside first, so the next save does not lose the sets it holds.
+                LogServices.Log.LogThis("Cannot retrieve persisted bookmarks from " + fileName + ". It is kept as " + fileName + ".unreadable. Message=" + ex.Message, eloglevel.error);
+                try
+                {
+                    File.Copy(fileName, fileName + ".unreadable", true);
+                }
+                catch (Exception)
+                {
+                }
             }
                     
 

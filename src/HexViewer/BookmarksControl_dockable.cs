@@ -25,8 +25,8 @@ namespace HexViewer
       {
       InitializeComponent();
       SaveNonStandardDefaults();
-      m_olvList = PersistedBookmarks.Instance.ActiveBookmarks.BookmarksByStartAddress;
       LoadPersistedBookmarkSet();
+      m_olvList = PersistedBookmarks.Instance.ActiveBookmarks.BookmarksByStartAddress;
       objectListView1.Objects = m_olvList;
 
       // Define how columns show data in the control

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Reflection;
 using Common_Globalization;
 using SyveNor;
 using Xunit;
@@ -77,6 +78,8 @@ namespace HexViewer.Tests
 
             using (BookmarksControl_dockable window = new BookmarksControl_dockable())
             {
+                // The window lists the set it loaded for the file.
+                Assert.Single(((BrightIdeasSoftware.ObjectListView)typeof(BookmarksControl_dockable).GetField("objectListView1", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window)).Items);
                 BookmarkItem header = PersistedBookmarks.Instance.ActiveBookmarks.GetBookmarkAtAddress(0x11, 0, 0x100, File1);
                 Assert.Equal("magic", header.Comment);
                 Assert.Equal(Color.Blue.ToArgb(), header.BackgroundColor.ToArgb());
@@ -98,6 +101,13 @@ namespace HexViewer.Tests
             Assert.True(PersistedBookmarks.Instance.AddCurrentToPersitedBookmarks("Empty", "", BookmarkSetAssociationType.None, ""));
             PersistedBookmarks.Instance.RemoveAll();
             PersistedBookmarks.Instance.SavePerisitedBookmarks();
+
+            // A bookmarks file that cannot be read is kept aside before the next save replaces it.
+            string file = Path.Combine(Utils.getStoragePath(WorkPath.Settings), "HexViewer_Bookmarks.xml");
+            File.WriteAllText(file, "<not bookmarks");
+            PersistedBookmarks.Instance = null;
+            PersistedBookmarks.Instance.SavePerisitedBookmarks();
+            Assert.Equal("<not bookmarks", File.ReadAllText(file + ".unreadable"));
         }
     }
 }
