@@ -79,7 +79,7 @@ namespace HexViewer
 
         /// <summary>
         /// Entry point of the worker thread; it clears the counters and the error list before the
-        /// scan and raises ScanCompleted after it.
+        /// scan and raises ScanCompleted after it, also when an error stops the scan.
         /// </summary>
         static private void SearchKicker(Object parameters)
         {
@@ -117,8 +117,20 @@ namespace HexViewer
                     }
                 }
             }
-            catch (System.Exception)
+            catch (System.Exception e)
             {
+                // An error that stops the scan ends it as a finished one: no folder stays counted
+                // as running, and the error is reported with the others. A ScanCompleted handler
+                // that fails again is not retried.
+                m_SearchInProgress = 0;
+                m_Exceptions.Add(e);
+                try
+                {
+                    OnScanCompleted(ScanCompletionStyle.Normal);
+                }
+                catch (System.Exception)
+                {
+                }
             }
         }
 

@@ -190,6 +190,7 @@ namespace HexViewer.Tests
         private readonly ManualResetEvent m_Done = new ManualResetEvent(false);
         private ScanCompletedEventArgs m_Completed;
         private bool m_CancelOnMatch;
+        private bool m_FailOnMatch;
 
         public FindInFilesTests()
         {
@@ -215,6 +216,8 @@ namespace HexViewer.Tests
                 m_Matches.Add(Path.GetFileName(e.FileSpec));
             if (m_CancelOnMatch)
                 FindInFilesHelper.CancelScan();
+            if (m_FailOnMatch)
+                throw new InvalidOperationException("match handler failed");
         }
 
         private void OnCompleted(ScanCompletedEventArgs e)
@@ -258,6 +261,12 @@ namespace HexViewer.Tests
             Scan(m_Root, true);
             Assert.Equal(ScanCompletionStyle.UserCancel, m_Completed.ScanCompletionStyle);
             Assert.Single(m_Matches);
+
+            // An error that stops the scan ends it too, and is reported.
+            m_CancelOnMatch = false;
+            m_FailOnMatch = true;
+            Scan(m_Root, true);
+            Assert.Equal("match handler failed", Assert.Single(m_Completed.Exceptions).Message);
         }
 
         [Fact]
