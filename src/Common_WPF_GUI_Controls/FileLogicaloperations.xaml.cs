@@ -423,11 +423,11 @@ namespace Common_WPF_GUI_Controls
                 return;
             }
 
-            // A missing destination directory is created before the dialog closes. Any failure
-            // keeps the dialog open and shows the error.
-            string directory = Path.GetDirectoryName(textBoxDestinationFile.Text);
+            // A missing destination directory is created before the dialog closes. Any failure,
+            // a path that cannot be parsed included, keeps the dialog open and shows the error.
             try
             {
+                string directory = Path.GetDirectoryName(textBoxDestinationFile.Text);
                 if (!Directory.Exists(directory))
                 {
                     Directory.CreateDirectory(directory);
